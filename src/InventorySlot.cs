@@ -1,0 +1,114 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// A slot backed by one index of the player's inventory array.
+/// </summary>
+public class InventorySlot : Slot
+{
+    public int slot;
+    public Inventory inventory;
+    
+    public override Item observedItem
+    {
+        get
+        {
+            // An index past the end of the array reads as empty instead of throwing; Replace does
+            // not do this check.
+            return SessionManager.playerCharacter.inventory.Length > slot
+                ? SessionManager.playerCharacter.inventory[slot]
+                : null;
+        }
+    }
+
+    public override Item Replace(Item item)
+    {
+        Item oldItem = SessionManager.playerCharacter.inventory[slot];
+        SessionManager.playerCharacter.inventory[slot] = item;
+        return oldItem;
+    }
+
+    protected override void UseItem(Item item)
+    {
+        Player player = SessionManager.playerCharacter;
+        if (item != null)
+        {
+            if (item.itemType == (int)Item.ItemType.POTION)
+            {
+                // Moving is cancelled so that the potion action runs in place of the current path.
+                if (player.pathAI.currentTargetNode != null)
+                {
+                    player.forgetPath = true;
+                }
+                player.SetNextAction(new DrinkPotionAction(player, slot));
+            }
+            else if (item.itemType == (int)Item.ItemType.DOWNLOADER ||
+                item.itemType == (int)Item.ItemType.RADING_ROD ||
+                item.itemType == (int)Item.ItemType.STAFF ||
+                item.itemType == (int)Item.ItemType.ARO)
+            {
+                // Targeted items close the inventory and enter target selection, capped at the
+                // item's range.
+                inventory.hideInventory();
+                sessionManager.targetSelectionMode = true;
+                sessionManager.maxTargetSelectionDistance = item.maxTargetSelectionDistance;
+                player.useItemSlot = this;
+            }
+        }
+    }
+
+    protected override void DropItem(Item item)
+    {
+        Player player = SessionManager.playerCharacter;
+
+        player.SetNextAction(new DropLootAction(player, slot));
+    }
+
+    public override void OnDrop(PointerEventData eventData)
+    {
+        // The drag is put back when an equipped item cannot take the item in this slot in
+        // exchange, or when a trader item is dropped onto an occupied slot.
+        if (Inventory.dragFromSlot is EquipmentSlot && !((EquipmentSlot)Inventory.dragFromSlot).MatchesItem(observedItem) ||
+            Inventory.dragFromSlot is TraderEquipmentSlot && observedItem != null)
+        {
+            // We tried to put an item into an wrong equipment slot, repair the DnD state.
+            mDraggedItem = Inventory.dragFromSlot.Replace(mDraggedItem);
+            UpdateCursor();
+        }
+        else if (Inventory.dragFromSlot is TraderEquipmentSlot)
+        {
+            inventory.tradingDialog.ShowBuyDialog(Inventory.dragFromSlot, this);
+        }
+        else if(!Object.ReferenceEquals(mDraggedItem, null))
+        {
+            // Quick slots accept only potions and targeted item types; any other item dragged onto
+            // one stays on the cursor.
+            if (!isQuickSlot ||
+                mDraggedItem.itemType == (int)Item.ItemType.POTION ||
+                mDraggedItem.itemType == (int)Item.ItemType.DOWNLOADER ||
+                mDraggedItem.itemType == (int)Item.ItemType.RADING_ROD ||
+                mDraggedItem.itemType == (int)Item.ItemType.STAFF ||
+                mDraggedItem.itemType == (int)Item.ItemType.ARO)
+            {
+                Item dragItem = Replace(mDraggedItem);
+                if (mDraggedItem == dragItem)
+                {
+                    // Exchanged same item, do nothing
+                    Inventory.dragFromSlot.Replace(mDraggedItem);
+                    mDraggedItem = null;
+                }
+                else if (dragItem != null)
+                {
+                    Inventory.dragFromSlot.Replace(dragItem);
+                    mDraggedItem = null;
+                }
+                else
+                {
+                    mDraggedItem = dragItem;
+                }
+                UpdateCursor();
+            }
+        }
+    }
+}

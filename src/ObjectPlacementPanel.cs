@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Attached to the object placement panel.
+/// </summary>
+public class ObjectPlacementPanel : MonoBehaviour {
+}

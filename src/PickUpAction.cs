@@ -1,0 +1,33 @@
+using System;
+using UnityEngine;
+using Fabric.Answers;
+
+public class PickUpAction : Action {
+
+	private Item mItem;
+
+	public PickUpAction(GameCharacter executor, Item item) : base(executor) {
+		mItem = item;
+
+	}
+	
+	public override void Execute() {
+
+		sessionManager.StopWalkAnimations();
+
+		mExecutor.PickUpLoot(mItem);
+		mExecutor.energyLevel -= mCost;
+		mExecutor.ClearTargets();
+		mExecutor.ignoreClick = false;
+		
+		// Rarity 1 to 3 have their own counters; any other value, including 0 or negative, counts
+		// as normal loot.
+		switch(mItem.rarity) {
+		case 1: statistics.uncommonLootPickup++; break;
+		case 2: statistics.rareLootPickup++; break;
+		case 3: statistics.legendaryLootPickup++; break;
+		default: statistics.normalLootPickup++; break;
+		}
+	}
+	
+}
