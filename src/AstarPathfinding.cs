@@ -23,7 +23,7 @@ public class AstarPathfinding : MonoBehaviour
         public bool stopInFrontOfTarget;
         public bool ignoreDoorOnTargetBlock;
 
-        public PathRequest(Vector3 targetPosition, PathfindingAI unit, List<Node> avoidNodes, bool stopInFrontOfTarget, bool ignoreDoorOnTargetBlock = false)
+        public PathRequest(Vector3 targetPosition, PathfindingAI unit, List<Node> avoidNodes = null, bool stopInFrontOfTarget = false, bool ignoreDoorOnTargetBlock = false)
         {
             this.unit = unit;
             this.targetPosition = targetPosition;

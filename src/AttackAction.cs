@@ -99,7 +99,7 @@ public class AttackAction : Action
 			float exp = 0.0f;
 			
 			//Check if chainattack (second magic effect)
-			if(mExecutor.equippedWeapon != null && mExecutor.equippedWeapon.rarity == Item.Rarity.Legendary && mExecutor.equippedWeapon.legendaryEffect != Item.Legendary.None && 
+			if(mExecutor.equippedWeapon != null && mExecutor.equippedWeapon.rarity == Item.LEGENDARY && mExecutor.equippedWeapon.legendaryEffect != Item.NO_EFFECT && 
 			   mExecutor.equippedWeapon.legendaryEffectChance > UnityEngine.Random.Range(0, 101))
 			{
 				float strength = mExecutor.equippedWeapon.legendaryEffectStrength;
@@ -111,17 +111,17 @@ public class AttackAction : Action
 				// The fire effect adds its strength as flat damage on top of the base roll. The
 				// crit multiplier is already in the base, but false is passed for the critical
 				// flag here.
-				case Item.Legendary.Fire:
+				case Item.FIREBALL:
 					pool.ShowFireEffect(new Vector3(targetCharacter.transform.position.x, 1.5f, targetCharacter.transform.position.z));
-					exp = targetCharacter.GetAttacked(Enums.DamageSourceType.Magic, mExecutor, baseDamage + strength, ignoreArmor, false, true);
+					exp = targetCharacter.GetAttacked(Action.MAGIC_ATTACK, mExecutor, baseDamage + strength, ignoreArmor, false, true);
 					break;
-				case Item.Legendary.Frost:
+				case Item.FREEZE:
 					// The target is frozen before the damage is applied, for the rounds the weapon
 					// gives.
 					targetCharacter.Freeze(rounds, pool.spawnFreezeBlock(targetCharacter));
-					exp = targetCharacter.GetAttacked(Enums.DamageSourceType.Magic, mExecutor, baseDamage, ignoreArmor, critical);
+					exp = targetCharacter.GetAttacked(Action.MAGIC_ATTACK, mExecutor, baseDamage, ignoreArmor, critical);
 					break;
-				case Item.Legendary.Chaining:
+				case Item.LIGHTNING:
 					// Chaining deals no damage here; ChainLightning does it when the projectile
 					// arrives. Exp stays 0 in this branch.
 					mExecutor.StartCoroutine(pool.shootChainingProjectile(mExecutor.shotLaunchPosition.transform.position, new Vector3(targetCharacter.transform.position.x, 1.5f, targetCharacter.transform.position.z),  ChainLightning, targetCharacter, mExecutor.equippedWeapon));
@@ -131,7 +131,7 @@ public class AttackAction : Action
 			else
 			
 			{
-				exp = targetCharacter.GetAttacked(Enums.DamageSourceType.Melee, mExecutor, baseDamage, ignoreArmor, critical);
+				exp = targetCharacter.GetAttacked(Action.MELEE_ATTACK, mExecutor, baseDamage, ignoreArmor, critical);
 			}
 			
 			if(exp > 0)
@@ -188,7 +188,7 @@ public class AttackAction : Action
 			int baseDamage = Mathf.RoundToInt(UnityEngine.Random.Range(mExecutor.CalculateMinDamage(), mExecutor.CalculateMaxDamage()));
 			// Chain damage uses the executor's melee damage range, not the wand's, and ignores
 			// armour.
-			float exp = hitCharacter.GetAttacked(Enums.DamageSourceType.Magic, mExecutor, baseDamage, ignoreArmor: true);
+			float exp = hitCharacter.GetAttacked(Action.MAGIC_ATTACK, mExecutor, baseDamage, ignoreArmor: true);
 			if(exp > 0)
 			{
 				mExecutor.GetEXP(exp);

@@ -164,7 +164,7 @@ public class ChainingProjectileAction : Action
 			// Rolls between the wand's min and max, shifted by the skill bonus, then truncated to
 			// an int.
 			int wandDamage = (int) Random.Range(wand.minDamage + wandDamageBonus, wand.maxDamage + wandDamageBonus);
-			float exp = hitCharacter.GetAttacked(Enums.DamageSourceType.Magic, mExecutor, wandDamage, ignoreArmor: true);
+			float exp = hitCharacter.GetAttacked(Action.MAGIC_ATTACK, mExecutor, wandDamage, ignoreArmor: true);
 			if(exp > 0)
 			{
 				mExecutor.GetEXP(exp);

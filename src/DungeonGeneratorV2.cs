@@ -245,7 +245,7 @@ public class DungeonGeneratorV2 : MonoBehaviour {
     /// 45. Scaled by 20, the camera limits are (-600, 0, -100) to (400, 1000, 900). Because of
     /// integer arithmetic, odd sizes round down.
     /// </summary>
-    private void SetCameraBounds(RoomSet set) {
+    public void SetCameraBounds(RoomSet set) {
         float minX = ((gridSize * set.tileSize) / 2);
         float minY = (set.tileSize / 2);
         float minZ = ((-(minX + minY)));

@@ -52,13 +52,13 @@ public class EquipmentSlot : Slot
     public override Item Replace(Item item)
     {
         Item result = item;
-        if (item == null || item.itemType == (int)Item.ItemType.EQUIPABLE)
+        if (item == null || item.itemType == Item.EQUIPABLE)
         {
             Player player = SessionManager.playerCharacter;
             switch (slotType)
             {
                 case ARMOR:
-                    if (item == null || item.specialType == (int)Item.SpecialType.ARMOR)
+                    if (item == null || item.specialType == Item.ARMOR)
                     {
                         result = player.equippedArmor;
                         player.equippedArmor = item;
@@ -78,7 +78,7 @@ public class EquipmentSlot : Slot
                     }
                     break;
                 case HEAD:
-                    if (item == null || item.specialType == (int)Item.SpecialType.HELMET)
+                    if (item == null || item.specialType == Item.HEAD)
                     {
                         result = player.equippedHelmet;
                         player.equippedHelmet = item;
@@ -94,7 +94,7 @@ public class EquipmentSlot : Slot
                     }
                     break;
                 case HANDS:
-                    if (item == null || item.specialType == (int)Item.SpecialType.GAUNTLET)
+                    if (item == null || item.specialType == Item.HANDS)
                     {
                         result = player.equippedHands;
                         player.equippedHands = item;
@@ -110,7 +110,7 @@ public class EquipmentSlot : Slot
                     }
                     break;
                 case FEET:
-                    if (item == null || item.specialType == (int)Item.SpecialType.BOOTS)
+                    if (item == null || item.specialType == Item.FEET)
                     {
                         result = player.equippedFeet;
                         player.equippedFeet = item;
@@ -125,7 +125,7 @@ public class EquipmentSlot : Slot
                     }
                     break;
                 case WEAPON:
-                    if (item == null || item.specialType == (int)Item.SpecialType.SWORD)
+                    if (item == null || item.specialType == Item.WEAPON)
                     {
                         result = player.equippedWeapon;
                         player.equippedWeapon = item;
@@ -150,7 +150,7 @@ public class EquipmentSlot : Slot
                         
                     break;
                 case AMULET:
-                    if (item == null || item.specialType == (int)Item.SpecialType.RING)
+                    if (item == null || item.specialType == Item.RING)
                     {
                         result = player.equippedRingLeft;
                         player.equippedRingLeft = item;
@@ -173,7 +173,7 @@ public class EquipmentSlot : Slot
     /// </summary>
     protected override void DropItem(Item item)
     {
-        if (item == null || item.itemType == (int)Item.ItemType.EQUIPABLE)
+        if (item == null || item.itemType == Item.EQUIPABLE)
         {
             Player player = SessionManager.playerCharacter;
             switch (slotType)
@@ -269,17 +269,17 @@ public class EquipmentSlot : Slot
             switch (slotType)
             {
                 case ARMOR:
-                    return item.itemType == (int)Item.ItemType.EQUIPABLE && item.specialType == (int)Item.SpecialType.ARMOR;
+                    return item.itemType == Item.EQUIPABLE && item.specialType == Item.ARMOR;
                 case HEAD:
-                    return item.itemType == (int)Item.ItemType.EQUIPABLE && item.specialType == (int)Item.SpecialType.HELMET;
+                    return item.itemType == Item.EQUIPABLE && item.specialType == Item.HEAD;
                 case HANDS:
-                    return item.itemType == (int)Item.ItemType.EQUIPABLE && item.specialType == (int)Item.SpecialType.GAUNTLET;
+                    return item.itemType == Item.EQUIPABLE && item.specialType == Item.HANDS;
                 case FEET:
-                    return item.itemType == (int)Item.ItemType.EQUIPABLE && item.specialType == (int)Item.SpecialType.BOOTS;
+                    return item.itemType == Item.EQUIPABLE && item.specialType == Item.FEET;
                 case WEAPON:
-                    return item.itemType == (int)Item.ItemType.EQUIPABLE && item.specialType == (int)Item.SpecialType.SWORD;
+                    return item.itemType == Item.EQUIPABLE && item.specialType == Item.WEAPON;
                 case AMULET:
-                    return item.itemType == (int)Item.ItemType.EQUIPABLE && item.specialType == (int)Item.SpecialType.RING;
+                    return item.itemType == Item.EQUIPABLE && item.specialType == Item.RING;
                 default:
                     {
                         return false;

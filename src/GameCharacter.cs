@@ -540,7 +540,7 @@ public abstract class GameCharacter : MonoBehaviour
 	/// keepExp true keeps the current exp. Otherwise the overflow carries over: exp 30 with maxExp
 	/// 24 leaves 6 toward the next level.
 	/// </summary>
-	public void LevelUp(bool keepExp)
+	public void LevelUp(bool keepExp = true, bool sound = true)
 	{
 		this.level++;
 		this.skillPoints++;
@@ -550,7 +550,7 @@ public abstract class GameCharacter : MonoBehaviour
 		}
 		// From GetMaxExp, level 3 needs 36 experience.
 		this.maxExp = this.GetMaxExp (this.level);		
-		this.pool.sound.PlaySound (this.GetComponent<AudioSource>(), this.pool.sound.levelUpSound);
+		if (sound) this.pool.sound.PlaySound (this.GetComponent<AudioSource>(), this.pool.sound.levelUpSound);
 		this.StartCoroutine ("showLevelUpEffect");
 		this.PushPopup ("Level UP", DamagePopup.PopupType.message);
 		this.RefreshBars();

@@ -35,10 +35,10 @@ public class GameQuickLaunchSlot : MonoBehaviour, IPointerClickHandler
         {
             // Targeted item types focus this button and cancel any path in progress; other types
             // are used straight away.
-            if (watchedSlot.observedItem.itemType == (int)Item.ItemType.RADING_ROD ||
-                watchedSlot.observedItem.itemType == (int)Item.ItemType.DOWNLOADER ||
-                watchedSlot.observedItem.itemType == (int)Item.ItemType.STAFF ||
-                watchedSlot.observedItem.itemType == (int)Item.ItemType.ARO)
+            if (watchedSlot.observedItem.itemType == Item.TRAP ||
+                watchedSlot.observedItem.itemType == Item.VOODOO ||
+                watchedSlot.observedItem.itemType == Item.WAND ||
+                watchedSlot.observedItem.itemType == Item.THROWABLE)
             {
                 Player player = sessionManager.playerCh;
                 player.ClearTargets();

@@ -311,12 +311,12 @@ public class InteriourGenerator : MonoBehaviour {
 		GameObject modelObj = item.GetLootModel();
 		GameObject cloned = (GameObject)Instantiate(modelObj, targetPosition, Quaternion.identity);
 		// Only health potions are recoloured, using the item's potionColor index.
-		if(item.itemType == (int)ItemType.POTION && item.specialType == (int)SpecialItemType.HEALTH_POTION) {
+		if(item.itemType == Item.CONSUMABLE && item.specialType == Item.POTION) {
 			MeshRenderer mr = (MeshRenderer)cloned.GetComponent ("MeshRenderer");
 			if(!ReferenceEquals(mr,null)) {
 				mr.sharedMaterial = GetPotionMaterial(item.potionColor);
 			}
-		}else if(item.itemType == (int)ItemType.CHEST_KEY) {
+		}else if(item.itemType == Item.KEY_CHEST) {
 			SwitchToSilverKey(cloned);
 		}
 		// Adds a fixed 1 x 0.5 x 1 trigger volume, so pickup does not depend on the model's own
@@ -407,20 +407,20 @@ public class InteriourGenerator : MonoBehaviour {
 				Item tmpItem = loot[l];
 				// Gear goes onto enemies instead of the floor, yet it still uses up the loot point
 				// removed above.
-				if(tmpItem.itemType == (int)ItemType.GEAR) {
+				if(tmpItem.itemType == Item.EQUIPABLE) {
 					List<Enemy> allowedEnemies = null;
-					if(tmpItem.itemType != (int)ItemType.SPECIAL_LOOT) {
+					if(tmpItem.itemType != Item.WAND) {
 						switch(tmpItem.setType) {
-						case (int)EnemyType.ROUGE:
+						case Item.ROUGE_SET:
 							allowedEnemies = rouges;
 							break;
-						case (int)EnemyType.MAGE:
+						case Item.MAGE_SET:
 							allowedEnemies = mages;
 							break;
-						case (int)EnemyType.BERSERK:
+						case Item.BERSERK_SET:
 							allowedEnemies = berserks;
 							break;
-						case (int)EnemyType.TANK:
+						case Item.TANK_SET:
 						default:
 							allowedEnemies = tanks;
 							break;
@@ -504,28 +504,28 @@ public class InteriourGenerator : MonoBehaviour {
 	private bool EquipItem(GameCharacter character, Item item) {
 		bool itemEquipped = false;
 		if(character.equipmentController != null) {
-			if(item.itemType == (int)ItemType.GEAR) {
-				if(item.specialType == (int)SpecialItemType.ARMOR && character.equippedArmor == null) {
+			if(item.itemType == Item.EQUIPABLE) {
+				if(item.specialType == Item.ARMOR && character.equippedArmor == null) {
 					character.equippedArmor = item;
 					character.equipmentController.equipTorso(ResourceUtils.LoadModel(item.torsoModel));
 					itemEquipped = true;
 				}
-				if(item.specialType == (int)SpecialItemType.BOOT && character.equippedFeet == null) {
+				if(item.specialType == Item.FEET && character.equippedFeet == null) {
 					character.equippedFeet = item;
 					character.equipmentController.equipFeet(ResourceUtils.LoadModel(item.feetModel));
 					itemEquipped = true;
 				}
-				if(item.specialType == (int)SpecialItemType.GLOVE && character.equippedHands == null) {
+				if(item.specialType == Item.HANDS && character.equippedHands == null) {
 					character.equippedHands = item;
 					character.equipmentController.equipHands(ResourceUtils.LoadModel(item.handsModel));
 					itemEquipped = true;
 				}
-				if(item.specialType == (int)SpecialItemType.HELMET && character.equippedHelmet == null) {
+				if(item.specialType == Item.HEAD && character.equippedHelmet == null) {
 					character.equippedHelmet = item;
 					character.equipmentController.equipHair(ResourceUtils.LoadModel(item.hairModel));
 					itemEquipped = true;
 				}
-				if(item.specialType == (int)SpecialItemType.WEAPON && character.equippedWeapon == null) {
+				if(item.specialType == Item.WEAPON && character.equippedWeapon == null) {
 					character.equippedWeapon = item;
 					character.equipmentController.equipRightHand(ResourceUtils.LoadModel(item.attachObjectRightModel), 5f);
 					character.weaponMode = item.weaponMode;

@@ -34,7 +34,7 @@ public class InventorySlot : Slot
         Player player = SessionManager.playerCharacter;
         if (item != null)
         {
-            if (item.itemType == (int)Item.ItemType.POTION)
+            if (item.itemType == Item.CONSUMABLE)
             {
                 // Moving is cancelled so that the potion action runs in place of the current path.
                 if (player.pathAI.currentTargetNode != null)
@@ -43,10 +43,10 @@ public class InventorySlot : Slot
                 }
                 player.SetNextAction(new DrinkPotionAction(player, slot));
             }
-            else if (item.itemType == (int)Item.ItemType.DOWNLOADER ||
-                item.itemType == (int)Item.ItemType.RADING_ROD ||
-                item.itemType == (int)Item.ItemType.STAFF ||
-                item.itemType == (int)Item.ItemType.ARO)
+            else if (item.itemType == Item.VOODOO ||
+                item.itemType == Item.TRAP ||
+                item.itemType == Item.WAND ||
+                item.itemType == Item.THROWABLE)
             {
                 // Targeted items close the inventory and enter target selection, capped at the
                 // item's range.
@@ -85,11 +85,11 @@ public class InventorySlot : Slot
             // Quick slots accept only potions and targeted item types; any other item dragged onto
             // one stays on the cursor.
             if (!isQuickSlot ||
-                mDraggedItem.itemType == (int)Item.ItemType.POTION ||
-                mDraggedItem.itemType == (int)Item.ItemType.DOWNLOADER ||
-                mDraggedItem.itemType == (int)Item.ItemType.RADING_ROD ||
-                mDraggedItem.itemType == (int)Item.ItemType.STAFF ||
-                mDraggedItem.itemType == (int)Item.ItemType.ARO)
+                mDraggedItem.itemType == Item.CONSUMABLE ||
+                mDraggedItem.itemType == Item.VOODOO ||
+                mDraggedItem.itemType == Item.TRAP ||
+                mDraggedItem.itemType == Item.WAND ||
+                mDraggedItem.itemType == Item.THROWABLE)
             {
                 Item dragItem = Replace(mDraggedItem);
                 if (mDraggedItem == dragItem)

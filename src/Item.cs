@@ -128,6 +128,7 @@ public class Item
 
 
     //values
+    public const int NO_EFFECT = 0;
     public int legendaryEffect;
     public float legendaryEffectStrength;
     public int legendaryEffectRounds;

@@ -9,7 +9,7 @@ public class ItemFactory : MonoBehaviour {
 
 	/// <summary>
 	/// Builds a room key. It is identified by the stage and room grid coordinates stored on the
-	/// item, not by its name. The itemType 236 is a marker value outside the Const item types.
+	/// item, not by its name. The itemType 236 (Item.KEY_DOOR) is a marker value, not a real item type.
 	/// </summary>
 	public static Item GetDoorKey (int stage, int room_x, int room_z)
 	{
@@ -206,8 +206,8 @@ public class ItemFactory : MonoBehaviour {
 		// Set first because the bonus and stat calculations done later depend on it.
 		weapon.rarity = Balancing.GetRarity (); //rarity is chosen randomly
 		Balancing.AttachBoni (weapon); //the instance balancing creator is requested to get random boni values (damage, hitchance and energydrain)
-		weapon.itemType = Const.ITT_ARMOR; //is equipment
-		weapon.specialType = Const.IST_ITEM; //is primary hand item
+		weapon.itemType = Item.EQUIPABLE; //is equipment
+		weapon.specialType = Item.WEAPON; //is primary hand item
 		weapon.level = level; //sets the weapon level
 		weapon.spriteAtlas = "equip"; // sets the atlas of the item
 		return weapon;
@@ -219,10 +219,10 @@ public class ItemFactory : MonoBehaviour {
 	public static Item GetLegendaryWeaponBase(int level)	
 	{
 		Item weapon = new Item (); //creates a new weapon
-		weapon.rarity = Const.R_LEGENDARY; //rarity is legendary
+		weapon.rarity = Item.LEGENDARY; //rarity is legendary
 		Balancing.AttachBoni (weapon); //the instance balancing creator is requested to get random boni values (damage, hitchance and energydrain)
-		weapon.itemType = Const.ITT_ARMOR; //is equipment
-		weapon.specialType = Const.IST_ITEM; //is primary hand item
+		weapon.itemType = Item.EQUIPABLE; //is equipment
+		weapon.specialType = Item.WEAPON; //is primary hand item
 		weapon.level = level; //sets the weapon level
 		weapon.spriteAtlas = "equip"; // sets the atlas of the item
 		return weapon;
@@ -239,12 +239,12 @@ public class ItemFactory : MonoBehaviour {
 		weapon.spriteIndex = 41; //sets item sprite index
 		weapon.lootModel = "loot_wpn_dagger"; //sets item lootmodel
 		
-		weapon.weaponMode = Const.WTY_MELEE; // melee weapon
+		weapon.weaponMode = GameCharacter.MELEE_MODE; // melee weapon
 		weapon.energyDrain = 10; // lose 10 energy points
 		weapon.minDamage = Balancing.GetSwordMinDamage (level, weapon.rarity); //calculates the min damage
 		weapon.maxDamage = Balancing.GetSwordMaxDamage (level, weapon.rarity); // calculates the max damage
 		weapon.hitChance = Balancing.GetSwordHitChance (level, weapon.rarity); // calculates the hit chance
-		weapon.setType = Const.ST_BERSERKER; //sets the set type to berserker
+		weapon.setType = Item.BERSERK_SET; //sets the set type to berserker
 		// The price is calculated last because CalculatePrice receives the whole item, so all the
 		// stats should be set before it. The number is the base price.
 		weapon.price = Balancing.CalculatePrice(weapon, 25); // calculates the price of the weapon
@@ -263,7 +263,7 @@ public class ItemFactory : MonoBehaviour {
 		weapon.spriteIndex = 45; //sets item sprite index
 		weapon.lootModel = "loot_wpn_club"; //sets item lootmodel
 		
-		weapon.weaponMode = Const.WTY_MELEE; // melee weapon
+		weapon.weaponMode = GameCharacter.MELEE_MODE; // melee weapon
 		weapon.energyDrain = 5; // lose 5 energy points
 		weapon.minDamage = Balancing.GetClubMinDamage (level, weapon.rarity); //calculates the min damage
 		weapon.maxDamage = Balancing.GetClubMaxDamage (level, weapon.rarity); // calculates the max damage
@@ -286,12 +286,12 @@ public class ItemFactory : MonoBehaviour {
 		weapon.spriteIndex = 35; //sets item sprite index
 		weapon.lootModel = "loot_wpn_axe"; //sets item lootmodel
 		
-		weapon.weaponMode = Const.WTY_MELEE; // melee weapon
+		weapon.weaponMode = GameCharacter.MELEE_MODE; // melee weapon
 		weapon.energyDrain = 10; // lose 10 energy points
 		weapon.minDamage = Balancing.GetAxeMinDamage (level, weapon.rarity); //calculates the min damage
 		weapon.maxDamage = Balancing.GetAxeMaxDamage (level, weapon.rarity); // calculates the max damage
 		weapon.hitChance = Balancing.GetAxeHitChance (level, weapon.rarity); // calculates the hit chance
-		weapon.setType = Const.ST_BERSERKER; //sets the set type to berserker
+		weapon.setType = Item.BERSERK_SET; //sets the set type to berserker
 		weapon.price = Balancing.CalculatePrice(weapon, 18); // calculates the price
 		return weapon;
 	}
@@ -307,12 +307,12 @@ public class ItemFactory : MonoBehaviour {
 		weapon.spriteIndex = 31; //sets item sprite index
 		weapon.lootModel = "loot_wpn_mace"; //sets item lootmodel
 		
-		weapon.weaponMode = Const.WTY_MELEE; // melee weapon
+		weapon.weaponMode = GameCharacter.MELEE_MODE; // melee weapon
 		weapon.energyDrain = 20; // lose 20 energy points
 		weapon.minDamage = Balancing.GetMaceMinDamage (level, weapon.rarity); //calculates the min damage
 		weapon.maxDamage = Balancing.GetMaceMaxDamage (level, weapon.rarity); // calculates the max damage
 		weapon.hitChance = Balancing.GetMaceHitChance (level, weapon.rarity); // calculates the hit chance
-		weapon.setType = Const.ST_TANK; //sets the set type to tank
+		weapon.setType = Item.TANK_SET; //sets the set type to tank
 		weapon.price = Balancing.CalculatePrice(weapon, 22); // calculates the price
 		return weapon;
 	}
@@ -329,12 +329,12 @@ public class ItemFactory : MonoBehaviour {
 		weapon.lootModel = "loot_wpn_sword"; //sets item lootmodel
 		
 		// The dagger gets no energyDrain value here, so it keeps the Item default.
-		weapon.weaponMode = Const.WTY_MELEE; // melee weapon
+		weapon.weaponMode = GameCharacter.MELEE_MODE; // melee weapon
 		
 		weapon.minDamage = Balancing.GetDaggerMinDamage (level, weapon.rarity); //calculates the min damage
 		weapon.maxDamage = Balancing.GetDaggerMaxDamage (level, weapon.rarity); // calculates the max damage
 		weapon.hitChance = Balancing.GetDaggerHitChance (level, weapon.rarity); // calculates the hit chance
-		weapon.setType = Const.ST_ROUGE; //sets the set type to rouge
+		weapon.setType = Item.ROUGE_SET; //sets the set type to rouge
 		weapon.price = Balancing.CalculatePrice(weapon, 13); // calculates the price
 		return weapon;
 	}
@@ -350,12 +350,12 @@ public class ItemFactory : MonoBehaviour {
 		weapon.spriteIndex = 30; //sets item sprite index
 		weapon.lootModel = "loot_wpn_hammer"; //sets item lootmodel
 		
-		weapon.weaponMode = Const.WTY_MELEE; // melee weapon
+		weapon.weaponMode = GameCharacter.MELEE_MODE; // melee weapon
 		weapon.energyDrain = 20; // lose 20 energy points
 		weapon.minDamage = Balancing.GetHammerMinDamage (level, weapon.rarity); //calculates the min damage
 		weapon.maxDamage = Balancing.GetHammerMaxDamage (level, weapon.rarity); // calculates the max damage
 		weapon.hitChance = Balancing.GetHammerHitChance (level, weapon.rarity); // calculates the hit chance
-		weapon.setType = Const.ST_TANK; //sets the set type to tank
+		weapon.setType = Item.TANK_SET; //sets the set type to tank
 		weapon.price = Balancing.CalculatePrice(weapon, 19); // calculates the price
 		return weapon;
 	}
@@ -374,12 +374,12 @@ public class ItemFactory : MonoBehaviour {
 		weapon.spriteIndex = 49; //sets item sprite index
 		weapon.lootModel = "loot_wpn_crossbow"; //sets item lootmodel
 		
-		weapon.weaponMode = Const.WTY_RANGED; // ranged weapon
+		weapon.weaponMode = GameCharacter.CROSSBOW_MODE; // ranged weapon
 		weapon.energyDrain = 50; // lose 50 energy points
 		weapon.minDamage = Balancing.GetRangedWeaponMinDamage (level, weapon.rarity); //calculates the min damage
 		weapon.maxDamage = Balancing.GetRangedWeaponMaxDamage (level, weapon.rarity); // calculates the max damage
 		weapon.hitChance = Balancing.GetRangedWeaponHitChance (level, weapon.rarity); // calculates the hit chance
-		weapon.setType = Const.ST_ROUGE; //sets the set type to rouge
+		weapon.setType = Item.ROUGE_SET; //sets the set type to rouge
 		weapon.price = Balancing.CalculatePrice(weapon, 15); // calculates the price
 		return weapon;
 	}
@@ -409,7 +409,7 @@ public class ItemFactory : MonoBehaviour {
 		ammo.stackable = 1; // the item is stackable, so we can have more than one on a position of the inventory
 		ammo.stackCount = count; // sets the stack count
 		ammo.itemName = "Bolt"; // sets the item name
-		ammo.itemType = Const.ITT_AMMO; // it is an ammo type
+		ammo.itemType = Item.AMMO; // it is an ammo type
 		ammo.spriteAtlas = "equip"; // sets the atlas of the item
 		ammo.spriteIndex = 28; // sets the item sprite index
 		ammo.lootModel = "loot_wpn_arrow"; //sets item loot model
@@ -425,8 +425,8 @@ public class ItemFactory : MonoBehaviour {
 		ammo.stackable = 1; // the item is stackable, so we can have more than one on a position of the inventory
 		ammo.stackCount = count; // sets the stack count
 		ammo.itemName = "Shuriken"; // sets the item name
-		ammo.itemType = Const.ITT_HANDWEAPON; // it is a hand weapon type
-		ammo.specialType = Const.IST_AMMO; // it is an ammo item
+		ammo.itemType = Item.THROWABLE; // it is a hand weapon type
+		ammo.specialType = Item.AMMO; // it is an ammo item
 		ammo.maxTargetSelectionDistance = 10f; // defines the targeting range for using the artifact
 		ammo.level = level; // sets the level of ammo
 		// Rarity 0 is set before the damage calls because those calls read it.
@@ -447,8 +447,8 @@ public class ItemFactory : MonoBehaviour {
 		ammo.stackable = 1; // the item is stackable, so we can have more than one on a position of the inventory
 		ammo.stackCount = count; // sets the stack count
 		ammo.itemName = "Bomb"; // sets the item name
-		ammo.itemType = Const.ITT_HANDWEAPON; // it is a hand weapon type
-		ammo.specialType = Const.IST_BOMB; // it is a bomb type
+		ammo.itemType = Item.THROWABLE; // it is a hand weapon type
+		ammo.specialType = Item.EXPLODE; // it is a bomb type
 		ammo.level = level; // sets the level
 		ammo.rarity = 0; // sets the rarity
 		ammo.maxTargetSelectionDistance = 10f; // sets the target range
@@ -469,8 +469,8 @@ public class ItemFactory : MonoBehaviour {
 		ammo.stackable = 1; // the item is stackable, so we can have more than one on a position of the inventory
 		ammo.stackCount = count; // sets the stack count
 		ammo.itemName = "Bear Trap"; // sets the item name
-		ammo.itemType = Const.ITT_TRAP; // it is a trap type
-		ammo.specialType = Const.IST_AMMO; // it is an ammo item
+		ammo.itemType = Item.TRAP; // it is a trap type
+		ammo.specialType = Item.AMMO; // it is an ammo item
 		// Only maxDamage is set. The level and rarity are left at their defaults.
 		ammo.maxDamage = 10f; // sets the max damage
 		ammo.maxTargetSelectionDistance = 2.5f; // sets the target range
@@ -490,8 +490,8 @@ public class ItemFactory : MonoBehaviour {
 		ammo.stackable = 1; // the item is stackable, so we can have more than one on a position of the inventory stack position
 		ammo.stackCount = 1; // sets the stack count
 		ammo.itemName = "Magic Trap"; // sets the item name
-		ammo.itemType = Const.ITT_TRAP; // it is a trap type
-		ammo.specialType = Const.IST_ICEBALL; // it uses the freezing effect
+		ammo.itemType = Item.TRAP; // it is a trap type
+		ammo.specialType = Item.FREEZE; // it uses the freezing effect
 		ammo.radius = 5f; // sets the radius
 		ammo.maxTargetSelectionDistance = 2.5f; // sets the target range
 		ammo.spriteAtlas = "equip"; // sets the atlas of the item
@@ -505,9 +505,9 @@ public class ItemFactory : MonoBehaviour {
 	{
 		Item wand = new Item ();
 		wand.itemName = "Teleporter";
-		wand.itemType = Const.ITT_ARTIFACT;
+		wand.itemType = Item.WAND;
 		wand.attachObjectRightModel = "artifact_teleporter";
-		wand.specialType = Const.IST_TELEPORTER;
+		wand.specialType = Item.TELEPORT;
 		
 		wand.maxTargetSelectionDistance = 12;
 		wand.spriteAtlas = "equip";
@@ -530,8 +530,8 @@ public class ItemFactory : MonoBehaviour {
 		Item wand = new Item ();
 		wand.itemName = "Fireball Wand";
 		wand.attachObjectRightModel = "artifact_wand_fire";
-		wand.itemType = Const.ITT_ARTIFACT;
-		wand.specialType = Const.IST_FIREBALL;
+		wand.itemType = Item.WAND;
+		wand.specialType = Item.FIREBALL;
 		
 		wand.maxTargetSelectionDistance = 12;
 		wand.minDamage = 10;
@@ -556,8 +556,8 @@ public class ItemFactory : MonoBehaviour {
 		Item wand = new Item ();
 		wand.itemName = "Lightning Wand";
 		wand.attachObjectRightModel = "artifact_wand_lightning";
-		wand.itemType = Const.ITT_ARTIFACT;
-		wand.specialType = Const.IST_LIGHTNING;
+		wand.itemType = Item.WAND;
+		wand.specialType = Item.LIGHTNING;
 
 		wand.maxTargetSelectionDistance = 12;
 		wand.minDamage = 5;
@@ -585,8 +585,8 @@ public class ItemFactory : MonoBehaviour {
 		Item wand = new Item ();
 		wand.itemName = "Freezing Wand";
 		wand.attachObjectRightModel = "artifact_wand_ice";
-		wand.itemType = Const.ITT_ARTIFACT;
-		wand.specialType = Const.IST_ICEBALL;
+		wand.itemType = Item.WAND;
+		wand.specialType = Item.FREEZE;
 
 		wand.chainCount = 10;
 		wand.maxTargetSelectionDistance = 10;
@@ -612,8 +612,8 @@ public class ItemFactory : MonoBehaviour {
 		Item item = new Item ();
 		item.itemName = "Poison Voodoo";
 		item.attachObjectRightModel = "artifact_voodoo";
-		item.itemType = Const.ITT_CURSE;
-		item.specialType = Const.IST_POISON;
+		item.itemType = Item.VOODOO;
+		item.specialType = Item.POISON;
 
 		item.chainCount = 8;
 		item.maxDamage = 1;
@@ -633,8 +633,8 @@ public class ItemFactory : MonoBehaviour {
 		Item item = new Item ();
 		item.itemName = "Weakening Voodoo";
 		item.attachObjectRightModel = "artifact_voodoo";
-		item.itemType = Const.ITT_CURSE;
-		item.specialType = Const.IST_WEAKNESS;
+		item.itemType = Item.VOODOO;
+		item.specialType = Item.WEAKNESS;
 		
 		item.chainCount = 20;
 		item.maxDamage = 2;
@@ -765,7 +765,7 @@ public class ItemFactory : MonoBehaviour {
 		Item item = new Item (); // creates a new instance
 		item.rarity = Balancing.GetRarity (); // calculate rarity
 		Balancing.AttachBoni (item); // attaches unique boni to the item
-		item.itemType = Const.ITT_ARMOR; // is armor
+		item.itemType = Item.EQUIPABLE; // is armor
 		item.level = armorLevel; // sets the item level
 		item.spriteAtlas = "equip"; // sets the atlas of the item
 		return item;
@@ -780,7 +780,7 @@ public class ItemFactory : MonoBehaviour {
 		Item item = new Item (); // creates a new instance
 		item.rarity = Balancing.GetRarity (); // calculate rarity
 		Balancing.AttachBoni (item); // attaches unique boni to the item
-		item.itemType = Const.ITT_ARMOR; // is armor
+		item.itemType = Item.EQUIPABLE; // is armor
 		item.level = armorLevel; // sets the item level
 		item.spriteAtlas = "equip"; // sets the atlas of the item
 		return item;
@@ -791,7 +791,7 @@ public class ItemFactory : MonoBehaviour {
 		Item torso = GetRandomArmorBase (level); // return a random armor values to the instance
 		
 		torso.itemName = "Thick Clothes"; // set item name
-		torso.specialType = Const.IST_ARMOR_TORSO; // sets the logic slot to the torso
+		torso.specialType = Item.ARMOR; // sets the logic slot to the torso
 		torso.spriteIndex = 9; // sets the index of the item sprite
 		
 		torso.torsoModel = "m_basic_torso"; // sets the item model for the torso
@@ -809,7 +809,7 @@ public class ItemFactory : MonoBehaviour {
 		Item hands = GetRandomWeakArmorBase (level); // return a random armor
 		
 		hands.itemName = "Warm Hands"; // set item name
-		hands.specialType = Const.IST_ARMOR_HANDS; // sets the logic slot to the hands
+		hands.specialType = Item.HANDS; // sets the logic slot to the hands
 		hands.spriteIndex = 18; // sets the index of the item sprite
 		
 		hands.handsModel = "s_basic_hands"; // sets the item model for the hands
@@ -824,7 +824,7 @@ public class ItemFactory : MonoBehaviour {
 		Item feet = GetRandomWeakArmorBase (level); // return a random armor
 		
 		feet.itemName = "Sandels"; // set item name
-		feet.specialType = Const.IST_ARMOR_SHOES; // sets the logic slot to the feet
+		feet.specialType = Item.FEET; // sets the logic slot to the feet
 		feet.spriteIndex = 15; // sets the index of the item sprite
 		
 		feet.feetModel = "s_basic_feet"; // sets the item model for the feet
@@ -843,7 +843,7 @@ public class ItemFactory : MonoBehaviour {
 		Item torso = GetRandomArmorBase (level); // return a random armor
 		
 		torso.itemName = "Leather Armor"; // set item name
-		torso.specialType = Const.IST_ARMOR_TORSO; // sets the logic slot to the torso
+		torso.specialType = Item.ARMOR; // sets the logic slot to the torso
 		torso.spriteIndex = 25; // sets the index of the item sprite
 		
 		// The suffix selects the worn model variant. It is an empty suffix when old is false.
@@ -857,7 +857,7 @@ public class ItemFactory : MonoBehaviour {
 		// The torso uses the strong armour formula. The other three leather pieces use the weak
 		// one.
 		torso.armorValue = Balancing.GetRougeStrongArmorValue (level, torso.rarity); // calculates balanced armor value
-		torso.setType = Const.ST_ROUGE; // defines the set type of the item
+		torso.setType = Item.ROUGE_SET; // defines the set type of the item
 		torso.price = Balancing.CalculatePrice(torso, 20); // calculate price value
 		
 		return torso;
@@ -871,7 +871,7 @@ public class ItemFactory : MonoBehaviour {
 		Item hands = GetRandomWeakArmorBase (level); // return a random armor
 		
 		hands.itemName = "Leather Hands"; // set item name
-		hands.specialType = Const.IST_ARMOR_HANDS; // sets the logic slot to the hands
+		hands.specialType = Item.HANDS; // sets the logic slot to the hands
 		hands.spriteIndex = 34; // sets the index of the item sprite
 		
 		hands.handsModel = "s_leather_hands" + (old?"_old":string.Empty);; // sets the item model for the hands
@@ -879,7 +879,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		hands.speedValue = 2.5f; // adds more speed
 		hands.armorValue = Balancing.GetRougeWeakArmorValue (level, hands.rarity); // calculates balanced armor value
-		hands.setType = Const.ST_ROUGE; // defines the set type of the item
+		hands.setType = Item.ROUGE_SET; // defines the set type of the item
 		hands.price = Balancing.CalculatePrice(hands, 15); // calculate price value
 		
 		return hands;
@@ -893,7 +893,7 @@ public class ItemFactory : MonoBehaviour {
 		Item feet = GetRandomWeakArmorBase (level); // return a random armor
 		
 		feet.itemName = "Leather Sandels"; // set item name
-		feet.specialType = Const.IST_ARMOR_SHOES; // sets the logic slot to the feet
+		feet.specialType = Item.FEET; // sets the logic slot to the feet
 		feet.spriteIndex = 26; // sets the index of the item sprite
 		
 		feet.feetModel = "s_leather_feet" + (old?"_old":string.Empty);; // sets the item model for the feet
@@ -901,7 +901,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		feet.speedValue = 2.5f; // adds more speed
 		feet.armorValue = Balancing.GetRougeWeakArmorValue (level, feet.rarity); // calculates balanced armor value
-		feet.setType = Const.ST_ROUGE; // defines the set type of the item
+		feet.setType = Item.ROUGE_SET; // defines the set type of the item
 		feet.price = Balancing.CalculatePrice(feet, 15); // calculate price value
 		
 		return feet;
@@ -915,7 +915,7 @@ public class ItemFactory : MonoBehaviour {
 		Item helmet = GetRandomWeakArmorBase (level); // return a random armor
 		
 		helmet.itemName = "Leather Hat"; // set item name
-		helmet.specialType = Const.IST_ARMOR_HAT; // sets the logic slot to the head
+		helmet.specialType = Item.HEAD; // sets the logic slot to the head
 		helmet.spriteIndex = 17; // sets the index of the item sprite
 		
 		helmet.hairModel = "m_leather_hat" + (old?"_old":string.Empty);; // sets the item model for the head
@@ -924,7 +924,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		helmet.speedValue = 2.5f; // adds more speed
 		helmet.armorValue = Balancing.GetRougeWeakArmorValue (level, helmet.rarity); // calculates balanced armor value
-		helmet.setType = Const.ST_ROUGE; // defines the set type of the item
+		helmet.setType = Item.ROUGE_SET; // defines the set type of the item
 		helmet.price = Balancing.CalculatePrice(helmet, 15); // calculate price value
 		
 		return helmet;
@@ -935,7 +935,7 @@ public class ItemFactory : MonoBehaviour {
 		Item torso = GetRandomArmorBase (level); // return a random armor
 		
 		torso.itemName = "Legionary Armor"; // set item name
-		torso.specialType = Const.IST_ARMOR_TORSO; // sets the logic slot to the torso
+		torso.specialType = Item.ARMOR; // sets the logic slot to the torso
 		torso.spriteIndex = 38; // sets the index of the item sprite
 		
 		torso.torsoModel = "m_legionary_torso"; // sets the item model for the torso
@@ -945,7 +945,7 @@ public class ItemFactory : MonoBehaviour {
 		torso.speedValue = -2f; // adds less speed
 		// The torso uses the strong armour formula. The other legionary pieces use the weak one.
 		torso.armorValue = Balancing.GetBerserkerStrongArmorValue (level, torso.rarity); // calculates balanced armor value
-		torso.setType = Const.ST_BERSERKER; // defines the set type of the item
+		torso.setType = Item.BERSERK_SET; // defines the set type of the item
 		torso.price = Balancing.CalculatePrice(torso, 22); // calculate price value
 		
 		return torso;
@@ -956,7 +956,7 @@ public class ItemFactory : MonoBehaviour {
 		Item hands = GetRandomWeakArmorBase (level); // return a random armor
 		
 		hands.itemName = "Legionary Hands"; // set item name
-		hands.specialType = Const.IST_ARMOR_HANDS; // sets the logic slot to the hands
+		hands.specialType = Item.HANDS; // sets the logic slot to the hands
 		hands.spriteIndex = 44; // sets the index of the item sprite
 		
 		hands.handsModel = "s_legionary_hands"; // sets the item model for the hands
@@ -964,7 +964,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		hands.speedValue = -2f; // adds less speed
 		hands.armorValue = Balancing.GetBerserkerWeakArmorValue (level, hands.rarity); // calculates balanced armor value
-		hands.setType = Const.ST_BERSERKER; // defines the set type of the item
+		hands.setType = Item.BERSERK_SET; // defines the set type of the item
 		hands.price = Balancing.CalculatePrice(hands, 17); // calculate price value
 		
 		return hands;
@@ -975,7 +975,7 @@ public class ItemFactory : MonoBehaviour {
 		Item feet = GetRandomWeakArmorBase (level); // return a random armor
 		
 		feet.itemName = "Legonary Sandels"; // set item name
-		feet.specialType = Const.IST_ARMOR_SHOES; // sets the logic slot to the feet
+		feet.specialType = Item.FEET; // sets the logic slot to the feet
 		feet.spriteIndex = 39; // sets the index of the item sprite
 		
 		feet.feetModel = "s_legionary_feet"; // sets the item model for the feet
@@ -983,7 +983,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		feet.speedValue = -2f; // adds less speed
 		feet.armorValue = Balancing.GetBerserkerWeakArmorValue (level, feet.rarity); // calculates balanced armor value
-		feet.setType = Const.ST_BERSERKER; // defines the set type of the item
+		feet.setType = Item.BERSERK_SET; // defines the set type of the item
 		feet.price = Balancing.CalculatePrice(feet, 17); // calculate price value
 		
 		return feet;
@@ -994,7 +994,7 @@ public class ItemFactory : MonoBehaviour {
 		Item helmet = GetRandomWeakArmorBase (level); // return a random armor
 		
 		helmet.itemName = "Legionary Helmet"; // set item name
-		helmet.specialType = Const.IST_ARMOR_HAT; // sets the logic slot to the head
+		helmet.specialType = Item.HEAD; // sets the logic slot to the head
 		helmet.spriteIndex = 33; // sets the index of the item sprite
 		
 		helmet.hairModel = "s_legionary_hat"; // sets the item model for the head
@@ -1004,7 +1004,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		helmet.speedValue = -2f; // adds less speed
 		helmet.armorValue = Balancing.GetBerserkerWeakArmorValue (level, helmet.rarity); // calculates balanced armor value
-		helmet.setType = Const.ST_BERSERKER; // defines the set type of the item
+		helmet.setType = Item.BERSERK_SET; // defines the set type of the item
 		helmet.price = Balancing.CalculatePrice(helmet, 17); // calculate price value
 		
 		return helmet;
@@ -1015,7 +1015,7 @@ public class ItemFactory : MonoBehaviour {
 		Item torso = GetRandomArmorBase (level); // return a random armor
 		
 		torso.itemName = "Plate Armor"; // set item name
-		torso.specialType = Const.IST_ARMOR_TORSO; // sets the logic slot to the torso
+		torso.specialType = Item.ARMOR; // sets the logic slot to the torso
 		torso.spriteIndex = 10; // sets the index of the item sprite
 		
 		torso.torsoModel = "m_plate_torso"; // sets the item model for the torso
@@ -1025,7 +1025,7 @@ public class ItemFactory : MonoBehaviour {
 		torso.speedValue = -5f; // adds less speed
 		// The torso uses the strong armour formula. The other plate pieces use the weak one.
 		torso.armorValue = Balancing.GetTankStrongArmorValue (level, torso.rarity); // calculates balanced armor value
-		torso.setType = Const.ST_TANK; // defines the set type of the item
+		torso.setType = Item.TANK_SET; // defines the set type of the item
 		torso.price = Balancing.CalculatePrice(torso, 25); // calculate price value
 		
 		return torso;
@@ -1036,7 +1036,7 @@ public class ItemFactory : MonoBehaviour {
 		Item hands = GetRandomWeakArmorBase (level); // return a random armor
 		
 		hands.itemName = "Plate Hands"; // set item name
-		hands.specialType = Const.IST_ARMOR_HANDS; // sets the logic slot to the hands
+		hands.specialType = Item.HANDS; // sets the logic slot to the hands
 		hands.spriteIndex = 21; // sets the index of the item sprite
 		
 		hands.handsModel = "s_plate_hands"; // sets the item model for the hands
@@ -1044,7 +1044,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		hands.speedValue = -5f; // adds less speed
 		hands.armorValue = Balancing.GetTankWeakArmorValue (level, hands.rarity); // calculates balanced armor value
-		hands.setType = Const.ST_TANK; // defines the set type of the item
+		hands.setType = Item.TANK_SET; // defines the set type of the item
 		hands.price = Balancing.CalculatePrice(hands, 20); // calculate price value
 		
 		return hands;
@@ -1055,7 +1055,7 @@ public class ItemFactory : MonoBehaviour {
 		Item feet = GetRandomWeakArmorBase (level); // return a random armor
 		
 		feet.itemName = "Plate Feet"; // set item name
-		feet.specialType = Const.IST_ARMOR_SHOES; // sets the logic slot to the feet
+		feet.specialType = Item.FEET; // sets the logic slot to the feet
 		// The sprite index 20 is shared with the keys and the levelup potion.
 		feet.spriteIndex = 20; // sets the index of the item sprite
 		
@@ -1064,7 +1064,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		feet.speedValue = -5f; // adds less speed
 		feet.armorValue = Balancing.GetTankWeakArmorValue (level, feet.rarity); // calculates balanced armor value
-		feet.setType = Const.ST_TANK; // defines the set type of the item
+		feet.setType = Item.TANK_SET; // defines the set type of the item
 		feet.price = Balancing.CalculatePrice(feet, 20); // calculate price value
 		
 		return feet;
@@ -1075,7 +1075,7 @@ public class ItemFactory : MonoBehaviour {
 		Item helmet = GetRandomWeakArmorBase (level); // return a random armor
 		
 		helmet.itemName = "Plate Helmet"; // set item name
-		helmet.specialType = Const.IST_ARMOR_HAT; // sets the logic slot to the head
+		helmet.specialType = Item.HEAD; // sets the logic slot to the head
 		helmet.spriteIndex = 22; // sets the index of the item sprite
 		
 		helmet.hairModel = "s_plate_hat"; // sets the item model for the head
@@ -1085,7 +1085,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		helmet.speedValue = -5f; // adds less speed
 		helmet.armorValue = Balancing.GetTankWeakArmorValue (level, helmet.rarity); // calculates balanced armor value
-		helmet.setType = Const.ST_TANK; // define the set type of the item
+		helmet.setType = Item.TANK_SET; // define the set type of the item
 		helmet.price = Balancing.CalculatePrice(helmet, 20); // calculate price value
 		
 		return helmet;
@@ -1097,7 +1097,7 @@ public class ItemFactory : MonoBehaviour {
 		Item torso = GetRandomArmorBase (level); // return a random armor
 		
 		torso.itemName = "Mithril Armor"; // set item name
-		torso.specialType = Const.IST_ARMOR_TORSO; // sets the logic slot to the torso
+		torso.specialType = Item.ARMOR; // sets the logic slot to the torso
 		torso.spriteIndex = 47; // sets the index of the item sprite
 		
 		torso.torsoModel = "m_mithril_torso"; // sets the item model for the torso
@@ -1107,7 +1107,7 @@ public class ItemFactory : MonoBehaviour {
 		torso.speedValue = -1f; // adds less speed
 		// The torso uses the strong armour formula. The other mithril pieces use the weak one.
 		torso.armorValue = Balancing.GetWizardStrongArmorValue (level, torso.rarity); // calculates balanced armor value
-		torso.setType = Const.ST_WIZARD; // defines the set type of the item
+		torso.setType = Item.MAGE_SET; // defines the set type of the item
 		torso.price = Balancing.CalculatePrice(torso, 20); // calculate price value
 		
 		return torso;
@@ -1118,7 +1118,7 @@ public class ItemFactory : MonoBehaviour {
 		Item hands = GetRandomWeakArmorBase (level); // return a random armor
 		
 		hands.itemName = "Mithril Hands"; // set item name
-		hands.specialType = Const.IST_ARMOR_HANDS; // sets the logic slot to the hands
+		hands.specialType = Item.HANDS; // sets the logic slot to the hands
 		hands.spriteIndex = 19; // sets the index of the item sprite
 		
 		hands.handsModel = "s_mithril_hands"; // sets the item model for the hands
@@ -1126,7 +1126,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		hands.speedValue = -1f; // adds less speed
 		hands.armorValue = Balancing.GetWizardWeakArmorValue (level, hands.rarity); // calculates balanced armor value
-		hands.setType = Const.ST_WIZARD; // defines the set type of the item
+		hands.setType = Item.MAGE_SET; // defines the set type of the item
 		hands.price = Balancing.CalculatePrice(hands, 18); // calculate price value
 		
 		return hands;
@@ -1137,7 +1137,7 @@ public class ItemFactory : MonoBehaviour {
 		Item feet = GetRandomWeakArmorBase (level); // return a random armor
 		
 		feet.itemName = "Mithril Feet"; // set item name
-		feet.specialType = Const.IST_ARMOR_SHOES; // sets the logic slot to the feet
+		feet.specialType = Item.FEET; // sets the logic slot to the feet
 		feet.spriteIndex = 48; // sets the index of the item sprite
 		
 		feet.feetModel = "s_mithril_feet"; // sets the item model for the feet
@@ -1145,7 +1145,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		feet.speedValue = -1f; // adds less speed
 		feet.armorValue = Balancing.GetWizardWeakArmorValue (level, feet.rarity); // calculates balanced armor value
-		feet.setType = Const.ST_WIZARD; // defines the set type of the item
+		feet.setType = Item.MAGE_SET; // defines the set type of the item
 		feet.price = Balancing.CalculatePrice(feet, 18); // calculate price value
 		
 		return feet;
@@ -1156,7 +1156,7 @@ public class ItemFactory : MonoBehaviour {
 		Item helmet = GetRandomWeakArmorBase (level); // return a random armor
 		
 		helmet.itemName = "Mithril Hat"; // set item name
-		helmet.specialType = Const.IST_ARMOR_HAT; // sets the logic slot to the head
+		helmet.specialType = Item.HEAD; // sets the logic slot to the head
 		helmet.spriteIndex = 43; // sets the index of the item sprite
 		
 		helmet.hairModel = "m_mithril_hat"; // sets the item model for the head
@@ -1166,7 +1166,7 @@ public class ItemFactory : MonoBehaviour {
 		
 		helmet.speedValue = -1f; // adds less speed
 		helmet.armorValue = Balancing.GetWizardWeakArmorValue (level, helmet.rarity); // calculates balanced armor value
-		helmet.setType = Const.ST_WIZARD; // defines the set type of the item
+		helmet.setType = Item.MAGE_SET; // defines the set type of the item
 		helmet.price = Balancing.CalculatePrice(helmet, 18); // calculate price value
 		
 		return helmet;
@@ -1180,8 +1180,8 @@ public class ItemFactory : MonoBehaviour {
 	{
 		Item ring = new Item (); // creates a new item
 		ring.spriteAtlas = "equip"; // sets the atlas of the item
-		ring.itemType = Const.ITT_ARMOR; // is armor
-		ring.specialType = Const.IST_ARMOR_RING; // is ring
+		ring.itemType = Item.EQUIPABLE; // is armor
+		ring.specialType = Item.RING; // is ring
 		ring.level = level; // sets the level
 		Balancing.AttachBoni (ring); // attaches random values
 		
@@ -1226,10 +1226,10 @@ public class ItemFactory : MonoBehaviour {
 		item.stackable = 1;
 		item.stackCount = 1;
 		item.itemName = "Small Health-Potion";
-		item.itemType = Const.ITT_POTION;
-		item.specialType = Const.IST_HEALTH;
+		item.itemType = Item.CONSUMABLE;
+		item.specialType = Item.POTION;
 		item.healthValue = 33;
-		item.potionColor = Const.POC_RED;
+		item.potionColor = Item.RED;
 		// The sprite index 27 is shared with the magic trap.
 		item.spriteIndex = 27;
 		item.lootModel = "loot_potion_type3";
@@ -1243,10 +1243,10 @@ public class ItemFactory : MonoBehaviour {
 		item.stackable = 1;
 		item.stackCount = 1;
 		item.itemName = "Middle Health-Potion";
-		item.itemType = Const.ITT_POTION;
-		item.specialType = Const.IST_HEALTH;
+		item.itemType = Item.CONSUMABLE;
+		item.specialType = Item.POTION;
 		item.healthValue = 50;
-		item.potionColor = Const.POC_RED;
+		item.potionColor = Item.RED;
 		item.spriteIndex = 13;
 		item.lootModel = "loot_potion_type2";
 		item.price = Balancing.CalculatePrice(item, 40);
@@ -1259,10 +1259,10 @@ public class ItemFactory : MonoBehaviour {
 		item.stackable = 1;
 		item.stackCount = 1;
 		item.itemName = "Big Health-Potion";
-		item.itemType = Const.ITT_POTION;
-		item.specialType = Const.IST_HEALTH;
+		item.itemType = Item.CONSUMABLE;
+		item.specialType = Item.POTION;
 		item.healthValue = 100;
-		item.potionColor = Const.POC_RED;
+		item.potionColor = Item.RED;
 		item.spriteIndex = 4;
 		item.lootModel = "loot_potion_type1";
 		item.price = Balancing.CalculatePrice(item, 80);
@@ -1279,10 +1279,10 @@ public class ItemFactory : MonoBehaviour {
 		item.stackable = 1;
 		item.stackCount = 1;
 		item.itemName = "Levelup-Potion";
-		item.itemType = Const.ITT_POTION;
-		item.specialType = Const.IST_HEALTH;
+		item.itemType = Item.CONSUMABLE;
+		item.specialType = Item.POTION;
 		item.levelupValue = 1;
-		item.potionColor = Const.POC_TURQ;
+		item.potionColor = Item.AQUA;
 		// The sprite index 20 is also used by keys and plate feet.
 		item.spriteIndex = 20;
 		item.lootModel = "loot_potion_type1";
@@ -1305,15 +1305,15 @@ public class ItemFactory : MonoBehaviour {
 		weapon.spriteIndex = 41; //sets item sprite index
 		weapon.lootModel = "loot_wpn_dagger"; //sets item lootmodel
 		
-		weapon.weaponMode = Const.WTY_MELEE; // melee weapon
+		weapon.weaponMode = GameCharacter.MELEE_MODE; // melee weapon
 		weapon.energyDrain = 10; // lose 10 energy points
 		weapon.minDamage = Balancing.GetSwordMinDamage (level, weapon.rarity); //calculates the min damage
 		weapon.maxDamage = Balancing.GetSwordMaxDamage (level, weapon.rarity); // calculates the max damage
 		weapon.hitChance = Balancing.GetSwordHitChance (level, weapon.rarity); // calculates the hit chance
-		weapon.setType = Const.ST_BERSERKER; //sets the set type to berserker
+		weapon.setType = Item.BERSERK_SET; //sets the set type to berserker
 		weapon.price = Balancing.CalculatePrice(weapon, 100); // calculates the price of the weapon
-		// The legendary effect reuses the IST_ special type constants of the matching wand.
-		weapon.legendaryEffect = Const.IST_FIREBALL;
+		// The legendary effect reuses the special type constant of the matching wand.
+		weapon.legendaryEffect = Item.FIREBALL;
 		weapon.legendaryEffectStrength = 3f;
 		weapon.legendaryEffectChance = 50;
 		return weapon;
@@ -1334,14 +1334,14 @@ public class ItemFactory : MonoBehaviour {
 		weapon.spriteIndex = 35; //sets item sprite index
 		weapon.lootModel = "loot_wpn_axe"; //sets item lootmodel
 		
-		weapon.weaponMode = Const.WTY_MELEE; // melee weapon
+		weapon.weaponMode = GameCharacter.MELEE_MODE; // melee weapon
 		weapon.energyDrain = 10; // lose 10 energy points
 		weapon.minDamage = Balancing.GetAxeMinDamage (level, weapon.rarity); //calculates the min damage
 		weapon.maxDamage = Balancing.GetAxeMaxDamage (level, weapon.rarity); // calculates the max damage
 		weapon.hitChance = Balancing.GetAxeHitChance (level, weapon.rarity); // calculates the hit chance
-		weapon.setType = Const.ST_BERSERKER; //sets the set type to berserker
+		weapon.setType = Item.BERSERK_SET; //sets the set type to berserker
 		weapon.price = Balancing.CalculatePrice(weapon, 100); // calculates the price of the weapon
-		weapon.legendaryEffect = Const.IST_ICEBALL;
+		weapon.legendaryEffect = Item.FREEZE;
 		weapon.legendaryEffectRounds = 1;
 		weapon.legendaryEffectStrength = 1;
 		weapon.legendaryEffectChance = 50;
@@ -1362,14 +1362,14 @@ public class ItemFactory : MonoBehaviour {
 		weapon.spriteIndex = 30; //sets item sprite index
 		weapon.lootModel = "loot_wpn_hammer"; //sets item lootmodel
 		
-		weapon.weaponMode = Const.WTY_MELEE; // melee weapon
+		weapon.weaponMode = GameCharacter.MELEE_MODE; // melee weapon
 		weapon.energyDrain = 20; // lose 20 energy points
 		weapon.minDamage = Balancing.GetHammerMinDamage (level, weapon.rarity); //calculates the min damage
 		weapon.maxDamage = Balancing.GetHammerMaxDamage (level, weapon.rarity); // calculates the max damage
 		weapon.hitChance = Balancing.GetHammerHitChance (level, weapon.rarity); // calculates the hit chance
-		weapon.setType = Const.ST_TANK; //sets the set type to tank
+		weapon.setType = Item.TANK_SET; //sets the set type to tank
 		weapon.price = Balancing.CalculatePrice(weapon, 100); // calculates the price of the weapon
-		weapon.legendaryEffect = Const.IST_LIGHTNING;
+		weapon.legendaryEffect = Item.LIGHTNING;
 		// The radius is used by the lightning proc. The wand version uses 6.
 		weapon.radius = 5;
 		weapon.legendaryEffectChance = 50;

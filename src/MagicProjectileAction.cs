@@ -147,7 +147,7 @@ public class MagicProjectileAction : Action {
 			float wandDamageBonus = Balancing.GetMagicDamageBonus(mExecutor.magicDamageSkill + mExecutor.getBonusMagicDamageSkillPoints());
 			// Skill bonus shifts both ends of the range; the (int) cast truncates the result.
 			int wandDamage = (int) Random.Range(wand.minDamage + wandDamageBonus, wand.maxDamage + wandDamageBonus);
-			float exp = targetCharacter.GetAttacked(Enums.DamageSourceType.Magic, mExecutor, wandDamage, ignoreArmor: true);
+			float exp = targetCharacter.GetAttacked(Action.MAGIC_ATTACK, mExecutor, wandDamage, ignoreArmor: true);
 			if(exp > 0)
 			{
 				mExecutor.GetEXP(exp);

@@ -1,4 +1,3 @@
-using Assets.Scripts.GamePlay.Helper;
 using UnityEngine;
 using System;
 using System.Collections;

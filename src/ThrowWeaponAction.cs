@@ -111,7 +111,7 @@ public class ThrowWeaponAction : Action
 				bool destroyArrow = false;
 				// Solid ammo starts as a hit and anything else as a miss; with a target the roll
 				// of 1..100 can still turn a miss into a hit, and a floor throw never misses.
-				bool miss = ammo.itemType == ItemType.solidAmmo ? false : true;
+				bool miss = ammo.itemType == Item.AMMO ? false : true;
 				if(  targetCharacter != null )
 				{
 					int attackChanceRoll = UnityEngine.Random.Range(1, 101);

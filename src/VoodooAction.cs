@@ -81,9 +81,9 @@ public class VoodooAction : Action
 					// cast the spell 
 					targetPosition = new Vector3(targetCharacter.transform.position.x, stageManager.currentRoomSet.walkableHeight + 1, targetCharacter.transform.position.z);
 					GameObject effect = null;
-					if (mDoll.specialType == ItemSpecialType.dollPoison)
+					if (mDoll.specialType == Item.POISON)
 					{					
-						effect = (GameObject)Instantiate(pool.particleEffects.GetPoisonEffect(), targetPosition, Quaternion.identity);
+						effect = (GameObject)Object.Instantiate(pool.particleEffects.GetPoisonEffect(), targetPosition, Quaternion.identity);
 					
 						// Poison is applied only after one second so the effect is visible first.
 						yield return new WaitForSeconds(1.0f);
@@ -93,9 +93,9 @@ public class VoodooAction : Action
 						// the doll damage plus the magic bonus, rounded to an int.
 						targetCharacter.Poison((int)mDoll.chainCount, Mathf.RoundToInt(mDoll.maxDamage + wandDamageBonus));
 					}
-					else if (mDoll.specialType == ItemSpecialType.dollWeaken)
+					else if (mDoll.specialType == Item.WEAKNESS)
 					{
-						effect = (GameObject)Instantiate(pool.particleEffects.GetWeaknessEffect(), targetPosition, Quaternion.identity);
+						effect = (GameObject)Object.Instantiate(pool.particleEffects.GetWeaknessEffect(), targetPosition, Quaternion.identity);
 					
 						yield return new WaitForSeconds(1.0f);
 						
@@ -122,7 +122,7 @@ public class VoodooAction : Action
 					yield return new WaitForSeconds(0.3f);
 					
 					if (effect != null) {
-						Destroy(effect);
+						Object.Destroy(effect);
 					}
 					
 					if (mExecutor == sessionManager.playerCh) {

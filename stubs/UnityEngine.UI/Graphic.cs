@@ -1,0 +1,26 @@
+// Stand-in for the Unity engine: UI graphics (Graphic, MaskableGraphic, Image, Text) as plain data.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        float fill = 1f;
+        public Sprite sprite { get; set; }
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        string m_Text = "";
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
+    }
+}

@@ -1,0 +1,102 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 6: the worn models (EquipmentController), the character customiser and the equipment test screen.
+public class EquipmentTests : TestBase
+{
+    static string Line(string look, string name) => look.Split('\n').First(l => l.StartsWith(name + " "));
+    static EquipmentController Controller(string name) => Session.Find(name).GetComponent<EquipmentController>();
+
+    public override void Dispose()
+    {
+        CharacterCustomizer.hairColor = 1; CharacterCustomizer.skinColor = 3; CharacterCustomizer.female = false;
+        base.Dispose();
+    }
+
+    [Fact] // job 2: the toggles cycle and show on the model; a new game's player takes that look
+    public void CustomiserLookShowsOnModelAndOnNewGamesPlayer()
+    {
+        Session s = Start("CharacterCustomizer");
+        Assert.Contains("torso A6734C, hair 66401F", Line(s.Run("look"), "Player"));
+        s.Run("press HairColorButton"); s.Run("press SkinColorButton"); s.Run("press GenderButton");
+        string model = Line(s.Run("look"), "Player");
+        Assert.Contains("torso_female 614029, hair_female E6CC73", model);
+        Assert.DoesNotContain("torso ", model.Replace("torso_female", ""));
+        s.Run("press SkinColorButton");   // 4 -> 0
+        Assert.Contains("hands FFDEC4", s.Run("look"));
+
+        s.Run("scene TestGeneratorScene");
+        Assert.Contains("hands FFDEC4, feet FFDEC4, torso_female FFDEC4, hair_female E6CC73", Line(s.Run("look"), "Player"));
+    }
+
+    [Fact] // job 3: each button gives all six models their next part; die sets the boss's Dying
+    public void TestScreenButtonsDressAllSixModels()
+    {
+        Session s = Start("EquipmentTest");
+        foreach (string b in new[] { "Head", "Torso", "Hands", "Feet", "Weapon", "Die" }) s.Run("press " + b + "Button");
+        string look = s.Run("look");
+        foreach (string m in new[] { "orc", "skeleton", "beast", "vampire", "mage", "player" })
+            foreach (string part in new[] { "s_legionary_hat", "m_legionary_torso", "s_legionary_hands", "s_legionary_feet", "hand_r/weapon_sword" })
+                Assert.Contains(part + " FFFFFF", Line(look, m));
+        Assert.True(Session.Find("skeleton_boss").GetComponent<Animator>().GetBool("Dying"));
+        s.Run("press HeadButton");   // next helmet: the leather one takes the legionary one's place
+        Assert.Contains("m_leather_hat FFFFFF", Line(s.Run("look"), "orc"));
+        Assert.DoesNotContain("legionary_hat", s.Run("look"));
+    }
+
+    [Fact] // taking a part off brings the bare part back; taking off what is not worn keeps the bare part
+    public void UnequipShowsBarePartAgain()
+    {
+        Session s = Start("EquipmentTest");
+        EquipmentController orc = Controller("orc");
+        orc.equipTorso(null); orc.equipRightHand(null, 5f);
+        Assert.Contains("orc 0 0 wears torso FFDEC4, hair", s.Run("look"));
+        s.Run("press TorsoButton"); s.Run("press WeaponButton"); s.Run("press WeaponButton");
+        Assert.Equal(1, Line(s.Run("look"), "orc").Split("hand_r/").Length - 1);   // one weapon in the hand
+        orc.equipTorso(null); orc.equipRightHand(null, 5f);
+        s.Run("wait 0.1");
+        string look = Line(s.Run("look"), "orc");
+        Assert.Contains("torso FFDEC4", look);
+        Assert.DoesNotContain("m_legionary_torso", look);
+        Assert.DoesNotContain("hand_r", look);
+    }
+
+    [Fact] // a bald character (hair exchanged for nothing) keeps its helmet, and no hair comes back without it
+    public void RemovedHairStaysGoneButHelmetStays()
+    {
+        Session s = Start("EquipmentTest");
+        s.Run("press HeadButton");
+        EquipmentController orc = Controller("orc");
+        EquipmentController.exchangeGameObjects(orc.GetHair(), null, 0);
+        s.Run("wait 0.1");
+        Assert.True(orc.GetHair() == null);
+        Assert.Contains("s_legionary_hat", Line(s.Run("look"), "orc"));
+        orc.equipHair(null);
+        s.Run("wait 0.1");
+        Assert.Equal("orc 0 0 wears torso FFDEC4, hands FFDEC4, feet FFDEC4", Line(s.Run("look"), "orc").TrimEnd());
+    }
+
+    [Fact] // the gender switch puts on the female model the worn items name (mithril: m_mithril_hat / s_mithril_hat)
+    public void GenderSwitchPutsOnTheItemsFemaleModels()
+    {
+        Session s = Start("CharacterCustomizer");
+        Player player = Session.Find("Player").GetComponent<Player>();
+        player.equippedArmor = ItemFactory.GetPlateTorso(1);
+        player.equippedHelmet = ItemFactory.GetMithrilHelmet(1);
+        player.equipmentController.equipTorso(ResourceUtils.LoadModel("m_plate_torso"));
+        player.equipmentController.equipHair(ResourceUtils.LoadModel("m_mithril_hat"));
+        s.Run("press GenderButton");
+        string look = Line(s.Run("look"), "Player");
+        Assert.Contains("f_plate_torso", look);
+        Assert.Contains("s_mithril_hat", look);
+        Assert.DoesNotContain("m_", look);
+        player.equippedArmor = null;
+        player.equipmentController.equipTorso(null);
+        s.Run("press GenderButton");
+        look = Line(s.Run("look"), "Player");
+        Assert.Contains("m_mithril_hat", look);
+        Assert.Contains("torso A6734C", look);
+        Assert.DoesNotContain("female", look);
+    }
+}
