@@ -53,6 +53,7 @@ public static class DungeonScene
         player.health = player.maxHealth = 100;
         player.maxExp = 12;
         player.level = 1;
+        player.hasHair = true;
         player.speed = 100;
         player.sessionManager = session;
         player.dungeonTerrain = terrain;
@@ -66,7 +67,7 @@ public static class DungeonScene
         Obj("EventSystem").AddComponent<EventSystem>();
         Canvas canvas = Canvas("Canvas");
         Transform ui = canvas.transform;
-        BuildHud(ui, session, player, switcher, stage);
+        BuildHud(ui, session, player, switcher, stage, toggle);
         GameObject loading = Obj("LoadingCanvas", ui);
         Image progress = Image("ProgressBar", loading.transform);
         Text loadingText = Text("LoadingText", loading.transform);
@@ -87,7 +88,7 @@ public static class DungeonScene
         session.dungeonGenerator = generator;
         session.enemyFactory = enemyFactory;
         session.npcFactory = npcFactory;
-        session.statistics = ScriptableObject.CreateInstance<Statistics>();
+        session.statistics = GameStatistics;
 
         terrain.chunkFab = chunkFab;
         GameObject preview = Obj("DestinationPreview");
@@ -131,8 +132,9 @@ public static class DungeonScene
         pool.crossbowAmmo = Prefab("bolt");
         pool.shurikenAmmo = Prefab("shuriken");
         pool.bombAmmo = Prefab("bomb");
-        pool.bearTrapAmmo = Model("bear_trap", Vector3.zero, Vector3.one);
-        pool.magicTrapAmmo = Model("magic_trap", Vector3.zero, Vector3.one);
+        pool.bearTrapAmmo = Prefab("bear_trap");
+        pool.magicTrapAmmo = Prefab("magic_trap");
+        foreach (GameObject trap in new[] { pool.bearTrapAmmo, pool.magicTrapAmmo }) { trap.AddComponent<MeshRenderer>(); trap.AddComponent<Animator>(); }
         pool.magicTrapAmmo.AddComponent<MagicTrap>().animator = pool.magicTrapAmmo.GetComponent<Animator>();
 
         effects.bombExplosion = Prefab("BombExplosion");
@@ -203,7 +205,7 @@ public static class DungeonScene
 
     /// <summary>The HUD: bars, the fight button with the enemy count, loot pickup, skip turn, map, stage
     /// title and the game-over canvas; buttons call what the inspector named.</summary>
-    static void BuildHud(Transform ui, SessionManager session, Player player, CameraSwitcher switcher, StageManager stage)
+    static void BuildHud(Transform ui, SessionManager session, Player player, CameraSwitcher switcher, StageManager stage, GeneratorToggle toggle)
     {
         GameObject hud = Obj("HUD", ui);
         player.HUD = hud;
@@ -215,8 +217,11 @@ public static class DungeonScene
         player.lootPickupButton = Button("LootButton", hud.transform, player.PickUpNearbyLoot);
         player.lootIconSprite = Image("LootIcon", player.lootPickupButton.transform);
         player.lootPickupCount = Text("LootCount", player.lootPickupButton.transform);
+        player.lootPickupButton.gameObject.SetActive(false);
         Button("SkipButton", hud.transform, player.WaitOneTurn);
         Button("MapButton", hud.transform, switcher.SwitchCamera);
+        Button("GenerateButton", ui, toggle.ToggleGeneration);
+        Button("EditorButton", ui, toggle.StartEditor);
         stage.stageTitle = Text("StageTitle", ui);
         stage.stageTitle.gameObject.SetActive(false);
 
@@ -230,8 +235,6 @@ public static class DungeonScene
     /// Image whose being active means "menu open" (SessionManager.inventorySprite).</summary>
     static Image BuildPlayerMenu(Transform ui, SessionManager session, Player player)
     {
-        Image menu = Image("PlayerMenu", ui);
-        menu.gameObject.SetActive(false);
-        return menu;
+        return PlayerMenu.Build(ui, session, player);
     }
 }

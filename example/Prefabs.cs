@@ -13,6 +13,9 @@ public static class Prefabs
     public const int IgnoreRaycast = 2;
     static readonly List<GameObject> prefabs = new List<GameObject>();
 
+    /// <summary>The game's Statistics asset, shared by every scene of a program run (made by Session).</summary>
+    public static Statistics GameStatistics;
+
     /// <summary>A scene object named NAME (local position POS under PARENT).</summary>
     public static GameObject Obj(string name, Transform parent = null, Vector3 pos = default(Vector3))
     {
@@ -46,11 +49,11 @@ public static class Prefabs
     }
 
     /// <summary>A blank model registered under NAME with a box collider of SIZE centred at CENTER
-    /// (on a child called "collider" when onChild, as the chest models have).</summary>
+    /// (on a child of the same name when onChild, as the chest models have).</summary>
     public static GameObject Model(string name, Vector3 center, Vector3 size, bool onChild = false)
     {
         GameObject go = Prefab(name, name);
-        GameObject body = onChild ? Obj("collider", go.transform) : go;
+        GameObject body = onChild ? Obj(name, go.transform) : go;
         BoxCollider box = body.AddComponent<BoxCollider>();
         box.center = center;
         box.size = size;

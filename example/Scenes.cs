@@ -9,5 +9,9 @@ public static class Scenes
         SceneManager.RegisterScene("CharacterCustomizer", CharacterCustomizerScene.Build);
         SceneManager.RegisterScene("EquipmentTest", EquipmentTestScene.Build);
         SceneManager.RegisterScene("BlockWorld", BlockWorldScene.Build);
+        SceneManager.RegisterScene("Shop", ShopScene.Build);
+        SceneManager.RegisterScene("Statistics", StatisticsScene.Build);
+        SceneManager.RegisterScene("Achievements", AchievementsScene.Build);
+        SceneManager.RegisterScene("RoomExport", RoomExportScene.Build);
     }
 }

@@ -20,7 +20,7 @@ public class Session
 
     static Session() { Scenes.Register(); }
 
-    readonly Dictionary<Text, string> shownTexts = new Dictionary<Text, string>();
+    Dictionary<Text, string> shownTexts = new Dictionary<Text, string>();
 
     /// <summary>What starting the scene printed.</summary>
     public string StartOutput { get; }
@@ -29,6 +29,7 @@ public class Session
     {
         Application.platform = RuntimePlatform.WindowsPlayer;
         EngineHost.Reset();
+        Prefabs.GameStatistics = ScriptableObject.CreateInstance<Statistics>();
         StartOutput = Capture(() => { SceneManager.LoadScene(scene); RunUntilIdle(); });
     }
 
@@ -99,7 +100,7 @@ public class Session
             case "drag-world":
             {
                 float x1 = F(a[1]), z1 = F(a[2]), x2 = F(a[3]), z2 = F(a[4]);
-                MouseAt(x1, z1);
+                MouseAt(x1, z1); Frame();
                 Input.SetMouseButton(0, true); Frame();
                 for (int i = 1; i <= 5; i++) { MouseAt(x1 + (x2 - x1) * i / 5f, z1 + (z2 - z1) * i / 5f); Frame(); }
                 Input.SetMouseButton(0, false); Frame();
@@ -116,11 +117,13 @@ public class Session
             case "type":
             {
                 GameObject go = Ui(a[1]);
-                InputField field = go != null ? go.GetComponent<InputField>() : null;
-                if (go != null && field == null) Say("not an input field: " + a[1]);
-                if (field == null) return;
-                int at = line.IndexOf(a[1], line.IndexOf(' ')) + a[1].Length;
-                field.text = line.Substring(at).Trim();
+                if (go == null) return;
+                string text = line.Substring(line.IndexOf(a[1], line.IndexOf(' ')) + a[1].Length).Trim();
+                InputField field = go.GetComponent<InputField>();
+                Slider slider = go.GetComponent<Slider>();
+                if (field != null) field.text = text;
+                else if (slider != null) slider.value = F(text);
+                else { Say("not an input field or slider: " + a[1]); return; }
                 Frame();
                 break;
             }
@@ -129,7 +132,6 @@ public class Session
                 break;
             case "scene":
                 SceneManager.LoadScene(a[1]);
-                shownTexts.Clear();
                 break;
             case "look":
                 Look();
@@ -160,8 +162,8 @@ public class Session
         }
     }
 
-    // Runs frames until nothing is pending for a few frames in a row: no coroutine or one-shot Invoke,
-    // nobody walking, and the player (if any) waits for input with no action queued. Capped.
+    // Runs frames until the game waits for input a few frames in a row: no coroutine or one-shot Invoke
+    // pending, no character in the middle of an action, and the player (if any) able to act with nothing queued.
     void RunUntilIdle()
     {
         int quiet = 0;
@@ -176,28 +178,28 @@ public class Session
     {
         if (EngineHost.PendingWork != 0) return false;
         foreach (GameObject go in EngineHost.AllGameObjects)
-            if (go != null && go.activeInHierarchy && go.GetComponent<PathfindingAI>() is PathfindingAI ai && !ai.idle) return false;
+            if (go != null && go.activeInHierarchy && go.GetComponent<GameCharacter>() is GameCharacter c && !c.isIdle) return false;
         Player p = SessionManager.playerCharacter;
-        return p == null || !p.gameObject.activeInHierarchy || p.isDead
-            || (p.mNextAction == null && p.isIdle && p.energyLevel >= Action.mCost);
+        return p == null || !p.gameObject.activeInHierarchy || p.isDead || (p.mNextAction == null && p.energyLevel >= Action.mCost);
     }
 
+    // One frame, then each active Text that appeared or changed is printed.
     void Frame()
     {
         EngineHost.Step(Dt);
-        foreach (GameObject go in EngineHost.AllGameObjects.ToList())
+        Dictionary<Text, string> now = new Dictionary<Text, string>();
+        foreach (GameObject go in EngineHost.AllGameObjects)
         {
             if (go == null || !go.activeInHierarchy) continue;
             foreach (Text t in go.GetComponents<Text>())
             {
                 string text = t.text ?? "";
-                if (!shownTexts.TryGetValue(t, out string old) || old != text)
-                {
-                    shownTexts[t] = text;
-                    if (text.Length > 0 || old != null) Say(go.name + ": " + text.Replace("\n", " | "));
-                }
+                now[t] = text;
+                if (shownTexts.TryGetValue(t, out string old) ? old != text : text.Length > 0)
+                    Say(go.name + ": " + text.Replace("\n", " | "));
             }
         }
+        shownTexts = now;
     }
 
     // Everything written to the console while the action runs: Debug.Log lines and the texts seen.

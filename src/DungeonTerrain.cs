@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using UnityEngine.Advertisements;
 
@@ -66,8 +67,12 @@ public class DungeonTerrain : MonoBehaviour
         AbstractRoom abstractRoom = new AbstractRoom();
         abstractRoom.CreateFromString(aChunkString, chunkFab, interiourGenerator, pathfinding, sessionManager, this);
         abstractRooms.Add(abstractRoom);
-        // Doors are instantiated right after each room is built, so the door counts below reflect
-        // the instances just created.
+      }
+    }
+    // Doors are instantiated once every room exists, in the generator's grid order, so each door
+    // goes to the room that built it; the door counts below reflect the instances just created.
+    foreach (AbstractRoom abstractRoom in abstractRooms.OrderBy(r => r.x).ThenBy(r => r.y))
+    {
         dungeonGenerator.InstantiateDoors(abstractRoom, abstractRoom.chunk.gameObject, abstractRoom.rotation);
         if (abstractRoom.doorTopOpen && abstractRoom.doorTopInstance)
           debugDoorCounter++;
@@ -77,7 +82,6 @@ public class DungeonTerrain : MonoBehaviour
           debugDoorCounter++;
         if (abstractRoom.doorRightOpen && abstractRoom.doorRightInstance)
           debugDoorCounter++;  
-      }
     }
     Debug.Log("Loaded "+abstractRooms.Count+" rooms from string, alltogether there are "+debugInstantaitedDoors+" open doors before and "+debugDoorCounter+" after generation");
     // Models and chests are generated only after every room exists, in a second pass over the

@@ -179,12 +179,12 @@ public class RoomIO : MonoBehaviour {
 	{
 		Debug.Log (selectedRoom.ToString ());
 		set.RemoveRoom (selectedRoom);
-		DisplaySaveGames ();
 		// Compared with the loaded key before it is cleared, so deleting the loaded room also
 		// clears the terrain.
 		if(selectedRoom.Equals(PlayerPrefs.GetString(LOADED_ROOM_KEY))) {
 			ClearCurrentRoom ();
 		}
+		DisplaySaveGames ();
 		FileUtils.WriteStringToFile (set.ToString (), FileUtils.ROOM_SET_DIR+"/"+PlayerPrefs.GetString (SetIO.LOADED_SET_KEY));
 	}
 

@@ -1,0 +1,298 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 3: the dungeon scene "TestGeneratorScene" driven by typed commands. Set-ups move the player
+// (as a finished walk leaves it) or hand it items; the jobs themselves run through the commands.
+public class DungeonTests : TestBase
+{
+    static Player P => SessionManager.playerCharacter;
+    static DungeonTerrain Terrain => P.dungeonTerrain;
+    string SavePath => Path.Combine(DataDir, "savegame.gd");
+
+    // Stands the player on node cell (x, z), as a finished walk leaves it.
+    static void Put(float x, float z)
+    {
+        Node node = new Node(x, 1, z, null, null, 0);
+        P.transform.position = node.GetTargetPosition();
+        P.pathAI.currentNode = node;
+    }
+
+    // Stands the player on a free walkable cell about d cells away from pos, in the same room.
+    static void PutNear(Vector3 pos, int d)
+    {
+        AbstractRoom room = RoomOf(pos);
+        for (int dx = -d; dx <= d; dx++)
+            for (int dz = -d; dz <= d; dz++)
+            {
+                int x = Mathf.FloorToInt(pos.x) + dx, z = Mathf.FloorToInt(pos.z) + dz;
+                if (Mathf.Max(Mathf.Abs(dx), Mathf.Abs(dz)) == d && RoomOf(new Vector3(x, 1, z)) == room
+                    && P.pathfinding.IsBlockWalkable(x, 1, z) && P.pathfinding.IsNodeFree(new Node(x, 1, z, null, null, 0), P))
+                {
+                    Put(x, z);
+                    return;
+                }
+            }
+        Assert.Fail("no free cell near " + pos);
+    }
+
+    static string Click(Session s, Vector3 at) => s.Run("click " + Mathf.FloorToInt(at.x) + " " + Mathf.FloorToInt(at.z));
+
+    static Enemy AnEnemy() => Terrain.abstractRooms.SelectMany(r => r.enemies).OfType<Enemy>().First(e => !e.isDead);
+
+    static AbstractRoom RoomOf(Vector3 pos) => P.dungeonGenerator.getRoomForPosition(new Vector3(pos.x, pos.y, pos.z + 1));
+
+    static int Doors() => Terrain.abstractRooms.Sum(r => new[] { r.doorLeftInstance, r.doorRightInstance, r.doorTopInstance, r.doorBottomInstance }.Count(d => d != null));
+
+    static int Count(string itemName) => P.inventory.Where(i => i != null && i.itemName == itemName).Sum(i => i.stackCount);
+
+    [Fact]
+    public void NewGameBuildsStageZeroWithThePlayerInTheStartRoom()
+    {
+        Session s = Start();
+        Assert.Contains("StageTitle: Stage 0", s.StartOutput);
+        Assert.Equal(0, StageManager.currentStage);
+        Assert.Equal(10, RoomOf(P.transform.position).roomType);
+        Assert.True(P.pathfinding.IsBlockWalkable(P.pathAI.currentNode.x_pos, 1, P.pathAI.currentNode.z_pos));
+        Assert.True(P.inventory.Any(i => i != null) || P.equippedWeapon != null || P.equippedArmor != null || P.equippedHelmet != null || P.equippedFeet != null || P.equippedHands != null);
+        Assert.NotEmpty(Terrain.abstractRooms.SelectMany(r => r.enemies));
+        Assert.NotEmpty(Terrain.abstractRooms.SelectMany(r => r.loot));
+        Assert.NotEmpty(Terrain.abstractRooms.SelectMany(r => r.chests));
+        Assert.True(Doors() > 0);
+        Assert.NotNull(Terrain.upStairs.model);
+        Assert.NotNull(Terrain.downStairs.model);
+        Assert.True(File.Exists(SavePath));
+    }
+
+    [Fact]
+    public void EnemiesNoticeComeAndAttackAndPoisonHurts()
+    {
+        Session s = Start();
+        Enemy enemy = AnEnemy();
+        float health = enemy.health;
+        enemy.Poison(3, 1);
+        s.Run("press SkipButton");
+        Assert.Equal(health - 1, enemy.health);
+        PutNear(enemy.transform.position, 3);
+        for (int i = 0; i < 20 && P.health == 100; i++)
+            s.Run("press SkipButton");
+        Assert.Contains(enemy, P.enemies);
+        Assert.True(P.health < 100);
+        Assert.True(Vector3.Distance(enemy.transform.position, P.transform.position) < 2);
+    }
+
+    [Fact]
+    public void ClickingTheFloorWalksAndAWallOrNothingDoesNot()
+    {
+        Session s = Start();
+        Vector3 start = P.transform.position;
+        s.Run("click " + ((int)start.x + 2) + " " + (int)start.z);
+        Vector3 cell = new Vector3((int)start.x + 2, 1, (int)start.z), at = P.transform.position;
+        Assert.Equal(cell, P.pathAI.currentNode.GetNodePosition());
+        s.Run("click 20 5");
+        s.Run("click -5 -5");
+        Assert.Equal(at, P.transform.position);
+    }
+
+    [Fact]
+    public void MeleeKillDropsLootGivesExpAndLevelsUp()
+    {
+        Session s = Start();
+        Enemy enemy = AnEnemy();
+        enemy.equippedArmor = ItemFactory.GetBasicTorso(1);
+        PutNear(enemy.transform.position, 1);
+        P.exp = P.maxExp - 0.5f;
+        int loot = Terrain.abstractRooms.Sum(r => r.loot.Count);
+        for (int i = 0; i < 40 && !enemy.isDead; i++)
+            s.Run(i % 2 == 0 ? "press AttackButton" : "click " + Mathf.FloorToInt(enemy.transform.position.x) + " " + Mathf.FloorToInt(enemy.transform.position.z));
+        Assert.True(enemy.isDead);
+        Assert.Equal(2, P.level);
+        Assert.Equal(loot + 1, Terrain.abstractRooms.Sum(r => r.loot.Count));
+    }
+
+    [Fact]
+    public void CrossbowShootsAnEnemy()
+    {
+        Session s = Start();
+        Enemy enemy = AnEnemy();
+        P.equippedWeapon = ItemFactory.GetRandomCrossbow(1);
+        P.weaponMode = P.equippedWeapon.weaponMode;
+        P.AddToInventory(ItemFactory.GetCrossbowArrow(5));
+        int arrows = P.inventory.Where(i => i != null && i.itemType == Item.AMMO).Sum(i => i.stackCount);
+        PutNear(enemy.transform.position, 1);
+        Click(s, enemy.transform.position);
+        Assert.Equal(arrows - 1, P.inventory.Where(i => i != null && i.itemType == Item.AMMO).Sum(i => i.stackCount));
+    }
+
+    [Fact]
+    public void PickingUpLootByClickAndButtonStacks()
+    {
+        Session s = Start();
+        P.AddToInventory(ItemFactory.GetSmallHealthPotion());
+        Item first = ItemFactory.GetSmallHealthPotion(), second = ItemFactory.GetSmallHealthPotion();
+        P.DropLoot(first);
+        s.Run("wait 1");
+        Click(s, first.position);
+        Assert.Equal(2, Count(first.itemName));
+        P.DropLoot(second);
+        s.Run("wait 1");
+        s.Run("press LootButton");
+        Assert.Equal(3, Count(first.itemName));
+    }
+
+    [Fact]
+    public void ALockedChestOpensOnlyWithItsKeyAndDropsItsItems()
+    {
+        Session s = Start();
+        AbstractRoom room = Terrain.abstractRooms.First(r => r.chests.Count > 0);
+        Chest chest = room.chests[0];
+        chest.locked = true;
+        PutNear(chest.position, 1);
+        int loot = Terrain.abstractRooms.Sum(r => r.loot.Count);
+        Click(s, chest.position);
+        Assert.False(chest.open);
+        P.AddToInventory(ItemFactory.GetChestKey(StageManager.currentStage, chest.uniqueId));
+        Click(s, chest.position);
+        Assert.True(chest.open);
+        Assert.DoesNotContain(chest, room.chests);
+        Assert.True(Terrain.abstractRooms.Sum(r => r.loot.Count) > loot);
+    }
+
+    [Fact]
+    public void ALockedDoorOpensOnlyWithItsKey()
+    {
+        Session s = Start();
+        AbstractRoom room = Terrain.abstractRooms.First(r => r.doorLeftInstance != null);
+        room.doorLeftLocked = true;
+        Vector3 door = room.doorLeftInstance.transform.position;
+        PutNear(door, 1);
+        Click(s, door);
+        Assert.False(room.doorLeftOpen);
+        P.AddToInventory(ItemFactory.GetDoorKey(StageManager.currentStage, room.x, room.y));
+        Click(s, door);
+        Assert.True(room.doorLeftOpen);
+    }
+
+    [Fact]
+    public void SteppingOnATrapHurts()
+    {
+        Session s = Start();
+        Vector3 at = P.transform.position;
+        P.StartCoroutine(P.sessionManager.PlaceTrap(new Vector3(Mathf.Floor(at.x) + 1, 1, Mathf.Floor(at.z)), ItemFactory.GetBearTrap(1, 1)));
+        s.Run("wait 1");
+        s.Run("click " + ((int)at.x + 2) + " " + (int)at.z);
+        Assert.True(P.health < 100);
+    }
+
+    [Fact]
+    public void TheHatchBuildsStageOneAndSavesAndTheLadderGoesBack()
+    {
+        Session s = Start();
+        Vector3 hatch = Terrain.downStairs.position;
+        Put(hatch.x, hatch.z - 1);
+        Assert.Contains("Stage 1", Click(s, hatch));
+        Assert.Equal(1, StageManager.currentStage);
+        Assert.StartsWith("1\n", File.ReadAllText(SavePath));
+        Assert.Equal(10, RoomOf(P.transform.position).roomType);
+        // The new stage keeps the scene's special rooms, and the enemy lists hold only its enemies.
+        Assert.Contains(Terrain.abstractRooms, r => r.roomType == 16);
+        Assert.All(P.dungeonGenerator.interiourGenerator.tanks, e => Assert.True(e != null && e.parent.chunk != null));
+        Assert.Contains("Stage 0", Click(s, Terrain.upStairs.position));
+        Assert.Equal(0, StageManager.currentStage);
+    }
+
+    [Fact]
+    public void ASecondRunContinuesTheSavedStagePlayerAndLevel()
+    {
+        Session s = Start();
+        Vector3 hatch = Terrain.downStairs.position;
+        Put(hatch.x, hatch.z - 1);
+        Click(s, hatch);
+        s.Run("click " + ((int)P.transform.position.x + 1) + " " + (int)P.transform.position.z);
+        P.AddToInventory(ItemFactory.GetLevelupPotion());
+        P.sessionManager.dungeonGenerator.interiourGenerator.saveGameManager.saveGame();
+        Vector3 position = P.transform.position;
+        int rooms = Terrain.abstractRooms.Count, doors = Doors(), items = P.inventory.Count(i => i != null);
+        StageManager.currentStage = 0;
+
+        Session second = Start();
+        Assert.Equal(1, StageManager.currentStage);
+        Assert.Equal(position, P.transform.position);
+        Assert.Equal(items, P.inventory.Count(i => i != null));
+        Assert.Equal(1, Count("Levelup-Potion"));
+        Assert.Equal(rooms, Terrain.abstractRooms.Count);
+        Assert.Equal(doors, Doors());
+    }
+
+    [Fact]
+    public void DeathDeletesTheSaveAndShowsGameOver()
+    {
+        Session s = Start();
+        Assert.True(File.Exists(SavePath));
+        P.health = 1;
+        PutNear(AnEnemy().transform.position, 1);
+        string output = "";
+        for (int i = 0; i < 30 && !P.isDead; i++)
+            output += s.Run("press SkipButton");
+        Assert.True(P.isDead);
+        Assert.False(File.Exists(SavePath));
+        Assert.Contains("GameOverText: Game Over", output);
+    }
+
+    [Fact]
+    public void WhileTheMapShowsWorldClicksAreIgnored()
+    {
+        Session s = Start();
+        Vector3 start = P.transform.position;
+        s.Run("press MapButton");
+        s.Run("click " + ((int)start.x + 2) + " " + (int)start.z);
+        Assert.Equal(start, P.transform.position);
+        s.Run("press MapButton");
+        s.Run("click " + ((int)start.x + 2) + " " + (int)start.z);
+        Assert.NotEqual(start, P.transform.position);
+    }
+
+    [Fact]
+    public void RegenerateBuildsTheStageAnewWithoutSavingAndEndsTheFight()
+    {
+        Session s = Start();
+        PutNear(AnEnemy().transform.position, 1);
+        for (int i = 0; i < 10 && P.enemies.Count == 0; i++)
+            s.Run("press SkipButton");
+        Assert.NotEmpty(P.enemies);
+        File.Delete(SavePath);
+        GameObject oldLadder = Terrain.upStairs.model;
+        s.Run("press GenerateButton");
+        Assert.True(oldLadder == null);
+        Assert.NotNull(Terrain.upStairs.model);
+        Assert.Equal(10, RoomOf(P.transform.position).roomType);
+        Assert.False(File.Exists(SavePath));
+        Assert.Empty(P.enemies);
+        Assert.False(Session.Find("AttackButton").activeSelf);
+    }
+
+    [Fact]
+    public void GoingUpFromStageZeroStaysAtStageZero()
+    {
+        Session s = Start();
+        Assert.Contains("Stage 0", Click(s, Terrain.upStairs.position));
+        Assert.Equal(0, StageManager.currentStage);
+    }
+
+    [Fact]
+    public void TheSaveRoundTripKeepsLockedDoorsAndKeys()
+    {
+        Session s = Start();
+        AbstractRoom room = Terrain.abstractRooms.First(r => r.doorLeftInstance != null);
+        room.doorLeftLocked = true;
+        P.sessionManager.dungeonGenerator.interiourGenerator.saveGameManager.saveGame();
+        int doors = Doors();
+
+        Start();
+        AbstractRoom loaded = Terrain.abstractRooms.Single(r => r.x == room.x && r.y == room.y);
+        Assert.Equal(doors, Doors());
+        Assert.True(loaded.doorLeftLocked && loaded.doorLeftInstance != null);
+        Assert.Empty(P.sessionManager.dungeonGenerator.interiourGenerator.keys);
+    }
+}
