@@ -16,7 +16,7 @@ public static class PlayerMenu
     public static Image Build(Transform ui, SessionManager session, Player player)
     {
         // A canvas has a RectTransform; the drag cursor is placed in its plane (SessionManager.Update).
-        ui.gameObject.AddComponent<RectTransform>();
+        Add<RectTransform>(ui.gameObject);
         ui = ui.gameObject.transform;
         Transform hud = player.HUD.transform;
 
@@ -45,7 +45,7 @@ public static class PlayerMenu
         player.playerAttributesText = Text("AttributesText", attrs);
         player.inventoryLevelLabel = Text("LevelLabel", attrs);
         player.inventoryExpBar = Image("InventoryExpBar", attrs);
-        player.goldText = Text("GoldText", attrs);
+        player.goldText = Text("GoldText", m);
         player.freeSkillPointsLabel = Text("SkillPointsLabel", skills);
         player.healthSkillText = Skill("Health", skills, player.increaseHealthSkill);
         player.meleeDamageSkillText = Skill("MeleeDmg", skills, player.increaseMeleeDmgSkill);
@@ -114,7 +114,7 @@ public static class PlayerMenu
 
         // ---- the drag cursor, drawn above everything ----
         Image cursor = Image("Cursor", ui);
-        cursor.gameObject.AddComponent<RectTransform>();
+        Add<RectTransform>(cursor.gameObject);
         cursor.gameObject.SetActive(false);
 
         inventory.sessionManager = session;
@@ -129,7 +129,6 @@ public static class PlayerMenu
         inventory.traderScrollBar = Add<Scrollbar>(Obj("TraderScrollBar", traderPanel.transform));
         inventory.playerMenu = menu.gameObject;
         inventory.HUD = player.HUD;
-        inventory.inventorySize = GameCharacter.INVENTORY_SIZE;
 
         // ---- the quick-launch bar in the HUD: its Start hides it behind the open button ----
         GameObject barObj = Obj("QuickLaunchBar", hud);

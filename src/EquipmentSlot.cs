@@ -203,6 +203,7 @@ public class EquipmentSlot : Slot
                     player.equippedRingLeft = null;
                     break;
             }            
+            Replace(null);
         }
     }
 
@@ -216,13 +217,13 @@ public class EquipmentSlot : Slot
 
     public override void OnDrop(PointerEventData eventData)
     {
-        // Dropping onto an occupied slot while the drag came from the trader gives the item back
-        // to the trader; buying is only offered into an empty slot.
+        // Dropping onto an occupied slot, or one the item does not fit, while the drag came from
+        // the trader gives the item back to the trader; buying is only offered into an empty slot.
         if (!Object.ReferenceEquals(mDraggedItem, null))
         {
             if (Inventory.dragFromSlot is TraderEquipmentSlot)
             {
-                if (observedItem != null)
+                if (observedItem != null || !MatchesItem(mDraggedItem))
                 {
                     mDraggedItem = Inventory.dragFromSlot.Replace(mDraggedItem);
                     UpdateCursor();

@@ -557,11 +557,11 @@ public class Player : GameCharacter{
 	/// Increases the magic dmg skill by a skill point, if any available.
 	/// </summary>
 	public void increaseMagicDmgSkill(){
-		// Unlike the other skill buttons, this method does not call RefreshAttributes.
 		if(skillPoints > 0 && magicDamageSkill < Balancing.GetSkillMaximum()){		
 			magicDamageSkill++;		
 			skillPoints--;		
 		} 
+		RefreshAttributes();
 	}
 	
 	/// <summary>

@@ -8,8 +8,8 @@ public class ZzEquipProbe : TestBase
     [Fact] public void Probe()
     {
         Session s = Start();
-        for (int i = 0; i < 6; i++) o.WriteLine(s.Run("click 26 22"));
-        o.WriteLine(s.Run("look"));
+        o.WriteLine(string.Join("\n", s.Run("look").Split('\n').Where(l => !l.StartsWith("Chunk"))));
+        foreach (var c in new[]{"click 24 7","click 22 12","click 22 14", "click 20 16"}) { o.WriteLine(c + " => " + s.Run(c)); o.WriteLine(string.Join("\n", s.Run("look").Split('\n').Where(l => !l.StartsWith("Chunk")))); }
         foreach (GameObject go in EngineHost.AllGameObjects.ToList())
             if (go != null && go.GetComponent<GameCharacter>() != null)
             {
