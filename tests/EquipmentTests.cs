@@ -1,17 +1,87 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+
+// Records what a character wears, each change once, marked once the character is dead.
+public class WornWatch : MonoBehaviour
+{
+    public readonly List<string> seen = new List<string>();
+    void Update()
+    {
+        string now = (GetComponent<GameCharacter>().isDead ? "dead: " : "") + EquipmentRig.Describe(gameObject);
+        if (seen.Count == 0 || seen[seen.Count - 1] != now) seen.Add(now);
+    }
+}
 
 // Issue 6: the worn models (EquipmentController), the character customiser and the equipment test screen.
 public class EquipmentTests : TestBase
 {
     static string Line(string look, string name) => look.Split('\n').First(l => l.StartsWith(name + " "));
     static EquipmentController Controller(string name) => Session.Find(name).GetComponent<EquipmentController>();
+    static Player P => SessionManager.playerCharacter;
+    static string Tile(Component c) => Mathf.FloorToInt(c.transform.position.x) + " " + Mathf.FloorToInt(c.transform.position.z);
+    static string Worn(Session s, Component c) => Line(s.Run("look"), c.name + " " + Tile(c));
+
+    static int Give(Item item)
+    {
+        P.AddToInventory(item);
+        return Array.FindIndex(P.inventory, i => i != null && i.itemName == item.itemName);
+    }
+
+    // A mage-kind enemy at (x, z) in the player's room, as InteriourGenerator spawns them (EnemyFactory arms it).
+    static Enemy Mage(int x, int z)
+    {
+        Enemy e = P.sessionManager.enemyFactory.GetMageEnemy(new Node(x, 1, z, null, null, 0), 1);
+        AbstractRoom room = P.dungeonGenerator.getRoomForPosition(P.transform.position);
+        e.transform.parent = room.chunk.transform;
+        room.enemies.Add(e);
+        e.parent = room;
+        P.sessionManager.newCharacters.Add(e);
+        return e;
+    }
 
     public override void Dispose()
     {
         CharacterCustomizer.hairColor = 1; CharacterCustomizer.skinColor = 3; CharacterCustomizer.female = false;
         base.Dispose();
+    }
+
+    [Fact] // job 1: the menu's equip and unequip change the player's models; armed enemies carry theirs; the dead drop them
+    public void WornModelsFollowEquipmentAndDeath()
+    {
+        Session s = Start();
+        s.Run("click 26 3");
+        int torso = Give(ItemFactory.GetPlateTorso(1));
+        s.Run("press InventoryButton");
+        s.Run("drag Slot" + torso + " ArmorSlot");
+        Assert.Contains("hair 66401F, hands A6734C, feet A6734C, m_plate_torso FFFFFF", Worn(s, P));
+        s.Run("drag ArmorSlot Slot50");
+        Assert.StartsWith("Player 26 3 wears torso A6734C, hair 66401F, hands A6734C, feet A6734C", Worn(s, P));
+        Assert.DoesNotContain("plate", Worn(s, P));
+        s.Run("press CloseMenuButton");
+
+        Enemy mage = Mage(27, 6);
+        s.Run("press SkipButton");
+        string wand = mage.inventory.First(i => i != null).attachObjectRightModel;
+        Assert.Contains("hand_r/" + wand + " FFFFFF", Worn(s, mage));
+
+        // the generated enemy InteriourGenerator gave its gear: the player stands beside it
+        Enemy armed = P.dungeonTerrain.abstractRooms.SelectMany(r => r.enemies).OfType<Enemy>().First(e => e.equippedArmor != null);
+        Node next = new Node(Mathf.Floor(armed.transform.position.x) + 1, 1, Mathf.Floor(armed.transform.position.z), null, null, 0);
+        P.transform.position = next.GetTargetPosition();
+        P.pathAI.currentNode = next;
+        s.Run("press SkipButton");
+        string model = armed.equippedArmor.torsoModel;
+        Assert.Contains(model + " FFFFFF", Worn(s, armed));
+        WornWatch watch = armed.gameObject.AddComponent<WornWatch>();
+        armed.health = 1;
+        for (int i = 0; i < 20 && !armed.isDead; i++) s.Run("click " + Tile(armed));
+        Assert.True(armed.isDead);
+        string dead = watch.seen.Last(w => w.StartsWith("dead: "));
+        Assert.StartsWith("dead: torso", dead);
+        Assert.DoesNotContain(model, dead);
     }
 
     [Fact] // job 2: the toggles cycle and show on the model; a new game's player takes that look
@@ -43,6 +113,26 @@ public class EquipmentTests : TestBase
         s.Run("press HeadButton");   // next helmet: the leather one takes the legionary one's place
         Assert.Contains("m_leather_hat FFFFFF", Line(s.Run("look"), "orc"));
         Assert.DoesNotContain("legionary_hat", s.Run("look"));
+    }
+
+    [Fact] // job 4: casting a wand shows the wand in the hand while the cast lasts, then the weapon again
+    public void WandShowsInHandWhileCasting()
+    {
+        Session s = Start();
+        s.Run("click 26 3");
+        Enemy target = Mage(27, 6);
+        int sword = Give(ItemFactory.GetRandomSword(1)), wand = Give(ItemFactory.GetFireballWand());
+        s.Run("press InventoryButton");
+        s.Run("drag Slot" + sword + " WeaponSlot");
+        s.Run("press Slot" + wand);
+        s.Run("press UseButton");
+        WornWatch watch = P.gameObject.AddComponent<WornWatch>();
+        s.Run("click " + Tile(target));
+        List<string> hand = watch.seen.Select(w => string.Join(" + ", w.Split(", ").Where(p => p.StartsWith("hand_r/")).Select(p => p.Split(' ')[0]))).ToList();
+        Assert.Equal("hand_r/weapon_sword", hand[0]);
+        Assert.Contains("hand_r/artifact_wand_fire", hand);
+        Assert.Equal("hand_r/weapon_sword", hand.Last());
+        Assert.Contains("hand_r/weapon_sword FFFFFF", Worn(s, P));
     }
 
     [Fact] // taking a part off brings the bare part back; taking off what is not worn keeps the bare part
