@@ -60,6 +60,7 @@ public class BlockWorldTests : TestBase
         Do(s, "press AddRoom1L");
         Assert.Single(Set("Keep.txt").ROOM_1L);
         Assert.Contains("LoadSaveRoomLabel: Save Room", Do(s, "press StartRoom_0", "press LoadSaveRoom"));
+        Assert.Equal(Set("Keep.txt").GetRoomString("StartRoom_0"), Get<WorldTerrain>("WorldTerrain").ToString());
         Do(s, "press SpawnsTool", "drag-world 3 3 3 3");
         Assert.Equal(Get<WorldTerrain>("WorldTerrain").ToString(), Save(s));
         Do(s, "press Room1L_0", "press DeleteRoom");

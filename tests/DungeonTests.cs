@@ -104,8 +104,13 @@ public class DungeonTests : TestBase
         PutNear(enemy.transform.position, 1);
         P.exp = P.maxExp - 0.5f;
         int loot = Terrain.abstractRooms.Sum(r => r.loot.Count);
+        Click(s, enemy.transform.position);
+        Assert.Equal(1, P.sessionManager.statistics.meleeAttacks);   // the click attacked
+        for (int i = 0; i < 10 && P.enemies.Count == 0; i++)   // the enemy notices: the fight shows the attack button
+            s.Run("press SkipButton");
         for (int i = 0; i < 40 && !enemy.isDead; i++)
-            s.Run(i % 2 == 0 ? "press AttackButton" : "click " + Mathf.FloorToInt(enemy.transform.position.x) + " " + Mathf.FloorToInt(enemy.transform.position.z));
+            s.Run("press AttackButton");
+        Assert.True(P.sessionManager.statistics.meleeAttacks > 1);
         Assert.True(enemy.isDead);
         Assert.Equal(2, P.level);
         Assert.Equal(loot + 1, Terrain.abstractRooms.Sum(r => r.loot.Count));
@@ -211,6 +216,8 @@ public class DungeonTests : TestBase
         Click(s, hatch);
         s.Run("click " + ((int)P.transform.position.x + 1) + " " + (int)P.transform.position.z);
         P.AddToInventory(ItemFactory.GetLevelupPotion());
+        AbstractRoom room = Terrain.abstractRooms.First(r => r.doorLeftInstance != null);
+        room.doorLeftLocked = true;
         P.sessionManager.dungeonGenerator.interiourGenerator.saveGameManager.saveGame();
         Vector3 position = P.transform.position;
         int rooms = Terrain.abstractRooms.Count, doors = Doors(), items = P.inventory.Count(i => i != null);
@@ -223,6 +230,10 @@ public class DungeonTests : TestBase
         Assert.Equal(1, Count("Levelup-Potion"));
         Assert.Equal(rooms, Terrain.abstractRooms.Count);
         Assert.Equal(doors, Doors());
+        // a locked door stays locked, and its key (already in the saved level) is not handed out again
+        AbstractRoom loaded = Terrain.abstractRooms.Single(r => r.x == room.x && r.y == room.y);
+        Assert.True(loaded.doorLeftLocked && loaded.doorLeftInstance != null);
+        Assert.Empty(P.sessionManager.dungeonGenerator.interiourGenerator.keys);
     }
 
     [Fact]
@@ -278,21 +289,5 @@ public class DungeonTests : TestBase
         Session s = Start();
         Assert.Contains("Stage 0", Click(s, Terrain.upStairs.position));
         Assert.Equal(0, StageManager.currentStage);
-    }
-
-    [Fact]
-    public void TheSaveRoundTripKeepsLockedDoorsAndKeys()
-    {
-        Session s = Start();
-        AbstractRoom room = Terrain.abstractRooms.First(r => r.doorLeftInstance != null);
-        room.doorLeftLocked = true;
-        P.sessionManager.dungeonGenerator.interiourGenerator.saveGameManager.saveGame();
-        int doors = Doors();
-
-        Start();
-        AbstractRoom loaded = Terrain.abstractRooms.Single(r => r.x == room.x && r.y == room.y);
-        Assert.Equal(doors, Doors());
-        Assert.True(loaded.doorLeftLocked && loaded.doorLeftInstance != null);
-        Assert.Empty(P.sessionManager.dungeonGenerator.interiourGenerator.keys);
     }
 }

@@ -9,6 +9,7 @@ public class MetaScreenTests : TestBase
 {
     static T Get<T>(string name) where T : Component => Session.Find(name).GetComponent<T>();
     string DataFile(string name) => Path.Combine(DataDir, name);
+    long[] Totals() => File.ReadAllText(DataFile("totalScores.gd")).Split(';').Select(long.Parse).ToArray();
 
     // Saved totals (and game statistics) whose counter i is i + add, in the file's order.
     static string Counters(int add) => string.Join(";", Enumerable.Range(0, 50).Select(i => (i + add).ToString()));
@@ -56,17 +57,12 @@ public class MetaScreenTests : TestBase
         Assert.Same(game, Get<StatisticsManager>("StatisticsManager").gameStatistics);
         s.Run("press SaveButton");
         long[] expected = game.ToString().Split(';').Select((v, i) => long.Parse(v) + i).ToArray();
-        Assert.Equal(expected, File.ReadAllText(DataFile("totalScores.gd")).Split(';').Select(long.Parse));
-    }
+        Assert.Equal(expected, Totals());
 
-    [Fact]
-    public void Statistics_EveryCounterIsAddedToItsOwnTotal()
-    {
-        File.WriteAllText(DataFile("totalScores.gd"), Counters(0));
-        Session s = Start("Statistics");
-        Prefabs.GameStatistics.CreateFromString(Counters(1000));
+        // every counter goes to its own total: a game with all fifty counters set
+        game.CreateFromString(Counters(1000));
         s.Run("press SaveButton");
-        Assert.Equal(string.Join(";", Enumerable.Range(0, 50).Select(i => 2 * i + 1000)), File.ReadAllText(DataFile("totalScores.gd")));
+        Assert.Equal(expected.Select((v, i) => v + 1000 + i), Totals());
     }
 
     [Fact]

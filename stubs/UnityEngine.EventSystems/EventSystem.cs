@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the UI event system (UIBehaviour, EventSystem, event data, handler interfaces).
+// Stand-in for the Unity engine: the UI event system (UIBehaviour, EventSystem, pointer event data, handler interfaces).
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
@@ -31,27 +31,17 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject() => pointerOverUI;
     }
 
-    public abstract class AbstractEventData { }
-
-    public class BaseEventData : AbstractEventData
+    public class PointerEventData
     {
-        protected readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-    }
+        public PointerEventData(EventSystem eventSystem) { }
 
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-        /// <summary>The pointer's screen position, and its movement since the last event (a drag's step).</summary>
-        public Vector2 position { get; set; }
+        /// <summary>The pointer's movement since the last event (a drag's step).</summary>
         public Vector2 delta { get; set; }
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IDropHandler { void OnDrop(PointerEventData eventData); }
 }

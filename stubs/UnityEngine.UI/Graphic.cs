@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UI graphics (Graphic, MaskableGraphic, Image, Text) as plain data.
+// Stand-in for the Unity engine: UI graphics (Graphic, Image, Text) as plain data.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -9,16 +9,14 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         float fill = 1f;
         public Sprite sprite { get; set; }
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         string m_Text = "";
         public string text { get => m_Text; set => m_Text = value ?? ""; }

@@ -1,9 +1,7 @@
-// Stand-in for the Unity engine: UI layout groups (src only uses them as the parent of list items).
+// Stand-in for the Unity engine: GridLayoutGroup (src only uses it as the parent of list items).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public abstract class LayoutGroup : UIBehaviour { }
-
-    public class GridLayoutGroup : LayoutGroup { }
+    public class GridLayoutGroup : UIBehaviour { }
 }

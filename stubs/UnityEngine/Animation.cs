@@ -1,11 +1,8 @@
-// Stand-in for the Unity engine: the legacy Animation component (records the clip it is told to play).
+// Stand-in for the Unity engine: the legacy Animation component (no clip is played; Play succeeds as for a prefab's clip).
 namespace UnityEngine
 {
     public sealed class Animation : Behaviour
     {
-        string playing;
-
-        public bool Play(string animation) { playing = animation; return true; }
-        public bool IsPlaying(string name) => playing == name;
+        public bool Play(string animation) => true;
     }
 }

@@ -5,10 +5,8 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
 
-        /// <summary>The world-space box around the collider.</summary>
-        public Bounds bounds { get { World(out Bounds b); return b; } }
-
-        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
+        /// <summary>The nearest point to position on the collider's world-space box.</summary>
+        public Vector3 ClosestPointOnBounds(Vector3 position) { World(out Bounds b); return b.ClosestPoint(position); }
 
         // One world-space triangle of the surface (Unity's winding: the front face is seen clockwise), with its normal and box.
         internal struct Tri { public Vector3 a, b, c, n, lo, hi; }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Debug (console log, kept for the host in EngineHost.LogLines).
+// Stand-in for the Unity engine: Debug (the console log).
 using System;
 
 namespace UnityEngine
@@ -7,9 +7,7 @@ namespace UnityEngine
     {
         public static void Log(object message)
         {
-            string s = message == null ? "Null" : message.ToString();
-            if (EngineHost.EchoLog) Console.Out.WriteLine(s);
-            EngineHost.LogLines.Add(s);
+            Console.Out.WriteLine(message == null ? "Null" : message.ToString());
         }
 
         public static void LogException(Exception exception)

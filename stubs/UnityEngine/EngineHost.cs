@@ -18,11 +18,6 @@ namespace UnityEngine
         internal static int deferAwake;
         const double Eps = 1e-5;
 
-        /// <summary>Every Debug.Log line so far (the host prints the new ones after each command).</summary>
-        public static readonly List<string> LogLines = new List<string>();
-        /// <summary>Whether Debug.Log also writes to Console.Out.</summary>
-        public static bool EchoLog = true;
-
         /// <summary>Every live scene GameObject (active or not), in creation order.</summary>
         public static IEnumerable<GameObject> AllGameObjects => objects.ToArray();
 
@@ -35,12 +30,12 @@ namespace UnityEngine
             go.isPrefab = true;
             objects.Remove(go);
             foreach (var c in go.components) if (c is MonoBehaviour mb) behaviours.Remove(mb);
-            foreach (Transform child in go.transform) MakePrefab(child.gameObject);
+            foreach (Transform child in go.transform.children) MakePrefab(child.m_gameObject);
             return go;
         }
 
         /// <summary>Builds a scene: Awake of the objects made by build runs after build returns (fields set by then), as a scene load does.</summary>
-        public static void BuildScene(Action build)
+        internal static void BuildScene(Action build)
         {
             deferAwake++;
             try { build(); }
@@ -74,7 +69,7 @@ namespace UnityEngine
             }
             foreach (var mb in all) if (Runs(mb) && mb.started) Send(mb, "Update");
             foreach (var r in routines.ToArray())
-                if (routines.Contains(r) && Time.frameCount > r.frame && Time.now >= r.until - Eps && (r.waitFor == null || r.waitFor.done))
+                if (routines.Contains(r) && Time.frameCount > r.frame && Time.now >= r.until - Eps)
                     Resume(r);
             foreach (var i in invokes.ToArray())
             {
@@ -128,7 +123,7 @@ namespace UnityEngine
             if (deferAwake > 0 || go.isPrefab || go.destroyed || !go.activeInHierarchy) return;
             foreach (var c in go.components.ToArray())
                 if (c is MonoBehaviour mb && !mb.awoken && !mb.destroyed) Awake(mb);
-            if (recurse) foreach (Transform t in go.transform) Wake(t.m_gameObject, true);
+            if (recurse) foreach (Transform t in go.transform.children.ToArray()) Wake(t.m_gameObject, true);
         }
 
         internal static void ActiveChanged(GameObject go, bool wasActive)
@@ -141,11 +136,10 @@ namespace UnityEngine
         sealed class Routine
         {
             public MonoBehaviour owner;
-            public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+            public IEnumerator routine;
             public int frame;
             public double until;
-            public Coroutine waitFor;
-            public readonly Coroutine handle = new Coroutine();
+            public bool done;
         }
 
         sealed class Invocation
@@ -163,37 +157,25 @@ namespace UnityEngine
                 Debug.Log("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var r = new Routine { owner = owner };
-            r.stack.Push(routine);
+            var r = new Routine { owner = owner, routine = routine };
             Resume(r);
-            if (!r.handle.done) routines.Add(r);
-            return r.handle;
+            if (!r.done) routines.Add(r);
+            return new Coroutine();
         }
 
-        // Runs the routine to its next yield; a yielded IEnumerator runs nested; null or anything else waits a frame.
+        // Runs the routine to its next yield (src yields only WaitForSeconds and null): WaitForSeconds waits that long, null a frame.
         static void Resume(Routine r)
         {
-            r.waitFor = null;
             r.until = 0;
             r.frame = Time.frameCount;
-            while (r.stack.Count > 0)
+            bool more = false;
+            Guard(() => more = r.routine.MoveNext());
+            if (more)
             {
-                var e = r.stack.Peek();
-                bool more = false, failed = true;
-                Guard(() => { more = e.MoveNext(); failed = false; });
-                if (failed) r.stack.Clear();
-                else if (!more)
-                {
-                    r.stack.Pop();
-                    continue;
-                }
-                object y = e.Current;
-                if (y is IEnumerator inner) { r.stack.Push(inner); continue; }
-                if (y is WaitForSeconds w) r.until = Time.now + w.seconds;
-                r.waitFor = y as Coroutine;
+                if (r.routine.Current is WaitForSeconds w) r.until = Time.now + w.seconds;
                 return;
             }
-            r.handle.done = true;
+            r.done = true;
             routines.Remove(r);
         }
 

@@ -11,16 +11,7 @@ namespace UnityEngine
         internal bool isPrefab;
         Transform m_transform;
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, new Type[0]) { }
-
-        public GameObject(string name, params Type[] components)
-            : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform())
-        {
-            EngineHost.objects.Add(this);
-            foreach (var t in components)
-                if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
-        }
+        public GameObject(string name) : this(name, new Transform()) { EngineHost.objects.Add(this); }
 
         // Used by Instantiate: the object is registered by the caller.
         internal GameObject(string name, Transform transform)
@@ -53,7 +44,7 @@ namespace UnityEngine
         {
             if (componentType == typeof(RectTransform) && !(m_transform is RectTransform)) return BecomeRect();
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (var need in new[] { r.m_Type0, r.m_Type1 })
                     if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_gameObject = this;
@@ -110,12 +101,11 @@ namespace UnityEngine
             return l.ToArray();
         }
 
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        /// <summary>Skips inactive children, as Unity's overload without includeInactive does.</summary>
+        public T[] GetComponentsInChildren<T>()
         {
             var l = new List<T>();
-            Collect(l, true, includeInactive);
+            Collect(l, true, false);
             return l.ToArray();
         }
 

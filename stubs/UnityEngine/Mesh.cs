@@ -39,8 +39,6 @@ namespace UnityEngine
 
         Material[] mats = new Material[0];
 
-        public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = value == null ? new Material[0] : (Material[])value.Clone(); }
-
         public Material sharedMaterial
         {
             get => mats.Length > 0 ? mats[0] : null;
@@ -56,7 +54,7 @@ namespace UnityEngine
                     if (mats[i] != null && !ReferenceEquals(mats[i].owner, this)) mats[i] = new Material(mats[i]) { owner = this };
                 return (Material[])mats.Clone();
             }
-            set => sharedMaterials = value;
+            set => mats = value == null ? new Material[0] : (Material[])value.Clone();
         }
 
         public Material material
@@ -107,7 +105,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; }
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
     }
 

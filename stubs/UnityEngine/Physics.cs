@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
     }
@@ -25,7 +24,6 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 extents { get; set; }
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-        public Vector3 size => extents * 2;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
         public void Expand(float amount) { extents += new Vector3(amount, amount, amount) * 0.5f; }
@@ -78,7 +76,7 @@ namespace UnityEngine
                         if (SlabHit(o, d, tris[i].lo, tris[i].hi, r, best) && Sweep(o, d, r, in tris[i], ref best, out Vector3 p, out Vector3 n))
                         {
                             found = true;
-                            hit = new RaycastHit { point = p, normal = n, distance = best, collider = c };
+                            hit = new RaycastHit { point = p, normal = n, collider = c };
                         }
                 }
             }

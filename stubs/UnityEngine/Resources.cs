@@ -10,7 +10,7 @@ namespace UnityEngine
     public static class Resources
     {
         /// <summary>Sprites in a placeholder sheet: more than the highest sprite index the game uses (49).</summary>
-        public const int PlaceholderSheetSize = 64;
+        const int PlaceholderSheetSize = 64;
 
         static readonly List<KeyValuePair<string, Object>> registered = new List<KeyValuePair<string, Object>>();
         static readonly Dictionary<(string, Type), Object> made = new Dictionary<(string, Type), Object>();
@@ -23,7 +23,6 @@ namespace UnityEngine
         {
             get => folder ??= FindFolder(Directory.GetCurrentDirectory()) ?? FindFolder(AppContext.BaseDirectory) ?? FindFolder(SourceDir())
                 ?? Path.Combine(Directory.GetCurrentDirectory(), "resources");
-            set { folder = value; made.Clear(); }
         }
 
         static string SourceDir([CallerFilePath] string file = "") => Path.GetDirectoryName(file);
@@ -42,11 +41,10 @@ namespace UnityEngine
             registered.Add(new KeyValuePair<string, Object>(path, asset));
         }
 
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         /// <summary>What was registered under path, else the text file path.txt/.json/.bytes in Folder as a TextAsset,
-        /// else a blank asset of the type asked for (GameObject: an empty prefab; Material, Sprite, ...), one per path.</summary>
+        /// else a blank asset of the type asked for (GameObject: an empty prefab; Material, Sprite, ...; a missing text: null), one per path.</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
             for (int i = registered.Count - 1; i >= 0; i--)

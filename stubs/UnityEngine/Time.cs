@@ -6,7 +6,7 @@ namespace UnityEngine
         internal static double now;
         public static float time => (float)now;
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get; internal set; }
+        internal const float fixedDeltaTime = 0.02f;
+        internal static int frameCount;
     }
 }

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: Transform and RectTransform (parent/child hierarchy, local and world pose).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 m_localPosition;
         internal Quaternion m_localRotation = Quaternion.identity;
@@ -32,8 +31,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 position)
         {
@@ -50,10 +47,10 @@ namespace UnityEngine
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-        public Transform parent { get => m_parent; set => SetParent(value, true); }
-        public void SetParent(Transform p) => SetParent(p, true);
+        public Transform parent { get => m_parent; set => SetParent(value); }
 
-        public void SetParent(Transform p, bool worldPositionStays)
+        /// <summary>Keeps the world pose (worldPositionStays).</summary>
+        public void SetParent(Transform p)
         {
             if (p == m_parent) return;
             bool was = m_gameObject.activeInHierarchy;
@@ -62,13 +59,10 @@ namespace UnityEngine
             m_parent?.children.Remove(this);
             m_parent = p;
             p?.children.Add(this);
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-            }
+            position = pos;
+            rotation = rot;
+            Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+            m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             if (p != null && p.m_gameObject.isPrefab && !m_gameObject.isPrefab) EngineHost.MakePrefab(m_gameObject); // part of an asset now
             EngineHost.ActiveChanged(m_gameObject, was);
         }
@@ -107,8 +101,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 
     public sealed class RectTransform : Transform
