@@ -129,9 +129,10 @@ public class AbstractRoom  {
 				newItem.CreateFromString (lootItems [i]);
 
 
-				// The item is spawned in the world from its saved position before it is added to
-				// this room's loot list.
+				// The item is spawned in the world from its saved position, in the room's chunk (so it
+				// stays hidden with an unexplored room), before it is added to this room's loot list.
 				dungeonTerrain.interiourGenerator.SpawnItem (newItem.position, newItem);
+				newItem.itemModel.transform.parent = chunk.transform;
 
 				newItem.room = this;
 

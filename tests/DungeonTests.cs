@@ -234,6 +234,8 @@ public class DungeonTests : TestBase
         AbstractRoom loaded = Terrain.abstractRooms.Single(r => r.x == room.x && r.y == room.y);
         Assert.True(loaded.doorLeftLocked && loaded.doorLeftInstance != null);
         Assert.Empty(P.sessionManager.dungeonGenerator.interiourGenerator.keys);
+        // loaded loot lies in its room and stays hidden with an unexplored one
+        Assert.All(Terrain.abstractRooms.SelectMany(r => r.loot), l => Assert.Equal(l.room.chunk.gameObject.activeSelf, l.itemModel.activeInHierarchy));
     }
 
     [Fact]
