@@ -76,9 +76,7 @@ public class AttackAction : Action
 		bool ignoreArmor = false;
 		if(mExecutor.rougeSetParts >= 4)
 		{
-			// Strict "<" against a roll of 1 to 100, so a crit chance of N gives N-1 winning
-			// rolls, and a chance of 1 or less never crits.
-			critical = UnityEngine.Random.Range(1, 101) < Balancing.GetRougeCritChance();
+			critical = UnityEngine.Random.Range(1, 101) <= Balancing.GetRougeCritChance();
 			if(critical)
 			{
 				// Example: a base of 10 with a multiplier of 1.5 gives 15.

@@ -310,8 +310,8 @@ public class Balancing : UnityEngine.MonoBehaviour {
     }
 
     private static Item AttachRandomBonus(Item item) {
-        // Range(0, 5) yields 0 to 4, so each pick is one of the first five fields with equal odds.
-        int bonusType = UnityEngine.Random.Range(0, 5);
+        // Range(0, 9) yields 0 to 8, so each pick is one of the nine fields with equal odds.
+        int bonusType = UnityEngine.Random.Range(0, 9);
         switch (bonusType) {
             case 0:
                 item.healthBonus++;

@@ -133,7 +133,7 @@ public class ChainingProjectileAction : Action
 			else
 			{
 				//Increase enemy magic attack number
-				statistics.magicAttacks += 1;	
+				statistics.enemyMagicAttacks += 1;	
 			}
 
             yield return null;
@@ -152,9 +152,9 @@ public class ChainingProjectileAction : Action
 		{
 			chainTargets.Add(hitCharacter);
 			
-			if(targetCharacter is Enemy)
+			if(hitCharacter is Enemy)
 			{
-				((Enemy)targetCharacter).PullAggro();
+				((Enemy)hitCharacter).PullAggro();
 			}
 			
 			/************************************************
@@ -207,7 +207,7 @@ public class ChainingProjectileAction : Action
 			else
 			{
 				//Increase enemy magic hit number
-				statistics.magicHits += 1;	
+				statistics.enemyMagicHits += 1;	
 			}
 		}
 		

@@ -110,9 +110,6 @@ public class DungeonGeneratorV2 : MonoBehaviour {
         openDoors = 0;
         doorCount = 0;
         closedDoors = 0;
-        needsSpecialLootRoom = false;
-        needsSmallBossRoom = false;
-        needsNpcRoom = false;
         hasSpecialLootRoom = false;
         hasSmallBossRoom = false;
         hasNpcRoom = false;

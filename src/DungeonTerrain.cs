@@ -517,8 +517,8 @@ public class DungeonTerrain : MonoBehaviour
     
     if (model != null)
     {
-      // Adding 0.5 on every axis centres the model in its grid cell.
-      GameObject modelInstance = (GameObject)GameObject.Instantiate(model, parent.transform.position + modelRef.posRelToRoom + new Vector3(0.5f,0.5f,0.5f), modelRef.rotation);
+      // The editor saved the position already centred in its grid cell.
+      GameObject modelInstance = (GameObject)GameObject.Instantiate(model, parent.transform.position + modelRef.posRelToRoom, modelRef.rotation);
       modelInstance.isStatic = true;
       modelInstance.transform.localScale = modelRef.scale;
       MeshCollider mesh = (MeshCollider)modelInstance.GetComponent("MeshCollider");

@@ -130,7 +130,7 @@ public class FreezeShotAction : Action {
 			else
 			{
 				//Increase enemy magic attack number
-				statistics.magicAttacks += 1;	
+				statistics.enemyMagicAttacks += 1;	
 			}
 		}
 	}
@@ -149,7 +149,7 @@ public class FreezeShotAction : Action {
 			else
 			{
 				//Increase enemy magic hit number
-				statistics.magicHits += 1;	
+				statistics.enemyMagicHits += 1;	
 			}
 			
 			if(targetCharacter is Enemy)

@@ -663,12 +663,12 @@ public class ItemFactory : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The stage is converted to an item level first, so armour scales with Balancing.GetLevel and
-	/// not with the raw stage number. Each of the four sets has an equal 1-in-4 chance.
+	/// The callers (GetTraderItem, GetBonusEquip) pass the item level Balancing.GetLevel already
+	/// gave. Each of the four sets has an equal 1-in-4 chance.
 	/// </summary>
 	public static Item GetRandomArmor(int currentStage)
 	{
-		int armorLevel = Balancing.GetLevel (currentStage);
+		int armorLevel = currentStage;
 		// This draws 0..3. Leather and mithril take the first two values, then legionary, then
 		// plate.
 		int typ = UnityEngine.Random.Range (0, 4); // get random armor set

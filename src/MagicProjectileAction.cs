@@ -129,7 +129,7 @@ public class MagicProjectileAction : Action {
 			else
 			{
 				//Increase enemy magic attack number
-				statistics.magicAttacks += 1;	
+				statistics.enemyMagicAttacks += 1;	
 			}
 		}
 	}
@@ -162,7 +162,7 @@ public class MagicProjectileAction : Action {
 			else
 			{
 				//Increase enemy magic hit number
-				statistics.magicHits += 1;	
+				statistics.enemyMagicHits += 1;	
 			}
 		}
 		

@@ -127,7 +127,7 @@ public class PoolingSystem : MonoBehaviour
     public delegate IEnumerator MagicShotArrivedCallback(GameCharacter hitCharacter, Item wand, float gravity);
 
     /// <summary>
-    /// Index 3 has no case and, like any index above 7, gives Vector3.zero.
+    /// Indices 0 to 8 are the nine tiles around and on the centre; any other index gives Vector3.zero.
     /// </summary>
     public Vector3 GetDropOffset(int index)
     {
@@ -139,6 +139,8 @@ public class PoolingSystem : MonoBehaviour
                 return new Vector3(1f, 0.2f, 0); ;
             case 2:
                 return new Vector3(-1f, 0.2f, 0);
+            case 3:
+                return new Vector3(-1f, 0.2f, 1f);
             case 4:
                 return new Vector3(0, 0.2f, 1f);
             case 5:
@@ -147,6 +149,8 @@ public class PoolingSystem : MonoBehaviour
                 return new Vector3(1f, 0.2f, 1f);
             case 7:
                 return new Vector3(1f, 0.2f, -1f);
+            case 8:
+                return new Vector3(-1f, 0.2f, -1f);
             default:
                 return Vector3.zero;
         }

@@ -183,6 +183,7 @@ public class RoomIO : MonoBehaviour {
 		// clears the terrain.
 		if(selectedRoom.Equals(PlayerPrefs.GetString(LOADED_ROOM_KEY))) {
 			ClearCurrentRoom ();
+			PlayerPrefs.SetString (LOADED_ROOM_KEY, string.Empty);
 		}
 		DisplaySaveGames ();
 		FileUtils.WriteStringToFile (set.ToString (), FileUtils.ROOM_SET_DIR+"/"+PlayerPrefs.GetString (SetIO.LOADED_SET_KEY));

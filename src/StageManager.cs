@@ -23,10 +23,6 @@ public class StageManager : MonoBehaviour {
 	public float stageTitleTime = 2f;
 
 	private float stageTitleEnd;
-	// DungeonGeneratorV2.Clear resets the needs flags, so the scene's values are kept here.
-	private bool needsSpecialLootRoom;
-	private bool needsSmallBossRoom;
-	private bool needsNpcRoom;
 
 	/// <summary>
 	/// The set the room editor loaded last is used when its file exists, else the shipped one.
@@ -42,10 +38,6 @@ public class StageManager : MonoBehaviour {
 
 	void Start() {
 		sessionManager.dungeonTerrain.chunkSize = currentRoomSet.tileSize;
-		DungeonGeneratorV2 generator = sessionManager.dungeonGenerator;
-		needsSpecialLootRoom = generator.needsSpecialLootRoom;
-		needsSmallBossRoom = generator.needsSmallBossRoom;
-		needsNpcRoom = generator.needsNpcRoom;
 		StartCoroutine(StartGame());
 	}
 
@@ -116,9 +108,6 @@ public class StageManager : MonoBehaviour {
 		dungeonTerrain.downStairs = null;
 		DungeonGeneratorV2 generator = sessionManager.dungeonGenerator;
 		generator.Clear();
-		generator.needsSpecialLootRoom = needsSpecialLootRoom;
-		generator.needsSmallBossRoom = needsSmallBossRoom;
-		generator.needsNpcRoom = needsNpcRoom;
 		InteriourGenerator interiourGenerator = generator.interiourGenerator;
 		interiourGenerator.rouges.Clear();
 		interiourGenerator.mages.Clear();

@@ -37,12 +37,10 @@ public class TradingDialog : MonoBehaviour {
         {
             // The item is taken off the cursor, so cancelling must return it through CloseDialog.
             Slot.mDraggedItem = null;
-            ShowDialog(fromSlot, toSlot);
             mBying = true;
+            ShowDialog(fromSlot, toSlot);
             mTitle.text = "Buy";
-            // The buy label shows twice the price, while the total and the charge use the
-            // Balancing rate.
-            mDescription.text = mTradeItem.itemName + " (" + (mTradeItem.price * 2) + " Gold)";
+            mDescription.text = mTradeItem.itemName + " (" + (mTradeItem.price * Balancing.GetTraderBuyPriceRate()) + " Gold)";
         }
         
     }
@@ -53,8 +51,8 @@ public class TradingDialog : MonoBehaviour {
         if (mTradeItem != null)
         {
             Slot.mDraggedItem = null;
-            ShowDialog(fromSlot, toSlot);
             mBying = false;
+            ShowDialog(fromSlot, toSlot);
             mTitle.text = "Sell";
             mDescription.text = mTradeItem.itemName + " (" + (mTradeItem.price) + " Gold)";
         }
@@ -107,8 +105,7 @@ public class TradingDialog : MonoBehaviour {
     public void RefreshAmount()
     {
         mAmountText.text = string.Empty + mAmount;
-        // The total uses the base price, so on a buy it can differ from what ConfirmTrade charges.
-        mTotal.text = "Total: " + (mAmount * mTradeItem.price);
+        mTotal.text = "Total: " + (mAmount * mTradeItem.price * (mBying ? Balancing.GetTraderBuyPriceRate() : 1));
     }
 
     public void ConfirmTrade()
@@ -119,9 +116,7 @@ public class TradingDialog : MonoBehaviour {
        
         
 
-        // Needs strictly more gold than the cost, so having exactly the cost fails and the dialog
-        // stays open.
-        if (mBying && player.gold > mAmount * mTradeItem.price * Balancing.GetTraderBuyPriceRate())
+        if (mBying && player.gold >= mAmount * mTradeItem.price * Balancing.GetTraderBuyPriceRate())
         {
              wasSuccess = true;
         }
@@ -151,15 +146,13 @@ public class TradingDialog : MonoBehaviour {
 
             if (mBying)
             {
-                // Counted after the split, so for a partial trade stackCount holds the remainder,
-                // not mAmount.
-                sessionManager.statistics.itemsBought += mTradeItem.stackCount;
+                sessionManager.statistics.itemsBought += mAmount;
                 player.gold -= mAmount * Balancing.GetTraderBuyPriceRate() * mTradeItem.price;
                 sessionManager.statistics.buyAmount += mAmount * Balancing.GetTraderBuyPriceRate() * mTradeItem.price;
             }
             else
             {
-                sessionManager.statistics.itemsSold += mTradeItem.stackCount;
+                sessionManager.statistics.itemsSold += mAmount;
                 player.gold += mAmount * mTradeItem.price;
                 sessionManager.statistics.sellAmount += mAmount * mTradeItem.price;
             }

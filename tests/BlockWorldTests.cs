@@ -68,6 +68,15 @@ public class BlockWorldTests : TestBase
         Assert.Single(Set("Keep.txt").START_ROOM);
     }
 
+    [Fact] // deleting the loaded room leaves none loaded, so the room that takes over its name is not offered for saving
+    public void DeletingTheLoadedRoomLeavesNoRoomLoaded()
+    {
+        Session s = Room("Room1L");
+        Do(s, "press AddRoom1L", "press Room1L_0", "press LoadSaveRoom", "press DeleteRoom", "press Room1L_0");
+        Assert.Single(Set("Keep.txt").ROOM_1L);
+        Assert.Equal("Load Room", Get<Text>("LoadSaveRoomLabel").text);
+    }
+
     [Fact]
     public void Job3_Blocks_AddRemoveHeightCancel()
     {
@@ -180,7 +189,7 @@ public class BlockWorldTests : TestBase
         Assert.Equal(new Vector3(5.5f, 1f, 3.5f), Get<WorldTerrain>("WorldTerrain").instantiatedModels.Single().transform.position);
     }
 
-    // Each object code the editor writes becomes that object in the dungeon room, on the tile it was placed on.
+    // Each object code (and model) the editor writes becomes that object in the dungeon room, on the tile it was placed on.
     [Fact]
     public void SavedRoom_ObjectsAreReadByDungeonTerrain()
     {
@@ -188,6 +197,7 @@ public class BlockWorldTests : TestBase
         string[] kinds = { "Ladder", "Hatch", "SpawnPoint", "LootPoint", "Chest", "EndBoss", "SmallBoss", "Trader", "Npc", "SpecialLoot" };
         Do(s, "press SpawnsTool");
         for (int i = 0; i < kinds.Length; i++) Do(s, "press " + kinds[i], "drag-world " + Tile(i) + " " + Tile(i));
+        Do(s, "press ModelsTool", "press Barrel", "drag-world " + Tile(10) + " " + Tile(10));
         string room = Save(s);
         DungeonTerrain dungeon = new GameObject("Dungeon").AddComponent<DungeonTerrain>();
         dungeon.chunkSize = 10;
@@ -200,6 +210,7 @@ public class BlockWorldTests : TestBase
                 r.chestPoints.Single().position, r.endBossSpawnPoint.position, r.smallBossSpawnPoint.position, r.traderSpawnPoint.position,
                 r.npcSpawnPoint.position, r.specialLootPoints.Single().position });
         Assert.Equal(10, r.noWalkArea.width);
+        Assert.Equal(At(10) + new Vector3(0.5f, 0, 0.5f), r.models.Single().instantiatedModel.transform.position);   // a model too, centred
     }
 
     // Each room type gets door openings on its own sides only.

@@ -66,6 +66,15 @@ public class DungeonTests : TestBase
     }
 
     [Fact]
+    public void ALayoutBuiltOnARetryStillHasTheSpecialRooms()
+    {
+        UnityEngine.Random.InitState(39);   // this seed's first layout is rejected, so the generator clears and retries
+        Start();
+        Assert.Contains(16, Terrain.abstractRooms.Select(r => r.roomType));   // special loot room
+        Assert.Contains(14, Terrain.abstractRooms.Select(r => r.roomType));   // small boss room
+    }
+
+    [Fact]
     public void EnemiesNoticeComeAndAttackAndPoisonHurts()
     {
         Session s = Start();
@@ -116,6 +125,20 @@ public class DungeonTests : TestBase
         Assert.Equal(loot + 1, Terrain.abstractRooms.Sum(r => r.loot.Count));
     }
 
+    [Fact] // the rogue set's "30% chance for a critical hit": a roll of exactly 30 crits, as the evade and tank rolls do
+    public void RogueSetCritsOnARollEqualToTheChance()
+    {
+        Start();
+        P.targetCharacter = AnEnemy();
+        P.rougeSetParts = 4;
+        int seed = Enumerable.Range(0, 1000).First(i => { Random.InitState(i); Random.Range(0f, 1f); return Random.Range(1, 101) == Balancing.GetRougeCritChance(); });
+        Random.InitState(seed);
+        System.Collections.IEnumerator attack = new AttackAction(P).delayedAttack(0, true);
+        attack.MoveNext();   // the damage and crit rolls
+        attack.MoveNext();   // the blow lands
+        Assert.Contains(EngineHost.AllGameObjects, o => o.GetComponent<DamagePopup>() is DamagePopup d && d.damageText.text.StartsWith("CRIT"));
+    }
+
     [Fact]
     public void CrossbowShootsAnEnemy()
     {
@@ -128,6 +151,28 @@ public class DungeonTests : TestBase
         PutNear(enemy.transform.position, 1);
         Click(s, enemy.transform.position);
         Assert.Equal(arrows - 1, P.inventory.Where(i => i != null && i.itemType == Item.AMMO).Sum(i => i.stackCount));
+    }
+
+    [Fact] // an enemy's wand casts and hits count as the enemies' magic, not the player's
+    public void EnemyWandCastsCountAsEnemyMagic()
+    {
+        Session s = Start();
+        Statistics stats = P.sessionManager.statistics;
+        Enemy enemy = AnEnemy();
+        PutNear(enemy.transform.position, 3);
+        foreach (Item wand in new[] { ItemFactory.GetFreezingWand(), ItemFactory.GetFireballWand(), ItemFactory.GetLightningWand() })
+        {
+            long casts = stats.enemyMagicAttacks;
+            System.Array.Clear(enemy.inventory);
+            enemy.AddToInventory(wand);
+            for (int i = 0; i < 20 && stats.enemyMagicAttacks == casts; i++)
+                s.Run("press SkipButton");
+            Assert.Equal(casts + 1, stats.enemyMagicAttacks);
+            if (wand.specialType != Item.LIGHTNING)   // a chain hops on to enemies, which count as the player's hits
+                Assert.Equal(0, stats.magicHits);
+        }
+        Assert.Equal(0, stats.magicAttacks);
+        Assert.True(stats.enemyMagicHits > 0);
     }
 
     [Fact]
@@ -162,6 +207,7 @@ public class DungeonTests : TestBase
         Assert.True(chest.open);
         Assert.DoesNotContain(chest, room.chests);
         Assert.True(Terrain.abstractRooms.Sum(r => r.loot.Count) > loot);
+        Assert.Equal(3, chest.content.Select(i => (i.position.x, i.position.z)).Distinct().Count());   // each item on a tile of its own
     }
 
     [Fact]

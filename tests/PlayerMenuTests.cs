@@ -84,6 +84,16 @@ public class PlayerMenuTests : TestBase
         Assert.True(!Active("DescriptionDialog") && Active("PlayerModel"));
     }
 
+    [Fact] // a legendary weapon's three random bonuses can fall on each of the nine bonus fields
+    public void LegendaryBonusesReachEveryBonusField()
+    {
+        Item[] swords = Enumerable.Range(0, 30).Select(i => ItemFactory.getFireSword(1)).ToArray();
+        Assert.Contains(swords, w => w.magicDamageBonus > 0);
+        Assert.Contains(swords, w => w.magicFindBonus > 0);
+        Assert.Contains(swords, w => w.goldFindBonus > 0);
+        Assert.Contains(swords, w => w.armorEfficiencyBonus > 0);
+    }
+
     [Fact] // job 3
     public void DragAndDropMovesAnItem()
     {
@@ -214,9 +224,10 @@ public class PlayerMenuTests : TestBase
         Assert.True(orc.SkipsTurn());
 
         float[] each = { orc.health, other.health };
+        other.sawPlayer = false; other.awareDistance = 0; other.Freeze(10, null);   // out of the fight: only the chain's hop can pull it in
         Use(s, Give(ItemFactory.GetLightningWand()));
         s.Run("click " + Tile(orc));
-        Assert.True(orc.health < each[0] && other.health < each[1]);
+        Assert.True(orc.health < each[0] && other.health < each[1] && other.sawPlayer);
 
         Use(s, Give(ItemFactory.GetPoisonDoll(1)));
         s.Run("click " + Tile(orc));
@@ -324,6 +335,10 @@ public class PlayerMenuTests : TestBase
     {
         Session s = AtTrader(out Trader trader);
         Assert.True(Active("TraderPanel") && !Active("AttributesPanel"));
+        // the wares are scaled two stages up, the armour as the weapons (stage 3: level 2)
+        Item[] gear = trader.inventory.Where(i => i != null && i.itemType == Item.EQUIPABLE).ToArray();
+        Assert.Contains(gear, i => i.specialType != Item.WEAPON);
+        Assert.All(gear, i => Assert.Equal(Balancing.GetLevel(5), i.level));
 
         Item potion = trader.inventory[0];
         Assert.Contains("TradeTitle: Buy", s.Run("drag TraderSlot0 Slot40"));
@@ -339,7 +354,9 @@ public class PlayerMenuTests : TestBase
         int sell = cost / dolls.price + 1;
         dolls.stackCount = sell + 2;
         int slot = Give(dolls);
-        Assert.Contains("TradeTitle: Sell", s.Run("drag Slot" + slot + " TraderSlot60"));
+        string selling = s.Run("drag Slot" + slot + " TraderSlot60");
+        Assert.Contains("TradeTitle: Sell", selling);
+        Assert.Contains("TradeTotal: Total: " + dolls.price, selling);
         for (int i = 0; i < sell; i++) s.Run("press MoreButton");
         string less = s.Run("press LessButton");
         Assert.Contains("AmountText: " + sell, less);
@@ -348,6 +365,7 @@ public class PlayerMenuTests : TestBase
         Assert.Equal(sell * dolls.price, P.gold);
         Assert.Equal(2, P.inventory[slot].stackCount);
         Assert.Equal(sell, trader.inventory[60].stackCount);
+        Assert.Equal(sell, S.statistics.itemsSold);   // the amount traded, not the remainder
 
         s.Run("drag TraderSlot0 Slot40");
         Assert.Contains("GoldText: Gold: " + (sell * dolls.price - cost), s.Run("press ConfirmButton"));
@@ -356,6 +374,25 @@ public class PlayerMenuTests : TestBase
         Assert.False(Active("TradingDialog"));
         s.Run("press CloseMenuButton");
         Assert.True(Active("HUD") && !Active("PlayerMenu"));
+    }
+
+    [Fact] // a buy shows and charges the trader's rate, and exactly the cost in gold is enough
+    public void BuyingPartOfAStackWithExactlyTheCost()
+    {
+        Session s = AtTrader(out Trader trader);
+        Item potion = trader.inventory[0];
+        potion.stackCount = 3;
+        int cost = potion.price * Balancing.GetTraderBuyPriceRate();
+        P.gold = 2 * cost;
+        string shown = s.Run("drag TraderSlot0 Slot40");
+        Assert.Contains("TradeDescription: " + potion.itemName + " (" + cost + " Gold)", shown);
+        Assert.Contains("TradeTotal: Total: " + cost, shown);
+        Assert.Contains("TradeTotal: Total: " + 2 * cost, s.Run("press MoreButton"));
+        s.Run("press ConfirmButton");
+        Assert.Equal(0, P.gold);
+        Assert.Equal(2, P.inventory[40].stackCount);
+        Assert.Equal(1, trader.inventory[0].stackCount);
+        Assert.Equal(2, S.statistics.itemsBought);
     }
 
     [Fact] // a trader's item dropped on an equipment slot it does not fit goes back, no purchase offered
