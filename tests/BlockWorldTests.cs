@@ -8,7 +8,6 @@ using Xunit;
 public class BlockWorldTests : TestBase
 {
     static string Do(Session s, params string[] lines) => string.Concat(lines.Select(s.Run));
-    static T Get<T>(string name) where T : Component => Session.Find(name).GetComponent<T>();
     static byte[,,] Map(string chunk) => Get<Chunk>(chunk).map;
     static string SetFile(string name) => File.ReadAllText(FileUtils.ROOM_SET_DIR + "/" + name);
     static RoomSet Set(string name) { RoomSet set = new RoomSet(); set.CreateSetFromString(SetFile(name)); return set; }

@@ -21,14 +21,7 @@ public class EquipmentTests : TestBase
     static string Line(string look, string name) => look.Split('\n').First(l => l.StartsWith(name + " "));
     static EquipmentController Controller(string name) => Session.Find(name).GetComponent<EquipmentController>();
     static Player P => SessionManager.playerCharacter;
-    static string Tile(Component c) => Mathf.FloorToInt(c.transform.position.x) + " " + Mathf.FloorToInt(c.transform.position.z);
     static string Worn(Session s, Component c) => Line(s.Run("look"), c.name + " " + Tile(c));
-
-    static int Give(Item item)
-    {
-        P.AddToInventory(item);
-        return Array.FindIndex(P.inventory, i => i != null && i.itemName == item.itemName);
-    }
 
     // A mage-kind enemy at (x, z) in the player's room, as InteriourGenerator spawns them (EnemyFactory arms it).
     static Enemy Mage(int x, int z)

@@ -7,7 +7,6 @@ using Xunit;
 // The shop, statistics, achievements and room-set export screens: one test per job of issue 7, then the rules the jobs rest on.
 public class MetaScreenTests : TestBase
 {
-    static T Get<T>(string name) where T : Component => Session.Find(name).GetComponent<T>();
     string DataFile(string name) => Path.Combine(DataDir, name);
     long[] Totals() => File.ReadAllText(DataFile("totalScores.gd")).Split(';').Select(long.Parse).ToArray();
 

@@ -10,14 +10,6 @@ public class PlayerMenuTests : TestBase
     static Player P => SessionManager.playerCharacter;
     static SessionManager S => P.sessionManager;
     static bool Active(string name) => Session.Find(name).activeInHierarchy;
-    static string Tile(Component c) => Mathf.FloorToInt(c.transform.position.x) + " " + Mathf.FloorToInt(c.transform.position.z);
-
-    // Puts ITEM into the inventory as a pickup does; returns its slot.
-    static int Give(Item item)
-    {
-        P.AddToInventory(item);
-        return Array.FindIndex(P.inventory, i => i != null && i.itemName == item.itemName);
-    }
 
     // Opens the menu, inspects SLOT and presses the dialog's use button.
     static string Use(Session s, int slot) => s.Run("press InventoryButton") + s.Run("press Slot" + slot) + s.Run("press UseButton");

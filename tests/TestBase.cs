@@ -27,6 +27,18 @@ public abstract class TestBase : IDisposable
     // Starts SCENE as the program does; drive it with session.Run("click 3 4") etc.
     protected Session Start(string scene = "TestGeneratorScene") => new Session(scene);
 
+    protected static T Get<T>(string name) where T : Component => Session.Find(name).GetComponent<T>();
+
+    protected static string Tile(Component c) => Mathf.FloorToInt(c.transform.position.x) + " " + Mathf.FloorToInt(c.transform.position.z);
+
+    // Puts ITEM into the player's inventory as a pickup does; returns its slot.
+    protected static int Give(Item item)
+    {
+        Player player = SessionManager.playerCharacter;
+        player.AddToInventory(item);
+        return Array.FindIndex(player.inventory, i => i != null && i.itemName == item.itemName);
+    }
+
     public virtual void Dispose()
     {
         EngineHost.Reset();
