@@ -298,6 +298,7 @@ public class Enemy : GameCharacter {
                 enemy.Die();
             } else {
                 enemy.pathAI.currentNode = currentPathNode;
+                enemy.pathAI.selfCharacter = enemy;
             }
             enemy.enemyName = enemyName;
             enemy.parent = parent;

@@ -406,8 +406,8 @@ public class InteriourGenerator : MonoBehaviour {
 
 				Item tmpItem = loot[l];
 				// Gear goes onto enemies instead of the floor, yet it still uses up the loot point
-				// removed above.
-				if(tmpItem.itemType == Item.EQUIPABLE) {
+				// removed above. Enemies wear no rings, so a ring lies on the floor.
+				if(tmpItem.itemType == Item.EQUIPABLE && tmpItem.specialType != Item.RING) {
 					List<Enemy> allowedEnemies = null;
 					if(tmpItem.itemType != Item.WAND) {
 						switch(tmpItem.setType) {

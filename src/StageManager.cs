@@ -128,7 +128,7 @@ public class StageManager : MonoBehaviour {
 		stageSet.stagesDistribution = new List<Item>[] {
 			new List<Item> { ItemFactory.GetRandomHealthPotion(), ItemFactory.GetRandomBasicCloth(level), ItemFactory.GetMagicTrap(currentStage) },
 			new List<Item> { ItemFactory.GetRandomHealthPotion(), ItemFactory.GetRangedWeapon(level), ItemFactory.GetMagicTrap(currentStage) },
-			new List<Item> { ItemFactory.GetRandomHealthPotion(), ItemFactory.GetRandomHealthPotion(), ItemFactory.GetRandomBasicCloth(level) },
+			new List<Item> { ItemFactory.GetRandomHealthPotion(), ItemFactory.GetRandomHealthPotion(), ItemFactory.GetRandomBasicCloth(level), ItemFactory.GetRing(currentStage) },
 			new List<Item> { ItemFactory.GetRandomHealthPotion(), ItemFactory.getIceAxe(level), ItemFactory.GetMagicTrap(currentStage) },
 			new List<Item> { ItemFactory.GetRandomHealthPotion(), ItemFactory.getFireSword(level), ItemFactory.getLightningHammer(level) }
 		};

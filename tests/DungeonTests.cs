@@ -28,7 +28,8 @@ public class DungeonTests : TestBase
             {
                 int x = Mathf.FloorToInt(pos.x) + dx, z = Mathf.FloorToInt(pos.z) + dz;
                 if (Mathf.Max(Mathf.Abs(dx), Mathf.Abs(dz)) == d && RoomOf(new Vector3(x, 1, z)) == room
-                    && P.pathfinding.IsBlockWalkable(x, 1, z) && P.pathfinding.IsNodeFree(new Node(x, 1, z, null, null, 0), P))
+                    && P.pathfinding.IsBlockWalkable(x, 1, z) && P.pathfinding.IsNodeFree(new Node(x, 1, z, null, null, 0), P)
+                    && room.enemies.All(e => Tile(e) != x + " " + z))
                 {
                     Put(x, z);
                     return;
@@ -282,6 +283,27 @@ public class DungeonTests : TestBase
         Assert.Empty(P.sessionManager.dungeonGenerator.interiourGenerator.keys);
         // loaded loot lies in its room and stays hidden with an unexplored one
         Assert.All(Terrain.abstractRooms.SelectMany(r => r.loot), l => Assert.Equal(l.room.chunk.gameObject.activeSelf, l.itemModel.activeInHierarchy));
+        // an enemy from the save (a melee one, its room shown as opening its door leaves it) walks to the player and attacks him
+        Enemy enemy = Terrain.abstractRooms.SelectMany(r => r.enemies).OfType<Enemy>().First(e => !e.isDead && e.weaponMode == 0
+            && e.inventory.All(i => i == null || i.itemType != Item.WAND && i.itemType != Item.THROWABLE));
+        enemy.parent.chunk.gameObject.SetActive(true);
+        PutNear(enemy.transform.position, 3);
+        bool Beside() => Vector3.Distance(enemy.getCharacterNode().GetTargetPosition(), P.getCharacterNode().GetTargetPosition()) < 1.5f;
+        string fight = "";
+        for (int i = 0; i < 20 && (P.health == P.maxHealth || !Beside()); i++)
+            fight += second.Run("press SkipButton");
+        Assert.DoesNotContain("Exception", fight);
+        Assert.True(Beside());
+        Assert.True(P.health < P.maxHealth);
+    }
+
+    [Fact]
+    public void StageKindTwoHoldsARingAmongItsLoot()
+    {
+        Session s = Start();
+        StageManager.currentStage = 2;
+        s.Run("press GenerateButton");
+        Assert.Contains(Terrain.abstractRooms.SelectMany(r => r.loot), i => i.specialType == Item.RING);
     }
 
     [Fact]

@@ -90,7 +90,8 @@ public class EquipmentTests : TestBase
         Assert.Contains("hands FFDEC4", s.Run("look"));
 
         s.Run("scene TestGeneratorScene");
-        Assert.Contains("hands FFDEC4, feet FFDEC4, torso_female FFDEC4, hair_female E6CC73", Line(s.Run("look"), "Player"));
+        string player = Line(s.Run("look"), "Player");   // the start bonus here is a torso
+        Assert.Contains("hands FFDEC4, feet FFDEC4, hair_female E6CC73, f_leather_torso", player);
     }
 
     [Fact] // job 3: each button gives all six models their next part; die sets the boss's Dying
