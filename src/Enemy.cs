@@ -299,6 +299,12 @@ public class Enemy : GameCharacter {
             } else {
                 enemy.pathAI.currentNode = currentPathNode;
                 enemy.pathAI.selfCharacter = enemy;
+                enemy.ShowEquipment();
+                // With no weapon, the wand EnemyFactory gave a mage is held in the right hand.
+                Item wand = Array.Find(enemy.inventory, i => i != null && i.itemType == Item.WAND);
+                if (enemy.equippedWeapon == null && wand != null) {
+                    enemy.equipmentController.equipRightHand(ResourceUtils.LoadModel(wand.attachObjectRightModel), 5);
+                }
             }
             enemy.enemyName = enemyName;
             enemy.parent = parent;

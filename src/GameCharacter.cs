@@ -502,6 +502,31 @@ public abstract class GameCharacter : MonoBehaviour
         }
     }
 
+	/// <summary>
+	/// Shows the models of the equipped weapon, armour, helmet, hands and feet, and sets the weapon
+	/// mode and animator from the weapon, as a loaded character needs.
+	/// </summary>
+	public void ShowEquipment() {
+		if (equippedWeapon != null) {
+			equipmentController.equipRightHand(ResourceUtils.LoadModel(equippedWeapon.attachObjectRightModel), 5f);
+		}
+		if (equippedArmor != null) {
+			equipmentController.equipTorso(ResourceUtils.LoadModel(female ? equippedArmor.f_torsoModel : equippedArmor.torsoModel));
+		}
+		if (equippedHelmet != null) {
+			equipmentController.equipHair(ResourceUtils.LoadModel(female ? equippedHelmet.f_hairModel : equippedHelmet.hairModel));
+		}
+		if (equippedHands != null) {
+			equipmentController.equipHands(ResourceUtils.LoadModel(equippedHands.handsModel));
+		}
+		if (equippedFeet != null) {
+			equipmentController.equipFeet(ResourceUtils.LoadModel(equippedFeet.feetModel));
+		}
+		// The weapon mode is not saved; it follows the weapon.
+		weaponMode = equippedWeapon != null ? equippedWeapon.weaponMode : 0;
+		SetAnimatorController(weaponMode);
+	}
+
 	public void PlaySound(AudioClip sound)
 	{
 		this.pool.sound.PlaySound (this.GetComponent<AudioSource>(), sound);

@@ -51,25 +51,7 @@ public class SavegameManager : MonoBehaviour {
 
 		Player player = sessionManager.playerCh;
 		player.GameCharacterFromString(parts[3], true);
-		EquipmentController controller = player.equipmentController;
-		if (player.equippedWeapon != null) {
-			controller.equipRightHand(ResourceUtils.LoadModel(player.equippedWeapon.attachObjectRightModel), 5f);
-		}
-		if (player.equippedArmor != null) {
-			controller.equipTorso(ResourceUtils.LoadModel(player.female ? player.equippedArmor.f_torsoModel : player.equippedArmor.torsoModel));
-		}
-		if (player.equippedHelmet != null) {
-			controller.equipHair(ResourceUtils.LoadModel(player.female ? player.equippedHelmet.f_hairModel : player.equippedHelmet.hairModel));
-		}
-		if (player.equippedHands != null) {
-			controller.equipHands(ResourceUtils.LoadModel(player.equippedHands.handsModel));
-		}
-		if (player.equippedFeet != null) {
-			controller.equipFeet(ResourceUtils.LoadModel(player.equippedFeet.feetModel));
-		}
-		// The weapon mode is not saved; it follows the weapon.
-		player.weaponMode = player.equippedWeapon != null ? player.equippedWeapon.weaponMode : 0;
-		player.SetAnimatorController(player.weaponMode);
+		player.ShowEquipment();
 		player.refreshBody();
 		player.RefreshAttributes();
 		Vector3 position = player.transform.position;

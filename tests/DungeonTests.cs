@@ -297,6 +297,43 @@ public class DungeonTests : TestBase
         Assert.True(P.health < P.maxHealth);
     }
 
+    [Fact] // issue 13: a continued enemy wears its gear again (a mage its wand), and with a crossbow shoots from range
+    public void AContinuedEnemyWearsItsGearAndShootsItsCrossbowFromRange()
+    {
+        Start();
+        Enemy enemy = AnEnemy();
+        System.Array.Clear(enemy.inventory);
+        enemy.equippedWeapon = ItemFactory.GetRandomCrossbow(1);
+        enemy.equippedArmor = ItemFactory.GetLeatherTorso(1);
+        Enemy mage = Terrain.abstractRooms.SelectMany(r => r.enemies).OfType<Enemy>().First(e => !e.isDead && e.parent != enemy.parent);
+        System.Array.Clear(mage.inventory);
+        mage.equippedWeapon = null;
+        mage.AddToInventory(ItemFactory.GetFireballWand());
+        string tile = Tile(enemy), mageTile = Tile(mage);
+        P.sessionManager.dungeonGenerator.interiourGenerator.saveGameManager.saveGame();
+
+        Session second = Start();
+        Enemy Loaded(string at) => Terrain.abstractRooms.SelectMany(r => r.enemies).OfType<Enemy>().Single(e => Tile(e) == at);
+        Enemy loaded = Loaded(tile), loadedMage = Loaded(mageTile);
+        loaded.parent.chunk.gameObject.SetActive(true);
+        loadedMage.parent.chunk.gameObject.SetActive(true);
+        string look = second.Run("look");
+        string Worn(Enemy e, string at) => look.Split('\n').First(l => l.StartsWith(e.name + " " + at));
+        Assert.Contains("hand_r/weapon_crossbow", Worn(loaded, tile));
+        Assert.Contains("m_leather_torso", Worn(loaded, tile));
+        Assert.Contains("hand_r/artifact_wand_fire", Worn(loadedMage, mageTile));
+        loadedMage.parent.chunk.gameObject.SetActive(false);
+        PutNear(loaded.transform.position, 3);
+        bool beside = false;
+        for (int i = 0; i < 20 && P.health == P.maxHealth; i++)
+        {
+            second.Run("press SkipButton");
+            beside |= Vector3.Distance(loaded.getCharacterNode().GetTargetPosition(), P.getCharacterNode().GetTargetPosition()) < 1.5f;
+        }
+        Assert.False(beside);
+        Assert.True(P.health < P.maxHealth);
+    }
+
     [Fact]
     public void StageKindTwoHoldsARingAmongItsLoot()
     {
