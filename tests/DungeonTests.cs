@@ -40,7 +40,12 @@ public class DungeonTests : TestBase
 
     static string Click(Session s, Vector3 at) => s.Run("click " + Mathf.FloorToInt(at.x) + " " + Mathf.FloorToInt(at.z));
 
-    static Enemy AnEnemy() => Terrain.abstractRooms.SelectMany(r => r.enemies).OfType<Enemy>().First(e => !e.isDead);
+    static System.Collections.Generic.IEnumerable<Enemy> Enemies() => Terrain.abstractRooms.SelectMany(r => r.enemies).OfType<Enemy>();
+
+    static Enemy AnEnemy() => Enemies().First(e => !e.isDead);
+
+    // Whether C stands on a cell beside the player's.
+    static bool Beside(GameCharacter c) => Vector3.Distance(c.getCharacterNode().GetTargetPosition(), P.getCharacterNode().GetTargetPosition()) < 1.5f;
 
     static AbstractRoom RoomOf(Vector3 pos) => P.dungeonGenerator.getRoomForPosition(new Vector3(pos.x, pos.y, pos.z + 1));
 
@@ -284,16 +289,15 @@ public class DungeonTests : TestBase
         // loaded loot lies in its room and stays hidden with an unexplored one
         Assert.All(Terrain.abstractRooms.SelectMany(r => r.loot), l => Assert.Equal(l.room.chunk.gameObject.activeSelf, l.itemModel.activeInHierarchy));
         // an enemy from the save (a melee one, its room shown as opening its door leaves it) walks to the player and attacks him
-        Enemy enemy = Terrain.abstractRooms.SelectMany(r => r.enemies).OfType<Enemy>().First(e => !e.isDead && e.weaponMode == 0
+        Enemy enemy = Enemies().First(e => !e.isDead && e.weaponMode == 0
             && e.inventory.All(i => i == null || i.itemType != Item.WAND && i.itemType != Item.THROWABLE));
         enemy.parent.chunk.gameObject.SetActive(true);
         PutNear(enemy.transform.position, 3);
-        bool Beside() => Vector3.Distance(enemy.getCharacterNode().GetTargetPosition(), P.getCharacterNode().GetTargetPosition()) < 1.5f;
         string fight = "";
-        for (int i = 0; i < 20 && (P.health == P.maxHealth || !Beside()); i++)
+        for (int i = 0; i < 20 && (P.health == P.maxHealth || !Beside(enemy)); i++)
             fight += second.Run("press SkipButton");
         Assert.DoesNotContain("Exception", fight);
-        Assert.True(Beside());
+        Assert.True(Beside(enemy));
         Assert.True(P.health < P.maxHealth);
     }
 
@@ -305,7 +309,7 @@ public class DungeonTests : TestBase
         System.Array.Clear(enemy.inventory);
         enemy.equippedWeapon = ItemFactory.GetRandomCrossbow(1);
         enemy.equippedArmor = ItemFactory.GetLeatherTorso(1);
-        Enemy mage = Terrain.abstractRooms.SelectMany(r => r.enemies).OfType<Enemy>().First(e => !e.isDead && e.parent != enemy.parent);
+        Enemy mage = Enemies().First(e => !e.isDead && e.parent != enemy.parent);
         System.Array.Clear(mage.inventory);
         mage.equippedWeapon = null;
         mage.AddToInventory(ItemFactory.GetFireballWand());
@@ -313,22 +317,19 @@ public class DungeonTests : TestBase
         P.sessionManager.dungeonGenerator.interiourGenerator.saveGameManager.saveGame();
 
         Session second = Start();
-        Enemy Loaded(string at) => Terrain.abstractRooms.SelectMany(r => r.enemies).OfType<Enemy>().Single(e => Tile(e) == at);
-        Enemy loaded = Loaded(tile), loadedMage = Loaded(mageTile);
+        Enemy loaded = Enemies().Single(e => Tile(e) == tile), loadedMage = Enemies().Single(e => Tile(e) == mageTile);
         loaded.parent.chunk.gameObject.SetActive(true);
         loadedMage.parent.chunk.gameObject.SetActive(true);
-        string look = second.Run("look");
-        string Worn(Enemy e, string at) => look.Split('\n').First(l => l.StartsWith(e.name + " " + at));
-        Assert.Contains("hand_r/weapon_crossbow", Worn(loaded, tile));
-        Assert.Contains("m_leather_torso", Worn(loaded, tile));
-        Assert.Contains("hand_r/artifact_wand_fire", Worn(loadedMage, mageTile));
+        Assert.Contains("hand_r/weapon_crossbow", Worn(second, loaded));
+        Assert.Contains("m_leather_torso", Worn(second, loaded));
+        Assert.Contains("hand_r/artifact_wand_fire", Worn(second, loadedMage));
         loadedMage.parent.chunk.gameObject.SetActive(false);
         PutNear(loaded.transform.position, 3);
         bool beside = false;
         for (int i = 0; i < 20 && P.health == P.maxHealth; i++)
         {
             second.Run("press SkipButton");
-            beside |= Vector3.Distance(loaded.getCharacterNode().GetTargetPosition(), P.getCharacterNode().GetTargetPosition()) < 1.5f;
+            beside |= Beside(loaded);
         }
         Assert.False(beside);
         Assert.True(P.health < P.maxHealth);

@@ -18,10 +18,8 @@ public class WornWatch : MonoBehaviour
 // Issue 6: the worn models (EquipmentController), the character customiser and the equipment test screen.
 public class EquipmentTests : TestBase
 {
-    static string Line(string look, string name) => look.Split('\n').First(l => l.StartsWith(name + " "));
     static EquipmentController Controller(string name) => Session.Find(name).GetComponent<EquipmentController>();
     static Player P => SessionManager.playerCharacter;
-    static string Worn(Session s, Component c) => Line(s.Run("look"), c.name + " " + Tile(c));
 
     // A mage-kind enemy at (x, z) in the player's room, as InteriourGenerator spawns them (EnemyFactory arms it).
     static Enemy Mage(int x, int z)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,12 @@ public abstract class TestBase : IDisposable
     protected static T Get<T>(string name) where T : Component => Session.Find(name).GetComponent<T>();
 
     protected static string Tile(Component c) => Mathf.FloorToInt(c.transform.position.x) + " " + Mathf.FloorToInt(c.transform.position.z);
+
+    // The line of LOOK (the "look" command's output) that starts with NAME.
+    protected static string Line(string look, string name) => look.Split('\n').First(l => l.StartsWith(name + " "));
+
+    // What character C wears, as "look" shows it.
+    protected static string Worn(Session s, Component c) => Line(s.Run("look"), c.name + " " + Tile(c));
 
     // Puts ITEM into the player's inventory as a pickup does; returns its slot.
     protected static int Give(Item item)
