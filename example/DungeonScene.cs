@@ -182,7 +182,7 @@ public static class DungeonScene
         // chests (collider on a child), stairs (collider on the root).
         Vector3 doorCenter = new Vector3(0f, 1f, 0f), doorSize = new Vector3(4.2f, 3f, 1.2f);
         Model("door_normal", doorCenter, doorSize);
-        foreach (string door in new[] { "door_locked", "door_orc_boss" })
+        foreach (string door in new[] { "door_locked", "door_orc_boss", "door_skeleton_boss" })
         {
             GameObject d = Model(door, doorCenter, doorSize);
             Obj("lock_f", d.transform);

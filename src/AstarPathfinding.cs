@@ -186,11 +186,11 @@ public class AstarPathfinding : MonoBehaviour
 
     /// <summary>
     /// Walks to the end of the parent chain and returns the node just before it, cut off so the
-    /// route ends there; a node without a parent leaves previousNode null.
+    /// route ends there; a node without a parent is returned itself.
     /// </summary>
     public Node FindNodeBeforeTargetNode(Node currentNode)
     {
-        Node previousNode = null;
+        Node previousNode = currentNode;
         while (currentNode.parentNode != null)
         {
             previousNode = currentNode;

@@ -73,6 +73,7 @@ public class AttackAction : Action
 
 		//Pirat boots/hat bonus
 		bool critical = false;
+		bool chaining = false;
 		bool ignoreArmor = false;
 		if(mExecutor.rougeSetParts >= 4)
 		{
@@ -121,7 +122,8 @@ public class AttackAction : Action
 					break;
 				case Item.LIGHTNING:
 					// Chaining deals no damage here; ChainLightning does it when the projectile
-					// arrives. Exp stays 0 in this branch.
+					// arrives, and its last hop pays the cost and resets idle. Exp stays 0 in this branch.
+					chaining = true;
 					mExecutor.StartCoroutine(pool.shootChainingProjectile(mExecutor.shotLaunchPosition.transform.position, new Vector3(targetCharacter.transform.position.x, 1.5f, targetCharacter.transform.position.z),  ChainLightning, targetCharacter, mExecutor.equippedWeapon));
 					break;
 				}
@@ -149,11 +151,14 @@ public class AttackAction : Action
 		}
 		// Short pause after the swing before the character counts as idle again.
 		yield return new WaitForSeconds(0.4f);
-		mExecutor.ClearTargets();
-		mExecutor.isIdle = true;
-		
-		//Attacking takes away "energy level"
-		mExecutor.energyLevel -= Action.mCost;
+		if(!chaining)
+		{
+			mExecutor.ClearTargets();
+			mExecutor.isIdle = true;
+			
+			//Attacking takes away "energy level"
+			mExecutor.energyLevel -= Action.mCost;
+		}
 		// Weapon energy drain applies only while the rage speed bonus is 0. This is on top of the
 		// base action cost.
 		if(mExecutor.rageSpeedBonus == 0)

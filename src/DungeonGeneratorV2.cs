@@ -9,7 +9,7 @@ public class DungeonGeneratorV2 : MonoBehaviour {
     string DOOR_NORMAL = "door_normal";
     string DOOR_LOCKED = "door_locked";
     string ORC_BOSS_DOOR = "door_orc_boss";
-    string SKELETON_BOSS_DOOR = "door_orc_boss";
+    string SKELETON_BOSS_DOOR = "door_skeleton_boss";
 
     string PRISON_DOOR_MAT = "doors_prison";
     string CASTLE_DOOR_MAT = "doors_castle";

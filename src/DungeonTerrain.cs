@@ -130,7 +130,8 @@ public class DungeonTerrain : MonoBehaviour
       if (room.doorBottomInstance)
         Destroy(room.doorBottomInstance);
       Destroy(room.chunk.gameObject);
-      Destroy(room.noWalkArea.gameObject);
+      if (room.noWalkArea)
+        Destroy(room.noWalkArea.gameObject);
       foreach (Item item in room.loot)
       {
         Destroy(item.itemModel);
@@ -162,6 +163,8 @@ public class DungeonTerrain : MonoBehaviour
       Destroy(upStairs.model.gameObject);
     if (downStairs != null)
       Destroy(downStairs.model.gameObject);
+    upStairs = null;
+    downStairs = null;
     abstractRooms.Clear();
 
   }

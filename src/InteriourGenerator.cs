@@ -361,7 +361,7 @@ public class InteriourGenerator : MonoBehaviour {
 				bool validKeyPosition = false;
 				LootPoint keyPosition = null;
 				int lootIndex = 0;
-				while(!validKeyPosition) {
+				while(!validKeyPosition && dungeonTerrain.GetLootPointCount() > 0) {
 					AbstractRoom spawningRoom = null;
 					int spawnpointCount = 0;
 					while(spawnpointCount<=0){
@@ -378,6 +378,8 @@ public class InteriourGenerator : MonoBehaviour {
 					// point was already removed, so the retries never pick the same point twice.
 					validKeyPosition = keyPosition.parent.x != key.roomX || keyPosition.parent.y != key.roomZ;
 				}
+				// With every remaining point in the key's own room, the key is not placed, as with no points at all.
+				if(!validKeyPosition) continue;
 				Vector3 item_pos = new Vector3(keyPosition.position.x+0.5f, keyPosition.position.y+0.2f, keyPosition.position.z+0.5f);
 				key = SpawnItem(item_pos, key);
 				key.itemModel.transform.parent = keyPosition.parent.chunk.transform;

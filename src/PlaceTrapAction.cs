@@ -73,13 +73,13 @@ public class PlaceTrapAction : Action {
 
 			mExecutor.animator.SetBool("ThrowingBomb", true);
 			
-			// The placement runs as its own coroutine, so the animation flag is set back at once
-			// and the waits below only pace the turn.
+			// The placement runs as its own coroutine; the animation flag is set back after the
+			// first wait, and the waits below pace the turn.
 			mExecutor.StartCoroutine(sessionManager.PlaceTrap(targetPosition, ammo));
-
-			mExecutor.animator.SetBool("ThrowingBomb", false);
 			
 			yield return new WaitForSeconds(0.5f);
+
+			mExecutor.animator.SetBool("ThrowingBomb", false);
 			
 			mExecutor.ClearTargets();
 			

@@ -518,13 +518,11 @@ public class SessionManager : MonoBehaviour {
                     _tmpTargets.Add(character);
                     var tmpDist = Mathf.RoundToInt(distance);
                     tmpDist = tmpDist > 0 ? tmpDist : 1;
-                    var tmpDmg = (1 - (radius / tmpDist)) * centerDamage;
+                    var tmpDmg = (radius / tmpDist) * centerDamage;
                     tmpDmg = tmpDmg > centerDamage ? centerDamage : tmpDmg;
                     
-                    // Damage grows as distance shrinks; for example radius 2, centerDamage 10 and
-                    // distance 1 gives 20. A character at distance 0 gets an infinite value before
-                    // the int cast.
-                    _tmpDmg.Add(centerDamage * radius / distance);
+                    // Damage grows as distance shrinks, up to centerDamage.
+                    _tmpDmg.Add(tmpDmg);
                 }
             }
         }

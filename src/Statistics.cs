@@ -194,6 +194,8 @@ public class Statistics : ScriptableObject {
 		returnString.Append(buyAmount);
 		returnString.Append(";");
 		returnString.Append(sellAmount);
+		returnString.Append(";");
+		returnString.Append(trapDamage);
 
 		return returnString.ToString();
     }
@@ -227,7 +229,7 @@ public class Statistics : ScriptableObject {
 		returnString.Append(uncommonLootPickup);
 		returnString.Append("\nRare loot picked up: ");
 		returnString.Append(rareLootPickup);
-		returnString.Append("\nLegendary loot picked up");
+		returnString.Append("\nLegendary loot picked up: ");
 		returnString.Append(legendaryLootPickup);
 		returnString.Append("\nLevelUps: ");
 		returnString.Append(levelUps);
@@ -261,6 +263,8 @@ public class Statistics : ScriptableObject {
 		returnString.Append(trapsPlaced);
 		returnString.Append("\nTrap hits: ");
 		returnString.Append(trapHits);
+		returnString.Append("\nTrap damage: ");
+		returnString.Append(trapDamage);
 		returnString.Append("\nTeleports: ");
 		returnString.Append(teleports);
 		returnString.Append("\nHealth potions used: ");
@@ -316,7 +320,8 @@ public class Statistics : ScriptableObject {
     /// Rebuilds the counters from text written by ToString, with index i mapping to the i-th value
     /// written there. A null string throws at Split. An empty string splits into one empty piece,
     /// and long.Parse rejects it with a FormatException. Fewer than 50 pieces throws
-    /// IndexOutOfRangeException, and any pieces beyond index 49 are ignored. Counters assigned
+    /// IndexOutOfRangeException; the 51st, the trap damage, is 0 when missing (text written without it),
+    /// and any pieces beyond index 50 are ignored. Counters assigned
     /// before an exception keep their new values, so a bad string can leave the object partly
     /// overwritten.
     /// </summary>
@@ -374,6 +379,7 @@ public class Statistics : ScriptableObject {
     	itemsSold = long.Parse(stats[47]);
     	buyAmount = long.Parse(stats[48]);
     	sellAmount = long.Parse(stats[49]);
+    	trapDamage = stats.Length > 50 ? long.Parse(stats[50]) : 0;
     }
 
     /// <summary>

@@ -93,6 +93,7 @@ public class ThrowBombAction : Action {
 					animator.SetBool("ThrowingBomb", true);
 					yield return new WaitForSeconds(0.2f);
 					
+					if(targetCharacter != null && targetCharacter.getCharacterNode() != null) targetPosition = targetCharacter.getCharacterNode().GetAimPosition();//this is x, y(actually always feet level), z
 					Vector3 checkDir = (new Vector3(targetPosition.x, shotCheckPosition.transform.position.y, targetPosition.z) - shotCheckPosition.transform.position).normalized;
 					RaycastHit checkHit;
 					checkHit = new RaycastHit();
@@ -105,7 +106,6 @@ public class ThrowBombAction : Action {
 						}
 					}
 
-					if(targetCharacter != null && targetCharacter.getCharacterNode() != null) targetPosition = targetCharacter.getCharacterNode().GetAimPosition();//this is x, y(actually always feet level), z
 					// Energy and idle state are handled only in BombExploded, so the executor
 					// stays busy until the bomb goes off.
 					mExecutor.StartCoroutine(pool.ThrowBomb(mExecutor.transform.position, targetPosition, mExecutor, ammo, BombExploded));

@@ -109,9 +109,9 @@ public class ThrowWeaponAction : Action
 				
 				// hit or miss ?
 				bool destroyArrow = false;
-				// Solid ammo starts as a hit and anything else as a miss; with a target the roll
-				// of 1..100 can still turn a miss into a hit, and a floor throw never misses.
-				bool miss = ammo.itemType == Item.AMMO ? false : true;
+				// A throw starts as a miss; with a target the roll of 1..100 can turn it into a
+				// hit, and a floor throw never misses.
+				bool miss = true;
 				if(  targetCharacter != null )
 				{
 					int attackChanceRoll = UnityEngine.Random.Range(1, 101);

@@ -39,9 +39,8 @@ public class VoodooAction : Action
 				// check if anything is in the way to to mis-target
 				Vector3 checkDir = (targetPosition - shotCheckPosition.transform.position).normalized;
 				RaycastHit checkHit = new RaycastHit();
-				// The ray only needs to hit something within range; what it hits is not compared
-				// with the target, and if nothing is hit the cast silently does nothing.
-				if (Physics.Raycast(shotCheckPosition.transform.position, checkDir, out checkHit, mDoll.maxTargetSelectionDistance))
+				// The ray must reach the target itself; an obstacle, or nothing hit, makes the cast not possible.
+				if (Physics.Raycast(shotCheckPosition.transform.position, checkDir, out checkHit, mDoll.maxTargetSelectionDistance) && checkHit.transform == targetCharacter.transform)
 				{
 					mExecutor.isIdle = false;
 					
@@ -131,6 +130,12 @@ public class VoodooAction : Action
 					else {
 						statistics.enemyVodooHits++;
 					}
+				}
+				else
+				{
+					mExecutor.PushPopup("Not possible", DamagePopup.PopupType.message);
+					mExecutor.mNextAction = null;
+					mExecutor.ClearTargets();
 				}
 			}
 			else

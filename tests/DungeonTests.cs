@@ -391,6 +391,65 @@ public class DungeonTests : TestBase
         Assert.False(Session.Find("AttackButton").activeSelf);
     }
 
+    [Fact] // a path that stops short of its target, asked for on the unit's own cell, is refused without an exception
+    public void AStopShortPathToTheUnitsOwnCellIsRefused()
+    {
+        Start();
+        Node at = P.pathAI.currentNode;
+        AIPath path = P.pathAI.organizer.FindPath(new AstarPathfinding.PathRequest(new Vector3(at.x_pos, at.y_pos, at.z_pos), P.pathAI, null, true));
+        Assert.False(P.pathAI.SetPath(path));
+    }
+
+    [Fact] // a key is placed outside its own room; with only that room's loot points left it is not placed, and the build ends
+    public void AKeyWithOnlyItsOwnRoomsLootPointsLeftIsNotPlaced()
+    {
+        Start();
+        AbstractRoom room = RoomOf(P.transform.position);
+        foreach (AbstractRoom r in Terrain.abstractRooms) r.lootPoints.Clear();
+        room.lootPoints.Add(new LootPoint { parent = room, position = new Vector3(25, 1, 5) });
+        InteriourGenerator interiour = P.dungeonGenerator.interiourGenerator;
+        Item key = ItemFactory.GetDoorKey(StageManager.currentStage, room.x, room.y);
+        interiour.keys.Add(key);
+        Assert.True(System.Threading.Tasks.Task.Run(interiour.generateLoot).Wait(5000));
+        Assert.DoesNotContain(key, Terrain.abstractRooms.SelectMany(r => r.loot));
+    }
+
+    [Fact] // a bomb hurts no one more than its centre damage, and bomb and voodoo doll stop at an orc in the way
+    public void ABombAndADollStopAtAnOrcInTheWay()
+    {
+        Session s = Start();
+        s.Run("click 25 2");
+        Enemy blocker = Orc(25, 4), target = Orc(25, 7);
+        blocker.Freeze(10, null); target.Freeze(10, null);
+        s.Run("press SkipButton");   // the orcs join the turns
+        Use(s, Give(ItemFactory.GetBomb(1, 1)));
+        s.Run("click " + Tile(target));
+        Assert.Equal(100, target.health);
+        Assert.InRange(blocker.health, 95, 99);   // the bomb's centre damage is 5
+
+        int doll = Give(ItemFactory.GetPoisonDoll(1));
+        Use(s, doll);
+        Assert.Contains("Not possible", s.Run("click " + Tile(target)));
+        Assert.DoesNotContain(target.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("PoisonedEffect"));
+        Assert.Equal(1, P.inventory[doll].stackCount);
+    }
+
+    [Fact] // a hammer hit that chains costs one attack, paid when the chain ends
+    public void AChainedHammerHitCostsOneAttack()
+    {
+        Session s = Start();
+        Enemy orc = Orc(23, 4);
+        orc.Freeze(10, null);   // a frozen target is always hit
+        Item hammer = ItemFactory.getLightningHammer(1);
+        hammer.legendaryEffectChance = 101;   // the chain always follows the hit
+        P.equippedWeapon = hammer;
+        P.weaponMode = GameCharacter.MELEE_MODE;
+        P.energyLevel = 1000;
+        s.Run("click " + Tile(orc));
+        Assert.True(orc.health < 100);
+        Assert.Equal(1000 - Action.mCost - hammer.energyDrain, P.energyLevel);
+    }
+
     [Fact]
     public void GoingUpFromStageZeroStaysAtStageZero()
     {

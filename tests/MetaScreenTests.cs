@@ -11,7 +11,7 @@ public class MetaScreenTests : TestBase
     long[] Totals() => File.ReadAllText(DataFile("totalScores.gd")).Split(';').Select(long.Parse).ToArray();
 
     // Saved totals (and game statistics) whose counter i is i + add, in the file's order.
-    static string Counters(int add) => string.Join(";", Enumerable.Range(0, 50).Select(i => (i + add).ToString()));
+    static string Counters(int add) => string.Join(";", Enumerable.Range(0, 51).Select(i => (i + add).ToString()));
 
     [Fact]
     public void Shop_BuyingAnUnlockMarksItBoughtInThisRunAndTheNext()
@@ -58,17 +58,19 @@ public class MetaScreenTests : TestBase
         long[] expected = game.ToString().Split(';').Select((v, i) => long.Parse(v) + i).ToArray();
         Assert.Equal(expected, Totals());
 
-        // every counter goes to its own total: a game with all fifty counters set
+        // every counter goes to its own total: a game with all fifty-one counters set
         game.CreateFromString(Counters(1000));
         s.Run("press SaveButton");
         Assert.Equal(expected.Select((v, i) => v + 1000 + i), Totals());
+        s.Run("scene Statistics");   // the totals read back, the traps' damage (the last) too
+        Assert.Equal(expected[50] + 1050, Get<StatisticsManager>("StatisticsManager").totalStatistics.trapDamage);
     }
 
     [Fact]
     public void Achievements_TheStepCounterRisesFromTheSavedTotalByTheGamesSteps()
     {
         Session s = Start("Achievements");
-        Assert.Equal(string.Join(";", Enumerable.Repeat("0", 50)), File.ReadAllText(DataFile("totalScores.gd")));
+        Assert.Equal(string.Join(";", Enumerable.Repeat("0", 51)), File.ReadAllText(DataFile("totalScores.gd")));
         Prefabs.GameStatistics.steps = 30;   // the steps of the game played
 
         s.Run("press CreateListButton");

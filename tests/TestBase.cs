@@ -46,6 +46,23 @@ public abstract class TestBase : IDisposable
         return Array.FindIndex(player.inventory, i => i != null && i.itemName == item.itemName);
     }
 
+    // Opens the menu, inspects SLOT and presses the dialog's use button.
+    protected static string Use(Session s, int slot) => s.Run("press InventoryButton") + s.Run("press Slot" + slot) + s.Run("press UseButton");
+
+    // An orc spawned at x, z as InteriourGenerator spawns them, tough enough to take every item.
+    protected static Enemy Orc(int x, int z)
+    {
+        SessionManager session = SessionManager.playerCharacter.sessionManager;
+        Enemy orc = session.enemyFactory.GetOrcEnemy(new Node(x, 1, z, null, null, 0));
+        AbstractRoom room = session.dungeonGenerator.getRoomForPosition(SessionManager.playerCharacter.transform.position);
+        orc.transform.parent = room.chunk.transform;
+        room.enemies.Add(orc);
+        orc.parent = room;
+        session.newCharacters.Add(orc);
+        orc.health = orc.maxHealth = 100;
+        return orc;
+    }
+
     public virtual void Dispose()
     {
         EngineHost.Reset();
