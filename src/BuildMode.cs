@@ -74,8 +74,8 @@ public class BuildMode : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // Input is ignored while the pointer is over UI, so clicks on block slots don't start a
-        // drag.
-        if (!eventsystem.IsPointerOverGameObject()){
+        // drag. A drag already running still gets its release there.
+        if (!eventsystem.IsPointerOverGameObject() || dragging || deleteDragging){
             // Shift plus scroll changes the column height, clamped to 1..maxBuildingHeight. Alt is
             // excluded because Alt means cancel.
             if (Input.GetKey(KeyCode.LeftShift) && !Input.GetKey(KeyCode.LeftAlt))
@@ -375,7 +375,10 @@ public class BuildMode : MonoBehaviour {
 
     private void FinishAddingBlocks()
     {
-        PlacePreviewToTerrain();
+        if (dragging)
+        {
+            PlacePreviewToTerrain();
+        }
         dragging = false;
         
     }
@@ -425,11 +428,9 @@ public class BuildMode : MonoBehaviour {
                         int newZ = (placeZ + z - Mathf.RoundToInt(terrainBlock.transform.position.z));
                         if (previewChunk.map[x, y, z] != 0)
                         {
-                            // The first non-empty cell outside the terrain cube ends the whole
-                            // copy. Cells already written stay written, and the terrain is then
-                            // not regenerated.
+                            // A non-empty cell outside the terrain cube is skipped.
                             if (newX < 0 || newY < 0 || newZ < 0 || newX >= terrainBlock.width || newY >= terrainBlock.width || newZ >= terrainBlock.width){
-                                return;
+                                continue;
                             }
                             terrainBlock.map[newX, newY, newZ] = previewChunk.map[x, y, z];
                         }

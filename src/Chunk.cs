@@ -40,7 +40,7 @@ public class Chunk : MonoBehaviour {
 			{
 				for(int z = 0;z < width;z++) //Fill all of the bottom level blocks
 				{
-					map[x,0,z] = CheckerPattern(0,x,z);
+					map[x,0,z] = 1;
 				}
 			}
 	    }
@@ -55,7 +55,7 @@ public class Chunk : MonoBehaviour {
 	
 	public void InitializeRange(int range)
 	{
-		if(width != range)
+		if(map == null || width != range * 4)
 		{
 			initialized = true;
 			meshCollider = GetComponent<MeshCollider>();
@@ -65,7 +65,7 @@ public class Chunk : MonoBehaviour {
 			{
 				for(int z = 0;z < ((range * 2) + 1);z++)//Fill all of the bottom level blocks
 				{
-					map[x,0,z] = CheckerPattern(0,x,z);
+					map[x,0,z] = 1;
 				}
 			}
 
@@ -332,6 +332,7 @@ public class Chunk : MonoBehaviour {
 		mesh.vertices = verts.ToArray();
 		mesh.triangles = tris.ToArray();
 		mesh.uv = uv.ToArray();
+		mesh.uv2 = uv2.ToArray();
 		mesh.RecalculateNormals();
 		meshCollider.sharedMesh = mesh;//Set the meshCollider to generate its collider again so you can walk on the new faces
 	}
@@ -345,6 +346,7 @@ public class Chunk : MonoBehaviour {
 		verts.Clear();//Clear the vertices so we can go again from scratch
 		tris.Clear();//Clear our traingles so we can fill it up again
 		uv.Clear();
+		uv2.Clear();
 	}
 
 	public void DrawBrick(int x, int y, int z, byte block)
@@ -1066,15 +1068,15 @@ public class Chunk : MonoBehaviour {
 			{
 				if(i == 0)//X
 				{
-					position.x = int.Parse(blocks[i]);
+					position.x = float.Parse(blocks[i]);
 				}
 				else if(i == 1)//Y
 				{
-					position.y = int.Parse(blocks[i]);
+					position.y = float.Parse(blocks[i]);
 				}
 				else if(i == 2)//Z
 				{
-					position.z = int.Parse(blocks[i]);
+					position.z = float.Parse(blocks[i]);
 					this.transform.position = position;
 				}
 				else if(i == 3)//Width
@@ -1124,15 +1126,15 @@ public class Chunk : MonoBehaviour {
 			{
 				if(i == 0)//X
 				{
-					position.x = int.Parse(blocks[i]) + xOffset;
+					position.x = float.Parse(blocks[i]) + xOffset;
 				}
 				else if(i == 1)//Y
 				{
-					position.y = int.Parse(blocks[i]) + yOffset;
+					position.y = float.Parse(blocks[i]) + yOffset;
 				}
 				else if(i == 2)//Z
 				{
-					position.z = int.Parse(blocks[i]) + zOffset;
+					position.z = float.Parse(blocks[i]) + zOffset;
 					this.transform.position = position;
 				}
 				else if(i == 3)//Width

@@ -20,11 +20,12 @@ public class DropLootAction : Action {
 			Item item = mExecutor.inventory[mItemIndex];
 			if(item != null)
 			{
-				//Drop from inventory
-				mExecutor.DropLoot(item);
-				
-				//Remove from inventory
-				mExecutor.inventory[mItemIndex] = null;
+				//Drop from inventory; it stays there when no tile around is free
+				if(mExecutor.DropLoot(item))
+				{
+					//Remove from inventory
+					mExecutor.inventory[mItemIndex] = null;
+				}
 			}
 			
 			sessionManager.StopWalkAnimations();

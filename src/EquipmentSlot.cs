@@ -169,7 +169,7 @@ public class EquipmentSlot : Slot
 
     /// <summary>
     /// Drops whatever this slot holds, whatever item is passed in; a non-null, non-equipable
-    /// argument skips the drop entirely.
+    /// argument skips the drop entirely. With no free tile around, the item stays worn.
     /// </summary>
     protected override void DropItem(Item item)
     {
@@ -179,27 +179,27 @@ public class EquipmentSlot : Slot
             switch (slotType)
             {
                 case ARMOR:
-                    player.DropLoot(player.equippedArmor);
+                    if (!player.DropLoot(player.equippedArmor)) return;
                     player.equippedArmor = null;
                     break;
                 case HEAD:
-                    player.DropLoot(player.equippedHelmet);
+                    if (!player.DropLoot(player.equippedHelmet)) return;
                     player.equippedHelmet = null;
                     break;
                 case HANDS:
-                    player.DropLoot(player.equippedHands);
+                    if (!player.DropLoot(player.equippedHands)) return;
                     player.equippedHands = null;
                     break;
                 case FEET:
-                    player.DropLoot(player.equippedFeet);
+                    if (!player.DropLoot(player.equippedFeet)) return;
                     player.equippedFeet = null;
                     break;
                 case WEAPON:
-                    player.DropLoot(player.equippedWeapon);
+                    if (!player.DropLoot(player.equippedWeapon)) return;
                     player.equippedWeapon = null;
                     break;
                 case AMULET:
-                    player.DropLoot(player.equippedRingLeft);
+                    if (!player.DropLoot(player.equippedRingLeft)) return;
                     player.equippedRingLeft = null;
                     break;
             }            

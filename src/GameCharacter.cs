@@ -392,6 +392,8 @@ public abstract class GameCharacter : MonoBehaviour
 		this.crossFadeWalk = bool.Parse(stats[39 + GameCharacter.INVENTORY_SIZE]);
 		this.hasHair = bool.Parse(stats[40 + GameCharacter.INVENTORY_SIZE]); ;
 		
+		// Slots empty in the save are emptied here too, so that nothing worn before the load stays.
+		this.equippedWeapon = this.equippedArmor = this.equippedHelmet = this.equippedFeet = this.equippedHands = this.equippedRingRight = this.equippedRingLeft = null;
 		if (weapon.Length > 1) {
 			this.equippedWeapon = new Item();
 			this.equippedWeapon.CreateFromString(weapon);
@@ -428,13 +430,13 @@ public abstract class GameCharacter : MonoBehaviour
 		}
 		
 		/** status effects */
+		// The saved effects replace the current ones, so loading twice does not double them.
+		statusEffects.Clear();
 		for (int i = 41 + GameCharacter.INVENTORY_SIZE; i < stats.Length; i++) {
 			if (stats[i].Length > 1) {
 				Debug.Log(stats[i]);
 				StatusEffect effect = new StatusEffect();
 				effect.FromString(stats[i]);
-				// Effects are appended to the current list, which is not cleared first, so loading
-				// twice onto the same character doubles its effects.
 				statusEffects.Add(effect);
 			}
 		}
@@ -1051,10 +1053,8 @@ public abstract class GameCharacter : MonoBehaviour
 	/** Loot */
 	public bool AddToInventory(Item item)
 	{
-		/** rouge set part 4: Picking up resource items doubles their amount. */
-		if (item.itemType == 889 && this.rougeSetParts >= 4) {
-			item.stackCount *= 2;
-		}
+		/** rouge set part 4: Picking up resource items doubles their amount, once they are taken. */
+		int gain = (item.itemType == 889 && this.rougeSetParts >= 4) ? 2 : 1;
 
 		// The non-short-circuit '|' has the same result as '||' here. These types may use the
 		// first QUICK_SLOT_COUNT slots, and all other items start at slot 7.
@@ -1080,7 +1080,7 @@ public abstract class GameCharacter : MonoBehaviour
 			{
 				if (inventory[i] != null && inventory[i].itemName.Equals(item.itemName))
 				{
-					inventory[i].stackCount += item.stackCount;
+					inventory[i].stackCount += item.stackCount * gain;
 					return true;
 				}
 			}
@@ -1088,12 +1088,13 @@ public abstract class GameCharacter : MonoBehaviour
 			{
 				if (inventory[i] == null)
 				{
+					item.stackCount *= gain;
 					inventory[i] = item;
 					return true;
 				}
 			}
 		}
-		// Returns false when there is no free slot. The item then stays where it is.
+		// Returns false when there is no free slot. The item then stays where it is, unchanged.
 		return false;
 	}
 	
@@ -1659,14 +1660,14 @@ public abstract class GameCharacter : MonoBehaviour
 
 
         /// <summary>
-        /// Always returns false, even after a successful drop, and the slot is cleared even when no
-        /// free tile was found.
+        /// Clears the slot and returns true only when the item found a free tile; otherwise the
+        /// item stays in the slot.
         /// </summary>
         public bool DropLoot(int i) {
             Item loot = this.inventory[i];
-            if(loot != null){
-	            this.DropLoot(loot);
+            if(loot != null && this.DropLoot(loot)){
         		this.inventory[i] = null;
+        		return true;
             }
         	return false;
         }

@@ -20,7 +20,8 @@ public class GameQuickLaunchSlot : MonoBehaviour, IPointerClickHandler
     public Item observedItem {
         get
         {
-            return watchedSlot.observedItem;
+            // A quick slot not yet bound to its inventory slot shows nothing, as UseItem allows.
+            return watchedSlot != null ? watchedSlot.observedItem : null;
         }
     }
 
@@ -111,7 +112,10 @@ public class GameQuickLaunchSlot : MonoBehaviour, IPointerClickHandler
         }
         else
         {
-            icon.enabled = false;
+            if (!Object.ReferenceEquals(icon, null))
+            {
+                icon.enabled = false;
+            }
             if (!Object.ReferenceEquals(stackCountLabel, null))
             {
                 stackCountLabel.text = string.Empty;

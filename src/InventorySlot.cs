@@ -14,8 +14,8 @@ public class InventorySlot : Slot
     {
         get
         {
-            // An index past the end of the array reads as empty instead of throwing; Replace does
-            // not do this check.
+            // An index past the end of the array reads as empty instead of throwing; Replace
+            // refuses such an index the same way.
             return SessionManager.playerCharacter.inventory.Length > slot
                 ? SessionManager.playerCharacter.inventory[slot]
                 : null;
@@ -24,6 +24,11 @@ public class InventorySlot : Slot
 
     public override Item Replace(Item item)
     {
+        // Past the end nothing can be held: the item comes back, as a refusing slot returns it.
+        if (SessionManager.playerCharacter.inventory.Length <= slot)
+        {
+            return item;
+        }
         Item oldItem = SessionManager.playerCharacter.inventory[slot];
         SessionManager.playerCharacter.inventory[slot] = item;
         return oldItem;
@@ -68,11 +73,16 @@ public class InventorySlot : Slot
     public override void OnDrop(PointerEventData eventData)
     {
         // The drag is put back when an equipped item cannot take the item in this slot in
-        // exchange, or when a trader item is dropped onto an occupied slot.
+        // exchange, when a trader item is dropped onto an occupied slot or one past the end of the
+        // inventory, or when a quick slot's item would get in exchange an item that quick slots do
+        // not take.
         if (Inventory.dragFromSlot is EquipmentSlot && !((EquipmentSlot)Inventory.dragFromSlot).MatchesItem(observedItem) ||
-            Inventory.dragFromSlot is TraderEquipmentSlot && observedItem != null)
+            Inventory.dragFromSlot is TraderEquipmentSlot && (observedItem != null || SessionManager.playerCharacter.inventory.Length <= slot) ||
+            Inventory.dragFromSlot is InventorySlot && Inventory.dragFromSlot.isQuickSlot && !Object.ReferenceEquals(mDraggedItem, null) &&
+            observedItem != null && observedItem.itemType != Item.CONSUMABLE && observedItem.itemType != Item.VOODOO &&
+            observedItem.itemType != Item.TRAP && observedItem.itemType != Item.WAND && observedItem.itemType != Item.THROWABLE)
         {
-            // We tried to put an item into an wrong equipment slot, repair the DnD state.
+            // We tried to put an item into an wrong equipment or quick slot, repair the DnD state.
             mDraggedItem = Inventory.dragFromSlot.Replace(mDraggedItem);
             UpdateCursor();
         }

@@ -173,8 +173,8 @@ public class ItemFactory : MonoBehaviour {
 	
 	public static Item GetRandomWeapon(int level)
 	{
-		// The upper bound is exclusive, so the index runs 0..5.
-		int indexOfItem = UnityEngine.Random.Range (0, 6); //random index of the list
+		// The upper bound is exclusive, so the index runs 0..6, one value for each of the seven weapons.
+		int indexOfItem = UnityEngine.Random.Range (0, 7); //random index of the list
 		
 		switch (indexOfItem) { //depending on the random index a weapon is generated
 		case 0:
@@ -190,7 +190,7 @@ public class ItemFactory : MonoBehaviour {
 		case 5:
 			return GetRandomMace(level);
 		default:
-			// Only reached if the index falls outside 0..5.
+			// Reached for an index of 6.
 			return GetRandomHammer(level);
 		}
 		

@@ -24,7 +24,7 @@ public class ModelPlacementMode : MonoBehaviour {
 		// Every branch below, including MoveModelPreview, is skipped while the pointer is over a
 		// UI element, so the preview freezes there.
 		if (!eventsystem.IsPointerOverGameObject()) {
-			if (Input.GetKey (KeyCode.LeftAlt) && !Input.GetKey(KeyCode.LeftControl)) {
+			if (Input.GetKey (KeyCode.LeftAlt) && !Input.GetKey(KeyCode.LeftControl) && currentModelPreview != null) {
 				// Each scroll notch turns the preview by 45 degrees; the modulo keeps
 				// rotationValue between -315 and 315, matching the cases in GetOffsetVector.
 				float rotation = Input.GetAxis ("Mouse ScrollWheel");
@@ -42,7 +42,7 @@ public class ModelPlacementMode : MonoBehaviour {
 			}
 
 			// Placing acts on button release; left control held suppresses it.
-			if (Input.GetMouseButtonUp (0) && !Input.GetKey(KeyCode.LeftControl)) {
+			if (Input.GetMouseButtonUp (0) && !Input.GetKey(KeyCode.LeftControl) && currentModelPreview != null) {
 				PlaceModelInRoom ();
 			}
 			if (Input.GetMouseButtonDown (1)) {
@@ -99,16 +99,16 @@ public class ModelPlacementMode : MonoBehaviour {
 			return new Vector3 (-currentModelReference.wallOffsetZ, currentModelReference.wallOffsetY, 0);
 		}
         if(round == 45 || round == -315) {
-            return new Vector3(currentModelReference.wallOffsetZ, currentModelReference.wallOffsetY, -currentModelReference.wallOffsetZ);
+            return new Vector3(currentModelReference.wallOffsetZ, currentModelReference.wallOffsetY, currentModelReference.wallOffsetZ);
         }
         if(round == 135 || round == -225) {
-            return new Vector3(-currentModelReference.wallOffsetZ, currentModelReference.wallOffsetY, -currentModelReference.wallOffsetZ);
-        }
-        if(round == 225 || round == -135) {
             return new Vector3(currentModelReference.wallOffsetZ, currentModelReference.wallOffsetY, -currentModelReference.wallOffsetZ);
         }
+        if(round == 225 || round == -135) {
+            return new Vector3(-currentModelReference.wallOffsetZ, currentModelReference.wallOffsetY, -currentModelReference.wallOffsetZ);
+        }
         if(round == 315 || round == -45) {
-            return new Vector3(currentModelReference.wallOffsetZ, currentModelReference.wallOffsetY, currentModelReference.wallOffsetZ);
+            return new Vector3(-currentModelReference.wallOffsetZ, currentModelReference.wallOffsetY, currentModelReference.wallOffsetZ);
         }
         
                                                   

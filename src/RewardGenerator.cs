@@ -71,11 +71,14 @@ public class RewardGenerator : MonoBehaviour
                 // or leather; part selects torso, feet, hands or helmet.
                 int armorType = UnityEngine.Random.Range(0, 3 + 1);
                 int part = UnityEngine.Random.Range(0, 3 + 1);
+                // What the rolled part's slot holds now; at any level but 1 it goes back on below.
+                Item worn = new Item[] { player.equippedArmor, player.equippedFeet, player.equippedHands, player.equippedHelmet }[part];
                 switch (armorType)
                 {
                     case 0:
                         Debug.Log("Player gets Plate Armor");
-                        // Each case below equips the piece straight away, whatever the level.
+                        // Each case below equips the piece straight away, whatever the level; at
+                        // any level but 1 the slot gets its piece back after this switch.
                         switch (part)
                         {
                             case 0:
@@ -198,8 +201,8 @@ public class RewardGenerator : MonoBehaviour
                         break;
                 }
                 // At level 1 this equips the same piece again into the same slot. At any other
-                // level the piece is also added to the inventory, even though it is already
-                // equipped.
+                // level the slot gets back what it held before, and the piece goes into the
+                // inventory.
                 if (level == 1)
                 {
                     switch (part)
@@ -224,6 +227,25 @@ public class RewardGenerator : MonoBehaviour
                 }
                 else
                 {
+                    switch (part)
+                    {
+                        case 0:
+                            player.equippedArmor = worn;
+                            player.equipmentController.equipTorso(worn != null ? ResourceUtils.LoadModel(worn.torsoModel) : null);
+                            break;
+                        case 1:
+                            player.equippedFeet = worn;
+                            player.equipmentController.equipFeet(worn != null ? ResourceUtils.LoadModel(worn.feetModel) : null);
+                            break;
+                        case 2:
+                            player.equippedHands = worn;
+                            player.equipmentController.equipHands(worn != null ? ResourceUtils.LoadModel(worn.handsModel) : null);
+                            break;
+                        case 3:
+                            player.equippedHelmet = worn;
+                            player.equipmentController.equipHair(worn != null ? ResourceUtils.LoadModel(worn.hairModel) : null);
+                            break;
+                    }
                     player.AddToInventory(item);
                 }
                 break;

@@ -43,7 +43,9 @@ public class RoomIO : MonoBehaviour {
 				loadedRoomButton.color = Color.white;
 			}
 			loadedRoomButton = selectedRoomButton;
-			loadedRoomButton.color = Color.blue;
+			if(loadedRoomButton != null) {
+				loadedRoomButton.color = Color.blue;
+			}
 			SelectSaveGame (selectedRoomText.text);
 		}
 	}
@@ -177,6 +179,9 @@ public class RoomIO : MonoBehaviour {
 
 	public void DeleteRoom()
 	{
+		if(selectedRoom == null) {
+			return;
+		}
 		Debug.Log (selectedRoom.ToString ());
 		set.RemoveRoom (selectedRoom);
 		// Compared with the loaded key before it is cleared, so deleting the loaded room also

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -67,13 +68,16 @@ public class BlockWorldTests : TestBase
         Assert.Single(Set("Keep.txt").START_ROOM);
     }
 
-    [Fact] // deleting the loaded room leaves none loaded, so the room that takes over its name is not offered for saving
+    [Fact] // deleting the loaded room leaves none loaded, so the room that takes over its name is not offered for saving;
+           // loading it after the list was rebuilt (no row clicked since) makes it the loaded room
     public void DeletingTheLoadedRoomLeavesNoRoomLoaded()
     {
         Session s = Room("Room1L");
         Do(s, "press AddRoom1L", "press Room1L_0", "press LoadSaveRoom", "press DeleteRoom", "press Room1L_0");
         Assert.Single(Set("Keep.txt").ROOM_1L);
         Assert.Equal("Load Room", Get<Text>("LoadSaveRoomLabel").text);
+        Do(s, "press RoomsTool", "press LoadSaveRoom");
+        Assert.Equal("Save Room", Get<Text>("LoadSaveRoomLabel").text);
     }
 
     [Fact]
@@ -89,6 +93,37 @@ public class BlockWorldTests : TestBase
         Assert.Equal(new byte[] { 0, 0, 4 }, new[] { map[3, 1, 3], map[3, 2, 3], map[4, 1, 3] });
         Do(s, "hold LeftAlt", "drag-world 5 4 6 4", "release LeftAlt");
         Assert.Equal(0, map[5, 1, 5]);
+    }
+
+    [Fact] // a box reaching past the room builds its cells inside the room
+    public void BuildDrag_PastTheRoomsEdge_BuildsTheCellsInside()
+    {
+        Session s = Room();
+        Do(s, "press BlocksTool", "press Block7", "drag-world 7 7 9 9");
+        byte[,,] map = Map("RoomChunk");
+        Assert.Equal(new byte[] { 7, 7, 7 }, new[] { map[7, 3, 9], map[8, 3, 9], map[9, 3, 8] });
+    }
+
+    [Fact] // only a drag begun on the terrain builds, and its release over a panel still ends it
+    public void BuildDrag_BuildsOnlyFromItsOwnStart()
+    {
+        Session s = Room();
+        Do(s, "press BlocksTool", "press Block7");
+        Get<Camera>("BirdCam").enabled = false;
+        Do(s, "drag-world 6 5 6 5");
+        Get<Camera>("BirdCam").enabled = true;
+        Assert.Equal(0, Map("RoomChunk")[6, 1, 6]);
+        Input.SetMousePosition(new Vector3(3.5f, 2.5f, 0f));
+        s.Run("wait 0.1");
+        Input.SetMouseButton(0, true);
+        s.Run("wait 0.1");
+        EventSystem.SetPointerOverGameObject(true);
+        Input.SetMouseButton(0, false);
+        s.Run("wait 0.1");
+        EventSystem.SetPointerOverGameObject(false);
+        Do(s, "drag-world 6 5 6 5");
+        byte[,,] map = Map("RoomChunk");
+        Assert.Equal(new byte[] { 7, 7, 0 }, new[] { map[3, 1, 3], map[6, 1, 6], map[5, 1, 5] });
     }
 
     [Fact]

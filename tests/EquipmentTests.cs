@@ -159,6 +159,30 @@ public class EquipmentTests : TestBase
         Assert.Equal("orc 0 0 wears torso FFDEC4, hands FFDEC4, feet FFDEC4", Line(s.Run("look"), "orc").TrimEnd());
     }
 
+    [Fact] // the rogue four-set doubles a bolt stack once it is taken, not on each try with a full inventory
+    public void RogueSetDoublesBoltsOnlyWhenTaken()
+    {
+        Session s = Start();
+        int torso = Give(ItemFactory.GetLeatherTorso(1)), feet = Give(ItemFactory.GetLeatherFeet(1));
+        int hands = Give(ItemFactory.GetLeatherHands(1)), helmet = Give(ItemFactory.GetLeatherHelmet(1));
+        s.Run("press InventoryButton");
+        s.Run("drag Slot" + torso + " ArmorSlot"); s.Run("drag Slot" + feet + " FeetSlot");
+        s.Run("drag Slot" + hands + " HandsSlot"); s.Run("drag Slot" + helmet + " HeadSlot");
+        s.Run("press CloseMenuButton");
+        Assert.Equal(4, P.rougeSetParts);
+        while (P.AddToInventory(ItemFactory.GetPlateTorso(1))) { }
+        Item bolts = ItemFactory.GetCrossbowArrow(20);
+        P.DropLoot(bolts);
+        s.Run("wait 1");
+        s.Run("press LootButton");
+        s.Run("press LootButton");
+        Assert.Equal(20, bolts.stackCount);
+        P.inventory[30] = null;
+        s.Run("press LootButton");
+        Assert.Same(bolts, P.inventory[30]);
+        Assert.Equal(40, bolts.stackCount);
+    }
+
     [Fact] // the gender switch puts on the female model the worn items name (mithril: m_mithril_hat / s_mithril_hat)
     public void GenderSwitchPutsOnTheItemsFemaleModels()
     {

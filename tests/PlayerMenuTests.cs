@@ -11,22 +11,6 @@ public class PlayerMenuTests : TestBase
     static SessionManager S => P.sessionManager;
     static bool Active(string name) => Session.Find(name).activeInHierarchy;
 
-    // Opens the menu, inspects SLOT and presses the dialog's use button.
-    static string Use(Session s, int slot) => s.Run("press InventoryButton") + s.Run("press Slot" + slot) + s.Run("press UseButton");
-
-    // An orc spawned next to the player as InteriourGenerator spawns them, tough enough to take every item.
-    static Enemy Orc(int x, int z)
-    {
-        Enemy orc = S.enemyFactory.GetOrcEnemy(new Node(x, 1, z, null, null, 0));
-        AbstractRoom room = S.dungeonGenerator.getRoomForPosition(P.transform.position);
-        orc.transform.parent = room.chunk.transform;
-        room.enemies.Add(orc);
-        orc.parent = room;
-        S.newCharacters.Add(orc);
-        orc.health = orc.maxHealth = 100;
-        return orc;
-    }
-
     // Stage 3 (its exit room is the trader's), the player put beside the trader and clicking it.
     Session AtTrader(out Trader trader)
     {
@@ -256,6 +240,21 @@ public class PlayerMenuTests : TestBase
         AbstractRoom room = S.dungeonGenerator.getRoomForPosition(P.transform.position);
         Assert.Contains(potion, room.loot);
         Assert.Contains(potion.lootModel + "(Clone) ", s.Run("look"));
+
+        // once the nine tiles around hold loot, a drop finds no tile and the item stays in its slot
+        for (int i = 0; i < 10; i++)
+        {
+            Item torso = ItemFactory.GetPlateTorso(1);
+            P.AddToInventory(torso);
+            slot = Array.IndexOf(P.inventory, torso);
+            s.Run("press Slot" + slot);
+            s.Run("press DropButton");
+        }
+        Assert.NotNull(P.inventory[slot]);
+        Item armour = P.equippedArmor = ItemFactory.GetPlateTorso(1);   // a worn item too
+        s.Run("press ArmorSlot");
+        s.Run("press DropButton");
+        Assert.Same(armour, P.equippedArmor);
     }
 
     [Fact] // dropping a worn item from its slot's dialog takes off its armour and its model too
@@ -400,7 +399,8 @@ public class PlayerMenuTests : TestBase
         Assert.Null(Slot.mDraggedItem);
     }
 
-    [Fact] // a quick slot takes only potions and targeted items: armour stays on the cursor until placed elsewhere
+    [Fact] // a quick slot takes only potions and targeted items: armour stays on the cursor until placed elsewhere,
+           // and a quick slot's potion dropped on armour goes back instead of taking the armour in exchange
     public void QuickSlotRefusesArmourWhichStaysOnTheCursor()
     {
         Session s = Start();
@@ -413,6 +413,14 @@ public class PlayerMenuTests : TestBase
         Assert.Same(armour, Slot.mDraggedItem);
         Assert.True(Active("Cursor"));
         s.Run("press Slot60");
+        Assert.Same(armour, P.inventory[60]);
+        Assert.Null(Slot.mDraggedItem);
+        Assert.False(Active("Cursor"));
+
+        Item potion = ItemFactory.GetBigHealthPotion();
+        Assert.Equal(quick, Give(potion));
+        s.Run("drag Slot" + quick + " Slot60");
+        Assert.Same(potion, P.inventory[quick]);
         Assert.Same(armour, P.inventory[60]);
         Assert.Null(Slot.mDraggedItem);
         Assert.False(Active("Cursor"));
