@@ -72,13 +72,15 @@ public class InventorySlot : Slot
 
     public override void OnDrop(PointerEventData eventData)
     {
+        // A drag begun on an empty slot carries nothing; the last drag's source is left alone.
+        if (Object.ReferenceEquals(mDraggedItem, null)) return;
         // The drag is put back when an equipped item cannot take the item in this slot in
         // exchange, when a trader item is dropped onto an occupied slot or one past the end of the
         // inventory, or when a quick slot's item would get in exchange an item that quick slots do
         // not take.
         if (Inventory.dragFromSlot is EquipmentSlot && !((EquipmentSlot)Inventory.dragFromSlot).MatchesItem(observedItem) ||
             Inventory.dragFromSlot is TraderEquipmentSlot && (observedItem != null || SessionManager.playerCharacter.inventory.Length <= slot) ||
-            Inventory.dragFromSlot is InventorySlot && Inventory.dragFromSlot.isQuickSlot && !Object.ReferenceEquals(mDraggedItem, null) &&
+            Inventory.dragFromSlot is InventorySlot && Inventory.dragFromSlot.isQuickSlot &&
             observedItem != null && observedItem.itemType != Item.CONSUMABLE && observedItem.itemType != Item.VOODOO &&
             observedItem.itemType != Item.TRAP && observedItem.itemType != Item.WAND && observedItem.itemType != Item.THROWABLE)
         {

@@ -41,6 +41,8 @@ public class TraderEquipmentSlot : Slot
 
     public override void OnDrop(PointerEventData eventData)
     {
+        // A drag begun on an empty slot carries nothing; the last drag's source is left alone.
+        if (Object.ReferenceEquals(mDraggedItem, null)) return;
         // Trader items cannot be swapped or moved between trader slots, so the drag goes back to
         // its source.
         if (observedItem != null || Inventory.dragFromSlot is TraderEquipmentSlot)

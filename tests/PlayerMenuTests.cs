@@ -384,6 +384,13 @@ public class PlayerMenuTests : TestBase
         Assert.Equal(2, P.inventory[40].stackCount);
         Assert.Equal(1, trader.inventory[0].stackCount);
         Assert.Equal(2, S.statistics.itemsBought);
+
+        // a drag begun on an empty slot takes nothing from the last drag's source, the trader's slot
+        s.Run("drag Slot41 Slot40");
+        Assert.Null(Slot.mDraggedItem);
+        s.Run("drag Slot41 TraderSlot0");
+        Assert.Null(Slot.mDraggedItem);
+        Assert.Equal(1, trader.inventory[0].stackCount);
     }
 
     [Fact] // a trader's item dropped on an equipment slot it does not fit goes back, no purchase offered
