@@ -20,12 +20,8 @@ public class DropLootAction : Action {
 			Item item = mExecutor.inventory[mItemIndex];
 			if(item != null)
 			{
-				//Drop from inventory; it stays there when no tile around is free
-				if(mExecutor.DropLoot(item))
-				{
-					//Remove from inventory
-					mExecutor.inventory[mItemIndex] = null;
-				}
+				//Drop from inventory, which clears the slot only when a tile around is free
+				mExecutor.DropLoot(mItemIndex);
 			}
 			
 			sessionManager.StopWalkAnimations();
