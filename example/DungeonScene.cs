@@ -231,7 +231,7 @@ public static class DungeonScene
         player.gameOverCanvas = gameOver;
     }
 
-    /// <summary>Hook for the player menu (inventory, equipment, attributes, trader; issue 4): returns the
+    /// <summary>Hook for the player menu (inventory, equipment, attributes, trader): returns the
     /// Image whose being active means "menu open" (SessionManager.inventorySprite).</summary>
     static Image BuildPlayerMenu(Transform ui, SessionManager session, Player player)
     {

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The room editor ("BlockWorld"): one test per job of issue 5, then the rules the jobs rest on.
+// The room editor ("BlockWorld"): one test per job, then the rules the jobs rest on.
 public class BlockWorldTests : TestBase
 {
     static string Do(Session s, params string[] lines) => string.Concat(lines.Select(s.Run));

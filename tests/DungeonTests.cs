@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 3: the dungeon scene "TestGeneratorScene" driven by typed commands. Set-ups move the player
+// The dungeon scene "TestGeneratorScene" driven by typed commands. Set-ups move the player
 // (as a finished walk leaves it) or hand it items; the jobs themselves run through the commands.
 public class DungeonTests : TestBase
 {
@@ -301,7 +301,7 @@ public class DungeonTests : TestBase
         Assert.True(P.health < P.maxHealth);
     }
 
-    [Fact] // issue 13: a continued enemy wears its gear again (a mage its wand), and with a crossbow shoots from range
+    [Fact] // a continued enemy wears its gear again (a mage its wand), and with a crossbow shoots from range
     public void AContinuedEnemyWearsItsGearAndShootsItsCrossbowFromRange()
     {
         Start();

@@ -15,7 +15,7 @@ public class WornWatch : MonoBehaviour
     }
 }
 
-// Issue 6: the worn models (EquipmentController), the character customiser and the equipment test screen.
+// The worn models (EquipmentController), the character customiser and the equipment test screen.
 public class EquipmentTests : TestBase
 {
     static EquipmentController Controller(string name) => Session.Find(name).GetComponent<EquipmentController>();

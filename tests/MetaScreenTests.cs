@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The shop, statistics, achievements and room-set export screens: one test per job of issue 7, then the rules the jobs rest on.
+// The shop, statistics, achievements and room-set export screens: one test per job, then the rules the jobs rest on.
 public class MetaScreenTests : TestBase
 {
     string DataFile(string name) => Path.Combine(DataDir, name);

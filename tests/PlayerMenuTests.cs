@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 4: the player menu and the items of the dungeon scene, driven by typed commands. Items the start
+// The player menu and the items of the dungeon scene, driven by typed commands. Items the start
 // bonus may not give are handed out through the game's ItemFactory and Player.AddToInventory.
 public class PlayerMenuTests : TestBase
 {
