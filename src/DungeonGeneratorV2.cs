@@ -95,8 +95,7 @@ public class DungeonGeneratorV2 : MonoBehaviour {
                 break;
         }
         if (matName != null) {
-            Material matObject = (Material)Resources.Load(matName, typeof(Material));
-            return matObject;
+            return (Material)Resources.Load(matName, typeof(Material));
         }
         return null;
     }

@@ -33,7 +33,7 @@ public class DungeonTerrain : MonoBehaviour
   /// </summary>
   public override String ToString()
   {
-    StringBuilder sb1 = new StringBuilder();
+    StringBuilder sb = new StringBuilder();
     int debugDoorCounter = 0;
     foreach (AbstractRoom room in abstractRooms) {
       if (room.doorTopOpen && room.doorTopInstance)
@@ -44,10 +44,10 @@ public class DungeonTerrain : MonoBehaviour
         debugDoorCounter++;
       if (room.doorRightOpen && room.doorRightInstance)
         debugDoorCounter++;     
-      sb1.Append(room.ToString()).Append("%");
+      sb.Append(room.ToString()).Append("%");
     }
     Debug.Log("Storing "+abstractRooms.Count+" rooms into string, alltogether there are "+debugDoorCounter+" open doors");
-    return sb1.ToString();
+    return sb.ToString();
   }
 
   /// <summary>
@@ -430,10 +430,10 @@ public class DungeonTerrain : MonoBehaviour
   {
     foreach (AbstractRoom room in abstractRooms)
     {
-      foreach (Item chest in room.traps)
+      foreach (Item trap in room.traps)
       {
-        if (chest.position == gameObject.transform.position)
-          return chest;
+        if (trap.position == gameObject.transform.position)
+          return trap;
       }
     }
     return null;

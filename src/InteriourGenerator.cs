@@ -474,7 +474,7 @@ public class InteriourGenerator : MonoBehaviour {
 		foreach (AbstractRoom room in dungeonTerrain.abstractRooms) {
 			foreach (LootPoint splp in room.specialLootPoints) {
 				Item specialLoot = ItemFactory.GetSpecialLoot (Balancing.GetLevel (StageManager.currentStage));
-				Vector3 item_pos = new Vector3 (splp.position.x + 0.5f, splp.position.y + 0.200000f, splp.position.z + 0.5f);
+				Vector3 item_pos = new Vector3 (splp.position.x + 0.5f, splp.position.y + 0.2f, splp.position.z + 0.5f);
 				specialLoot = SpawnItem (item_pos, specialLoot);
 				specialLoot.itemModel.transform.parent = room.chunk.transform;
 				splp.parent.loot.Add (specialLoot);

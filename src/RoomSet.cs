@@ -444,18 +444,12 @@ public class RoomSet {
 
         // Settings follow in the same order ToString appends them. Reordering either side swaps
         // values without any error.
-        string meta = roomLists[17];
-        tileSize = int.Parse(meta);
-        string roomListString2 = roomLists[18];
-        walkableHeight = int.Parse(roomListString2);
-        string roomListString3 = roomLists[19];
-        corridorWidth = int.Parse(roomListString3);
-        string roomListString4 = roomLists[20];
-        wallBlockType = int.Parse(roomListString4);
-        string roomListString5 = roomLists[21];
-        cornerBlockType = int.Parse(roomListString5);
-        string roomListString6 = roomLists[22];
-        floorBlockType = int.Parse(roomListString6);
+        tileSize = int.Parse(roomLists[17]);
+        walkableHeight = int.Parse(roomLists[18]);
+        corridorWidth = int.Parse(roomLists[19]);
+        wallBlockType = int.Parse(roomLists[20]);
+        cornerBlockType = int.Parse(roomLists[21]);
+        floorBlockType = int.Parse(roomLists[22]);
     }
 
     /// <summary>
