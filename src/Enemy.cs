@@ -62,13 +62,13 @@ public class Enemy : GameCharacter {
                                 // Wands of other special types fall through to the weapon-mode
                                 // checks. GetRandomInventoryWand only returns these three types.
                                 switch (wand.specialType) {
-                                    case 129:
+                                    case Item.FIREBALL:
                                         SetNextAction(new MagicProjectileAction(this, new RaycastHit(), wand));
                                         return true;
-                                    case 134:
+                                    case Item.FREEZE:
                                         SetNextAction(new FreezeShotAction(this, new RaycastHit(), wand));
                                         return true;
-                                    case 133:
+                                    case Item.LIGHTNING:
                                         SetNextAction(new ChainingProjectileAction(this, new RaycastHit(), wand));
                                         return true;
                                 }
@@ -78,7 +78,7 @@ public class Enemy : GameCharacter {
                 }
 
                 //Try to move next to or attack the player
-                if (weaponMode == 0) {
+                if (weaponMode == MELEE_MODE) {
                     if (IsCharacterInRange(SessionManager.playerCharacter.getCharacterNode())) {
                         targetCharacter = SessionManager.playerCharacter;
                         SetNextAction(new AttackAction(this));
@@ -86,7 +86,7 @@ public class Enemy : GameCharacter {
                     } else {
                         return GoToPlayer();
                     }
-                } else if (weaponMode == 1) {
+                } else if (weaponMode == CROSSBOW_MODE) {
                     targetCharacter = SessionManager.playerCharacter;
                     // Crossbow users close to 70% of the weapon's reach before shooting, and
                     // otherwise walk toward the player.
@@ -109,8 +109,8 @@ public class Enemy : GameCharacter {
     private Item GetRandomInventoryWand() {
         List<Item> wands = new List<Item>();
         foreach (Item item in inventory) {
-            if (item != null && item.itemType == 234) {
-                if (item.specialType == 129 || item.specialType == 134 || item.specialType == 133) {
+            if (item != null && item.itemType == Item.WAND) {
+                if (item.specialType == Item.FIREBALL || item.specialType == Item.FREEZE || item.specialType == Item.LIGHTNING) {
                     wands.Add(item);
                 }
             }
@@ -257,8 +257,7 @@ public class Enemy : GameCharacter {
         var sb = new StringBuilder();
         sb.Append(enemyName);
         sb.Append('*');
-        string gameCharacter = GameCharacterToString();
-        sb.Append(gameCharacter);
+        sb.Append(GameCharacterToString());
         return sb.ToString();
     }
 

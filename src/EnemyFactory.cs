@@ -380,8 +380,7 @@ public class EnemyFactory : MonoBehaviour {
 
     public Enemy GetOrcEnemy(Node targetNode)
     {
-        var enemy = GetEnemyBase(orcEnemyPrefab, targetNode);
-        return enemy;
+        return GetEnemyBase(orcEnemyPrefab, targetNode);
     }
 
     /// <summary>
@@ -422,26 +421,22 @@ public class EnemyFactory : MonoBehaviour {
 
     public Enemy GetSkeletonEnemy(Node targetNode)
     {
-        var enemy = GetEnemyBase(skeletonEnemyPrefab, targetNode);
-        return enemy;
+        return GetEnemyBase(skeletonEnemyPrefab, targetNode);
     }
 
     public Enemy GetBeastEnemy(Node targetNode)
     {
-        var enemy = GetEnemyBase(beastEnemyPrefab, targetNode);
-        return enemy;
+        return GetEnemyBase(beastEnemyPrefab, targetNode);
     }
 
     public Enemy GetVampireEnemy(Node targetNode)
     {
-        var enemy = GetEnemyBase(vampireEnemyPrefab, targetNode);
-        return enemy;
+        return GetEnemyBase(vampireEnemyPrefab, targetNode);
     }
 
     public Enemy GetMageEnemy(Node targetNode)
     {
-        var enemy = GetEnemyBase(mageEnemyPrefab, targetNode);
-        return enemy;
+        return GetEnemyBase(mageEnemyPrefab, targetNode);
     }
 
     /// <summary>

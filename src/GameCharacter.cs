@@ -525,7 +525,7 @@ public abstract class GameCharacter : MonoBehaviour
 			equipmentController.equipFeet(ResourceUtils.LoadModel(equippedFeet.feetModel));
 		}
 		// The weapon mode is not saved; it follows the weapon.
-		weaponMode = equippedWeapon != null ? equippedWeapon.weaponMode : 0;
+		weaponMode = equippedWeapon != null ? equippedWeapon.weaponMode : MELEE_MODE;
 		SetAnimatorController(weaponMode);
 	}
 
@@ -651,25 +651,25 @@ public abstract class GameCharacter : MonoBehaviour
 			// hits, and hits on anyone else count as the player's hits.
 			if (this == this.sessionManager.playerCh) {
 				switch(ATTACK_TYPE) {
-					case(111):
+					case(Action.MELEE_ATTACK):
 						this.sessionManager.statistics.enemyMeleeHits++;
 						break;
-					case(333):
+					case(Action.RANGED_ATTACK):
 						this.sessionManager.statistics.enemyRangedHits++;
 						break;
-					case(222):
+					case(Action.MAGIC_ATTACK):
 						this.sessionManager.statistics.enemyMagicHits++;
 						break;
 				}
 			} else {
 				switch(ATTACK_TYPE) {
-					case(111):
+					case(Action.MELEE_ATTACK):
 						this.sessionManager.statistics.meleeHits++;
 						break;
-					case(333):
+					case(Action.RANGED_ATTACK):
 						this.sessionManager.statistics.rangedHits++;
 						break;
-					case(222):
+					case(Action.MAGIC_ATTACK):
 						this.sessionManager.statistics.magicHits++;
 						break;
 				}
@@ -695,25 +695,25 @@ public abstract class GameCharacter : MonoBehaviour
 				
 				if (this == this.sessionManager.playerCh) {
 					switch(ATTACK_TYPE) {
-						case(111):
+						case(Action.MELEE_ATTACK):
 							this.sessionManager.statistics.enemyMeleeDamage += (int)damageValue;
 							break;
-						case(333):
+						case(Action.RANGED_ATTACK):
 							this.sessionManager.statistics.enemyRangedDamage += (int)damageValue;
 							break;
-						case(222):
+						case(Action.MAGIC_ATTACK):
 							this.sessionManager.statistics.enemyMagicDamage += (int)damageValue;
 							break;
 					}
 				} else {
 					switch(ATTACK_TYPE) {
-						case(111):
+						case(Action.MELEE_ATTACK):
 							this.sessionManager.statistics.meleeDamage += (int)damageValue;
 							break;
-						case(333):
+						case(Action.RANGED_ATTACK):
 							this.sessionManager.statistics.rangedDamage += (int)damageValue;
 							break;
-						case(222):
+						case(Action.MAGIC_ATTACK):
 							this.sessionManager.statistics.magicDamage += (int)damageValue;
 							break;
 					}
@@ -748,7 +748,7 @@ public abstract class GameCharacter : MonoBehaviour
 							
 							// The reflected damage counts as a melee hit in the statistics and can
 							// also kill the attacker.
-							attacker.GetAttacked(111 ,this, refectedDamage, (!ignoreArmor), false, false);
+							attacker.GetAttacked(Action.MELEE_ATTACK ,this, refectedDamage, (!ignoreArmor), false, false);
 						}
 					}
 				}
@@ -781,16 +781,16 @@ public abstract class GameCharacter : MonoBehaviour
 	
 	IEnumerator ShowAbsorbedEffect()
 	{
-		GameObject poisonEffect = this.pool.ShowAbsorbedEffect(new Vector3(this.transform.position.x, this.transform.position.y + EFFECT_OFFSET, this.transform.position.z));
+		GameObject absorbedEffect = this.pool.ShowAbsorbedEffect(new Vector3(this.transform.position.x, this.transform.position.y + EFFECT_OFFSET, this.transform.position.z));
 		yield return new WaitForSeconds (0.5f);
-		this.pool.ReturnEffect (poisonEffect);
+		this.pool.ReturnEffect (absorbedEffect);
 	}
 	
 	public float GetAttackedByCrossbow(GameCharacter attacker, float damageValue)
 	{
 		this.pool.sound.PlaySound (audioSource, this.pool.sound.crossbowHitSound);
 		
-		return this.GetAttacked (333, attacker, damageValue);
+		return this.GetAttacked (Action.RANGED_ATTACK, attacker, damageValue);
 	}
 	
 	/// <summary>
@@ -1000,8 +1000,7 @@ public abstract class GameCharacter : MonoBehaviour
 
 	public float CalculateEvasionRate() {
 			// Only the berserker 4-part set gives any evasion. All other characters have 0.
-			float rate = this.berserkSetParts >= 4 ? Balancing.GetBerserkerEvasionRate() : 0;
-			return rate;
+			return this.berserkSetParts >= 4 ? Balancing.GetBerserkerEvasionRate() : 0;
 	}
 
 	public virtual float GetAttackedByTrap(Item trap)
@@ -1054,15 +1053,15 @@ public abstract class GameCharacter : MonoBehaviour
 	public bool AddToInventory(Item item)
 	{
 		/** rouge set part 4: Picking up resource items doubles their amount, once they are taken. */
-		int gain = (item.itemType == 889 && this.rougeSetParts >= 4) ? 2 : 1;
+		int gain = (item.itemType == Item.AMMO && this.rougeSetParts >= 4) ? 2 : 1;
 
 		// The non-short-circuit '|' has the same result as '||' here. These types may use the
 		// first QUICK_SLOT_COUNT slots, and all other items start at slot 7.
-		bool isQuick = item.itemType == 114
-							| item.itemType == 120
-							| item.itemType == 111
-							| item.itemType == 234
-							| item.itemType == 235;
+		bool isQuick = item.itemType == Item.THROWABLE
+							| item.itemType == Item.TRAP
+							| item.itemType == Item.CONSUMABLE
+							| item.itemType == Item.WAND
+							| item.itemType == Item.VOODOO;
 
 		if (item.stackable == 0) {
 			for (int i = (isQuick ? 0 : QUICK_SLOT_COUNT); i < inventory.Length; i++)
@@ -1152,7 +1151,7 @@ public abstract class GameCharacter : MonoBehaviour
 		for (int i = 0; i < inventory.Length;i++) {
 			Item item = inventory[i];
 			// A matching door key is used up: the slot is cleared when it is found.
-			if (item != null && item.itemType == 236 && item.stage == currentStage && item.roomX == x && item.roomZ == y) {
+			if (item != null && item.itemType == Item.KEY_DOOR && item.stage == currentStage && item.roomX == x && item.roomZ == y) {
 				inventory[i] = null;
 				return true;
 			}
@@ -1166,7 +1165,7 @@ public abstract class GameCharacter : MonoBehaviour
 		for (int i = 0; i < inventory.Length;i++) {
 			Item item = inventory[i];
 			// Chest keys are matched by stage and chest id and are likewise used up.
-			if (item != null && item.itemType == 237 && item.stage == currentStage && item.chestId == chest.uniqueId) {
+			if (item != null && item.itemType == Item.KEY_CHEST && item.stage == currentStage && item.chestId == chest.uniqueId) {
 				inventory[i] = null;
 				return true;
 			}
@@ -1417,16 +1416,16 @@ public abstract class GameCharacter : MonoBehaviour
 		foreach (Item item in equip) {
 			if (item != null) {
 				switch(item.setType) {
-					case(1):
+					case(Item.ROUGE_SET):
 						this.rougeSetParts ++;
 						break;
-					case(2):
+					case(Item.MAGE_SET):
 						this.mageSetParts ++;
 						break;
-					case(3):
+					case(Item.BERSERK_SET):
 						this.berserkSetParts ++;
 						break;
-					case(4):
+					case(Item.TANK_SET):
 						this.tankSetParts ++;
 						break;
 				}
@@ -1690,7 +1689,7 @@ public abstract class GameCharacter : MonoBehaviour
 							GameObject itemModel = (GameObject)GameObject.Instantiate (dropItem.GetLootModel (), pos, Quaternion.identity);
 								// For this potion type, the loot model gets the material for the
 								// item's potion color.
-								if (dropItem.itemType == 111 && dropItem.specialType == 122) {
+								if (dropItem.itemType == Item.CONSUMABLE && dropItem.specialType == Item.POTION) {
 												MeshRenderer mr = (MeshRenderer)itemModel.GetComponent ("MeshRenderer");
 												if (!object.ReferenceEquals (mr, null)) {
 														mr.sharedMaterial = this.sessionManager.dungeonGenerator.interiourGenerator.GetPotionMaterial (dropItem.potionColor);

@@ -54,7 +54,7 @@ public class Player : GameCharacter{
 								// The sphere cast uses a 0.3 radius, so a tap slightly beside a
 								// thin object still hits it. Without a hit, nothing is queued for
 								// this touch.
-								if(Physics.SphereCast(ray, 0.3f,out hit, (float)(Mathf.Infinity))){
+								if(Physics.SphereCast(ray, 0.3f,out hit, Mathf.Infinity)){
 									//calculate position (see mouse input below)
 									Vector3 targetPos = hit.point + hit.normal/2.0f;
 									// Snap to the centre of the grid cell: x and z are floored and
@@ -79,7 +79,7 @@ public class Player : GameCharacter{
 			if (Input.GetMouseButtonDown (1) && !sessionManager.IsMenuShowing()) {
 				//raycast using mouse position
 				Ray ray = playerControlCam.ScreenPointToRay(Input.mousePosition);
-				if(Physics.SphereCast(ray,0.3f,out hit, (float)(Mathf.Infinity))){
+				if(Physics.SphereCast(ray,0.3f,out hit, Mathf.Infinity)){
 					//walk from where the ray should have hit the ground (hitpoint on cube mesh + half block (0.5))
 					Vector3 targetPos = hit.point + hit.normal/2.0f;
 					targetNodePosition = new Vector3(Mathf.FloorToInt(targetPos.x)+0.5f, Mathf.FloorToInt(targetPos.y), Mathf.FloorToInt(targetPos.z)+0.5f);	
@@ -259,7 +259,7 @@ public class Player : GameCharacter{
 	/// Handles the click on character (based on equipped weapon)
 	/// </summary>
 	public void HandleClickOnCharacter() {
-        if (weaponMode == 0) {
+        if (weaponMode == MELEE_MODE) {
             if (targetCharacter && !object.ReferenceEquals(targetCharacter, null)) {
                 // Enemy is in attack range (based on equipped weapon)
                 if (IsCharacterInRange(targetCharacter.getCharacterNode())) {
@@ -276,7 +276,7 @@ public class Player : GameCharacter{
                     }
                 }
             }
-        } else if (weaponMode == 1) { // cant't shoot at yourself
+        } else if (weaponMode == CROSSBOW_MODE) { // cant't shoot at yourself
             // Ranged mode never shoots at the player itself. Weapon modes other than 0 and 1 do
             // nothing.
             if(targetCharacter != this){ 
@@ -461,25 +461,25 @@ public class Player : GameCharacter{
 			Item useItem = useItemSlot.observedItem;
 	        // The item type and special-type codes choose the action. A code not listed here
 	        // queues nothing.
-	        if (useItem.itemType == 114) {
-				if(useItem.specialType == 122){
+	        if (useItem.itemType == Item.THROWABLE) {
+				if(useItem.specialType == Item.EXPLODE){
 	            	SetNextAction(new ThrowBombAction(this, hit, useItem));
 				} else {
 	            	SetNextAction(new ThrowWeaponAction(this, hit, useItem));
 				}
-	        } else if (useItem.itemType == 120) {
+	        } else if (useItem.itemType == Item.TRAP) {
 	            SetNextAction(new PlaceTrapAction(this, hit, GetAmmoIndex(useItem.itemName)));
-	        } else if (useItem.itemType == 234) {
-                if (useItem.specialType == 128) {
+	        } else if (useItem.itemType == Item.WAND) {
+                if (useItem.specialType == Item.TELEPORT) {
                     SetNextAction(new TeleportAction(this, useItem, hit));
-                } else if (useItem.specialType == 129) {
+                } else if (useItem.specialType == Item.FIREBALL) {
                     SetNextAction(new MagicProjectileAction(this, hit, useItem));
-                } else if (useItem.specialType == 133) {
+                } else if (useItem.specialType == Item.LIGHTNING) {
                     SetNextAction(new ChainingProjectileAction(this, hit, useItem));
-                } else if (useItem.specialType == 134) {
+                } else if (useItem.specialType == Item.FREEZE) {
                     SetNextAction(new FreezeShotAction(this, hit, useItem));
                 }
-            } else if (useItem.itemType == 235) {
+            } else if (useItem.itemType == Item.VOODOO) {
                 SetNextAction(new VoodooAction(this, useItem));
             }
 		}	
