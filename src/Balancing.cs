@@ -68,15 +68,15 @@ public class Balancing : UnityEngine.MonoBehaviour {
         // The thresholds are cumulative from the top. The three chances must sum to at most 100,
         // or the common band disappears.
         if (roll > 100 - LEGENDARY_CHANCE) {
-            return 3;
+            return Item.LEGENDARY;
         }
         if (roll > 100 - LEGENDARY_CHANCE - RARE_CHANCE) {
-            return 2;
+            return Item.RARE;
         }
         if (roll > 100 - LEGENDARY_CHANCE - RARE_CHANCE - UNCOMMON_CHANCE) {
-            return 1;
+            return Item.UNCOMMON;
         }
-        return 0;
+        return Item.COMMON;
     }
 
     /// <summary>
@@ -86,13 +86,13 @@ public class Balancing : UnityEngine.MonoBehaviour {
     private static int GetRarityDamageBonus(int rarity) {
         int bonus = 0;
         switch (rarity) {
-            case 1:
+            case Item.UNCOMMON:
                 bonus = UnityEngine.Random.Range(1, 3);
                 break;
-            case 2:
+            case Item.RARE:
                 bonus = UnityEngine.Random.Range(2, 4);
                 break;
-            case 3:
+            case Item.LEGENDARY:
                 bonus = UnityEngine.Random.Range(3, 5);
                 break;
             default:
@@ -110,15 +110,15 @@ public class Balancing : UnityEngine.MonoBehaviour {
         int fixedBonus = 0;
         int randomBonus = 0;
         switch (rarity) {
-            case 1:
+            case Item.UNCOMMON:
                 fixedBonus = 1;
                 randomBonus = UnityEngine.Random.Range(0, 3);
                 break;
-            case 2:
+            case Item.RARE:
                 fixedBonus = 2;
                 randomBonus = UnityEngine.Random.Range(1, 4);
                 break;
-            case 3:
+            case Item.LEGENDARY:
                 fixedBonus = 3;
                 randomBonus = UnityEngine.Random.Range(2, 5);
                 break;
@@ -291,18 +291,18 @@ public class Balancing : UnityEngine.MonoBehaviour {
     /// uncommon and none otherwise. The same field can be picked more than once and stack.
     /// </summary>
     public static Item AttachBoni(Item targetItem) {
-        if (targetItem.rarity == 3) {
+        if (targetItem.rarity == Item.LEGENDARY) {
             AttachRandomBonus(targetItem);
             AttachRandomBonus(targetItem);
             AttachRandomBonus(targetItem);
             return targetItem;
         }
-        if (targetItem.rarity == 2) {
+        if (targetItem.rarity == Item.RARE) {
             AttachRandomBonus(targetItem);
             AttachRandomBonus(targetItem);
             return targetItem;
         }
-        if (targetItem.rarity == 1) {
+        if (targetItem.rarity == Item.UNCOMMON) {
             AttachRandomBonus(targetItem);
             return targetItem;
         }
@@ -348,13 +348,13 @@ public class Balancing : UnityEngine.MonoBehaviour {
     /// Returns 0 for common or any unrecognised rarity.
     /// </summary>
     public static int GetMainAttributeAmount(Item targetItem) {
-        if (targetItem.rarity == 3) {
+        if (targetItem.rarity == Item.LEGENDARY) {
             return GetLegendaryMainAttributeAmount(targetItem.level);
         }
-        if (targetItem.rarity == 2) {
+        if (targetItem.rarity == Item.RARE) {
             return GetRareMainAttributeAmount(targetItem.level);
         }
-        if (targetItem.rarity == 1) {
+        if (targetItem.rarity == Item.UNCOMMON) {
             return GetMagicMainAttributeAmount(targetItem.level);
         }
         return 0;
@@ -386,7 +386,7 @@ public class Balancing : UnityEngine.MonoBehaviour {
     /// (11+5)*1.5 = 24, and base 10 at level 2 rare gives (10+10)*2 = 40.
     /// </summary>
     public static int CalculatePrice(Item item, int basePrice) {
-        if (item.itemType == 113 || item.itemType == 234) {
+        if (item.itemType == Item.EQUIPABLE || item.itemType == Item.WAND) {
             return (int)((basePrice + item.level * 5) * GetRarityPriceMultiplicator(item));
         }
         return basePrice;
@@ -398,13 +398,13 @@ public class Balancing : UnityEngine.MonoBehaviour {
     private static float GetRarityPriceMultiplicator(Item item) {
         float multiplicator = 1f;
         switch (item.rarity) {
-            case 1:
+            case Item.UNCOMMON:
                 multiplicator = 1.5f;
                 break;
-            case 2:
+            case Item.RARE:
                 multiplicator = 2f;
                 break;
-            case 3:
+            case Item.LEGENDARY:
                 multiplicator = 3f;
                 break;
         }

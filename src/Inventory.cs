@@ -54,7 +54,7 @@ public class Inventory : MonoBehaviour
             slot.slot = i;
             slot.descriptionDialog = descriptionDialog;
             // Indices 0 to 6 are quick slots.
-            slot.isQuickSlot = i < 7;
+            slot.isQuickSlot = i < GameCharacter.QUICK_SLOT_COUNT;
         }
 
         // A value of 1 scrolls to the top of the list.

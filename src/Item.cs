@@ -490,7 +490,6 @@ public class Item
     /// </summary>
     public GameObject GetLootModel()
     {
-        GameObject loadedModel = (GameObject)Resources.Load(lootModel, typeof(GameObject));
-        return loadedModel;
+        return (GameObject)Resources.Load(lootModel, typeof(GameObject));
     }
 }

@@ -15,7 +15,7 @@ public class ItemFactory : MonoBehaviour {
 	{
 		Item item = new Item ();
 		// 236 marks a room key. Chest keys use 237.
-		item.itemType = 236; // key -> not a real itemType!
+		item.itemType = Item.KEY_DOOR; // key -> not a real itemType!
 		item.itemName = "Key to Room ("+room_x+","+room_z+") at stage " + stage;
 		item.lootModel = "key_basic";
 		item.spriteIndex = 20;
@@ -31,7 +31,7 @@ public class ItemFactory : MonoBehaviour {
 	public static Item GetBossDoorKey (int stage, int room_x, int room_z)
 	{
 		Item item = new Item ();
-		item.itemType = 236; // key -> not a real itemType!
+		item.itemType = Item.KEY_DOOR; // key -> not a real itemType!
 		item.itemName = "Key to Room ("+room_x+","+room_z+") at stage " + stage;
 		item.lootModel = GetBossKeyName(stage);
 		item.spriteIndex = 20;
@@ -64,7 +64,7 @@ public class ItemFactory : MonoBehaviour {
 	{
 		Item item = new Item ();
 		// 237 marks a chest key. Room keys use 236.
-		item.itemType = 237; // key -> not a real itemType!
+		item.itemType = Item.KEY_CHEST; // key -> not a real itemType!
 		item.itemName = "Key to Chest (" + uniqueId + ") at stage " + stage;
 		item.lootModel = "key_basic";
 		item.spriteIndex = 20;
@@ -430,7 +430,7 @@ public class ItemFactory : MonoBehaviour {
 		ammo.maxTargetSelectionDistance = 10f; // defines the targeting range for using the artifact
 		ammo.level = level; // sets the level of ammo
 		// Rarity 0 is set before the damage calls because those calls read it.
-		ammo.rarity = 0; // sets the rarity of ammo
+		ammo.rarity = Item.COMMON; // sets the rarity of ammo
 		ammo.minDamage = Balancing.GetShurikenMinDamage (level, ammo.rarity); // calculates the min damage for the level and rariry
 		ammo.maxDamage = Balancing.GetShurikenMaxDamage (level, ammo.rarity); // calculates the max damage for the level and rarity
 		ammo.hitChance = Balancing.GetShurikenHitChance (level, ammo.rarity); // calculates the hit chance for the level and rarity
@@ -450,7 +450,7 @@ public class ItemFactory : MonoBehaviour {
 		ammo.itemType = Item.THROWABLE; // it is a hand weapon type
 		ammo.specialType = Item.EXPLODE; // it is a bomb type
 		ammo.level = level; // sets the level
-		ammo.rarity = 0; // sets the rarity
+		ammo.rarity = Item.COMMON; // sets the rarity
 		ammo.maxTargetSelectionDistance = 10f; // sets the target range
 		// Bomb damage is fixed at 3..5 whatever the level. Only the level field is stored.
 		ammo.minDamage = 3f; // sets the min damage

@@ -68,7 +68,7 @@ public class PoolingSystem : MonoBehaviour
         GameObject lootModel = Instantiate(item.GetLootModel(), chestPos, Quaternion.identity) as GameObject;
         // Only for this item type and special type combination is the material swapped to the
         // item's potion colour.
-        if (item.itemType == 111 && item.specialType == 122)
+        if (item.itemType == Item.CONSUMABLE && item.specialType == Item.POTION)
         {
             MeshRenderer renderer = lootModel.GetComponent("MeshRenderer") as MeshRenderer;
             if (!ReferenceEquals(renderer, null))
