@@ -23,9 +23,9 @@ public class PickUpAction : Action {
 		// Rarity 1 to 3 have their own counters; any other value, including 0 or negative, counts
 		// as normal loot.
 		switch(mItem.rarity) {
-		case 1: statistics.uncommonLootPickup++; break;
-		case 2: statistics.rareLootPickup++; break;
-		case 3: statistics.legendaryLootPickup++; break;
+		case Item.UNCOMMON: statistics.uncommonLootPickup++; break;
+		case Item.RARE: statistics.rareLootPickup++; break;
+		case Item.LEGENDARY: statistics.legendaryLootPickup++; break;
 		default: statistics.normalLootPickup++; break;
 		}
 	}

@@ -540,7 +540,7 @@ public class SessionManager : MonoBehaviour {
                 tmpTargetAsEnemy.PullAggro();
             }
 
-            var dmgResult = _curTarget.GetAttacked(333, null, (int) curDamage, false, false, false);
+            var dmgResult = _curTarget.GetAttacked(Action.RANGED_ATTACK, null, (int) curDamage, false, false, false);
 
             if (dmgResult > 0)
             {

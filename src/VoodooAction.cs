@@ -90,7 +90,7 @@ public class VoodooAction : Action
 						float wandDamageBonus = Balancing.GetMagicDamageBonus(mExecutor.magicDamageSkill + mExecutor.getBonusMagicDamageSkillPoints());
 						// chainCount is passed as the duration-like first argument; strength is
 						// the doll damage plus the magic bonus, rounded to an int.
-						targetCharacter.Poison((int)mDoll.chainCount, Mathf.RoundToInt(mDoll.maxDamage + wandDamageBonus));
+						targetCharacter.Poison(mDoll.chainCount, Mathf.RoundToInt(mDoll.maxDamage + wandDamageBonus));
 					}
 					else if (mDoll.specialType == Item.WEAKNESS)
 					{
@@ -99,7 +99,7 @@ public class VoodooAction : Action
 						yield return new WaitForSeconds(1.0f);
 						
 						float wandDamageBonus = Balancing.GetMagicDamageBonus(mExecutor.magicDamageSkill + mExecutor.getBonusMagicDamageSkillPoints());
-						targetCharacter.Weaken((int)mDoll.chainCount, Mathf.RoundToInt(mDoll.maxDamage + wandDamageBonus));
+						targetCharacter.Weaken(mDoll.chainCount, Mathf.RoundToInt(mDoll.maxDamage + wandDamageBonus));
 					}
 					
 					
