@@ -890,10 +890,10 @@ public class Chunk : MonoBehaviour {
 	public bool IsConnectedTo(Chunk preview)
 	{
 		preview.Regenerate();
-		Bounds thisBounds = preview.GetComponent<Renderer>().bounds;//Get the bounds
-		thisBounds.Expand(1);
+		Bounds previewBounds = preview.GetComponent<Renderer>().bounds;//Get the bounds
+		previewBounds.Expand(1);
 
-		if(this.GetComponent<Renderer>().bounds.Intersects(thisBounds))
+		if(this.GetComponent<Renderer>().bounds.Intersects(previewBounds))
 			return true;
 		
 		return false;
@@ -902,10 +902,10 @@ public class Chunk : MonoBehaviour {
 	//CHECK IF A CHUNK IS OVERLAPPING WITH ANOTHER
 	public bool IsOverlapping(Chunk preview)
 	{
-		Bounds thisBounds = preview.GetComponent<Renderer>().bounds;//Get the bounds
-		thisBounds.Expand(-1);
+		Bounds previewBounds = preview.GetComponent<Renderer>().bounds;//Get the bounds
+		previewBounds.Expand(-1);
 		
-		if(this.GetComponent<Renderer>().bounds.Intersects(thisBounds))
+		if(this.GetComponent<Renderer>().bounds.Intersects(previewBounds))
 			return true;
 		
 		return false;
@@ -1339,7 +1339,7 @@ public class Chunk : MonoBehaviour {
 		}else if(block == 17)
 		{
 			//Return white fancy pattern
-			return (byte) RandomFloorPattern(48, xPos, zPos);//Concrete-Floorpattern
+			return RandomFloorPattern(48, xPos, zPos);//Concrete-Floorpattern
 		}else if(block == 18)
 		{
 			//Return orange wall

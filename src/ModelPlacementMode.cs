@@ -192,10 +192,10 @@ public class ModelPlacementMode : MonoBehaviour {
 		}
 	}
 
-	private void SetRenderersEnabled( GameObject go, bool b ) {
+	private void SetRenderersEnabled( GameObject go, bool enable ) {
 		MeshRenderer[] renderers = go.GetComponentsInChildren<MeshRenderer> ();
 		foreach (MeshRenderer rend in renderers) {
-			rend.enabled = b;
+			rend.enabled = enable;
 		}
 	}
 

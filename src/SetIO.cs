@@ -92,24 +92,24 @@ public class SetIO : MonoBehaviour {
 		// onward.
 		string[] layoutParts = setString.Split (RoomSet.ROOM_LIST_OUTTER_SEPARATOR [0]);
 
-		// The part index sets which field each value fills, whatever the local names say;
+		// The part index sets which field each value fills;
 		// int.Parse throws if a part is not a number.
-		string corridorwidth = layoutParts [17];
-		tileSizeField.text = string.Empty+int.Parse( corridorwidth );
+		string tileSize = layoutParts [17];
+		tileSizeField.text = string.Empty+int.Parse( tileSize );
 		tileSizeField.interactable = false;
 		string walheight = layoutParts [18];
 		walkHeightField.text = string.Empty+int.Parse( walheight );
 		walkHeightField.interactable = false;
-		string tileSize = layoutParts [19];
-		corridorWidthField.text = string.Empty+int.Parse( tileSize );
+		string corridorWidth = layoutParts [19];
+		corridorWidthField.text = string.Empty+int.Parse( corridorWidth );
 		corridorWidthField.interactable = false;
-		string cornerBlock = layoutParts [20];
-		wallBlockField.text = string.Empty+int.Parse( cornerBlock );
+		string wallBlock = layoutParts [20];
+		wallBlockField.text = string.Empty+int.Parse( wallBlock );
 		// The three block fields stay editable; size, height and width are locked for an existing
 		// set.
 		wallBlockField.interactable = true;
-		string wallBlock = layoutParts [21];
-		cornerBlockField.text = string.Empty+int.Parse( wallBlock );
+		string cornerBlock = layoutParts [21];
+		cornerBlockField.text = string.Empty+int.Parse( cornerBlock );
 		cornerBlockField.interactable = true;
 		string floorBlock = layoutParts [22];
 		floorBlockField.text = string.Empty+int.Parse( floorBlock );
