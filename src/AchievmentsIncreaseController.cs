@@ -35,7 +35,6 @@ public class AchievmentsIncreaseController : MonoBehaviour {
         stepsLevel_Bonus.Add(3500);
         stepsLevel_Bonus.Add(4000);
 
-        List<int> stepLevelBonus = stepsLevel_Bonus;
         string bonus_stepsDone = "+? % speed";
         List<int> bonusValuesStepsDone = new List<int>();
         bonusValuesStepsDone.Add(0);
@@ -49,7 +48,7 @@ public class AchievmentsIncreaseController : MonoBehaviour {
         bonusValuesStepsDone.Add(8);
         bonusValuesStepsDone.Add(9);
 
-        stepsDone = new PredefinedItem(stepLevelBonus, bonus_stepsDone, bonusValuesStepsDone, "Go ? steps to get an extra speed bonus!");
+        stepsDone = new PredefinedItem(stepsLevel_Bonus, bonus_stepsDone, bonusValuesStepsDone, "Go ? steps to get an extra speed bonus!");
     }
 
     void Start () {

@@ -39,21 +39,21 @@ public class DescriptionDialog : MonoBehaviour {
 
 			// Item types 111, 114, 120, 234 and 235 get a use label; every other type has no use
 			// button.
-			if(i.itemType == 111 )
+			if(i.itemType == Item.CONSUMABLE )
 			{
 				mUseButtonText.text = "Consume";
 			}
 
-			else if(i.itemType == 114 || i.itemType == 120)
+			else if(i.itemType == Item.THROWABLE || i.itemType == Item.TRAP)
 			{
 				mUseButtonText.text = "Throw";
 			}
 
-			else if(i.itemType == 234)
+			else if(i.itemType == Item.WAND)
 			{
 				mUseButtonText.text="Zap";
 			}
-			else if(i.itemType == 235)
+			else if(i.itemType == Item.VOODOO)
 			{
 				mUseButtonText.text="Cast";
 			}

@@ -211,8 +211,7 @@ public class EquipmentSlot : Slot
     {
         // Resources.Load returns null for a missing path, and the equip calls then get a null
         // model.
-        GameObject asset = (GameObject)Resources.Load(modelName, typeof(GameObject));
-        return asset;
+        return (GameObject)Resources.Load(modelName, typeof(GameObject));
     }
 
     public override void OnDrop(PointerEventData eventData)

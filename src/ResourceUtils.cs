@@ -7,8 +7,7 @@ public class ResourceUtils : MonoBehaviour
     public static GameObject LoadModel(String modelName)
     {
         // Returns null if no GameObject exists at this path under a Resources folder.
-        GameObject model = Resources.Load(modelName, typeof(GameObject)) as GameObject;
-        return model;
+        return Resources.Load(modelName, typeof(GameObject)) as GameObject;
     }
 
 }

@@ -110,9 +110,9 @@ IPointerUpHandler, IPointerClickHandler, IDragHandler, IDropHandler
             if (iconBackground != null)
             {
                 iconBackground.color =
-                    (item.rarity == 3) ? Item.LEGENDARY_COLOR :
-                    (item.rarity == 2) ? Item.RARE_COLOR :
-                    (item.rarity == 1) ? Item.UNCOMMON_COLOR : Item.COMMON_COLOR;
+                    (item.rarity == Item.LEGENDARY) ? Item.LEGENDARY_COLOR :
+                    (item.rarity == Item.RARE) ? Item.RARE_COLOR :
+                    (item.rarity == Item.UNCOMMON) ? Item.UNCOMMON_COLOR : Item.COMMON_COLOR;
             }
         }
         else

@@ -142,11 +142,11 @@ public class TestEquipController : MonoBehaviour {
 	}
 
 	private GameObject GetNextWeapon() {
-		Item item = GetNextWeaponModel();
+		Item item = GetNextWeaponItem();
 		return ResourceUtils.LoadModel(item.attachObjectRightModel);
 	}
 
-	private Item GetNextWeaponModel() {
+	private Item GetNextWeaponItem() {
 		// Cycles through six weapon kinds. For example, a counter of 7 gives 7 % 6 = 1, which is a
 		// sword.
 		switch(currentWeapon % 6) {
