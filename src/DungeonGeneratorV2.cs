@@ -380,7 +380,7 @@ public class DungeonGeneratorV2 : MonoBehaviour {
         }
     }
 
-    private string GetEndBossRoomName(int currentStage) {
+    private string GetEndBossDoorName(int currentStage) {
 		int level = Balancing.GetLevel(currentStage);
         switch (level) {
             case 1:
@@ -416,7 +416,7 @@ public class DungeonGeneratorV2 : MonoBehaviour {
                 }
             }
             // The prefab is chosen by the final lock state: boss door, locked door or normal door.
-            UnityEngine.GameObject resource = (GameObject)Resources.Load(room.roomType == EndBossRoom ? GetEndBossRoomName(StageManager.currentStage) : (room.doorLeftLocked ? DOOR_LOCKED : DOOR_NORMAL), typeof(GameObject));
+            UnityEngine.GameObject resource = (GameObject)Resources.Load(room.roomType == EndBossRoom ? GetEndBossDoorName(StageManager.currentStage) : (room.doorLeftLocked ? DOOR_LOCKED : DOOR_NORMAL), typeof(GameObject));
             if (resource != null) {
                 doorCount++;
 

@@ -141,7 +141,7 @@ public class EquipmentSlot : Slot
                         }
                         else
                         {
-                            player.weaponMode = 0;
+                            player.weaponMode = GameCharacter.MELEE_MODE;
                         }
                         player.SetAnimatorController(player.weaponMode);
 

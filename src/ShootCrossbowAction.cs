@@ -125,8 +125,8 @@ public class ShootCrossbowAction : Action {
 					((Enemy)hitCharacter).PullAggro();
 				}
 
-				// The int overload of Random.Range excludes the max, so MaxDamage itself is never
-				// rolled.
+				// The float roll is cut to an int, so MaxDamage itself comes only from a roll of
+				// exactly the maximum.
 				float exp = hitCharacter.GetAttackedByCrossbow(mExecutor, (int)UnityEngine.Random.Range(mExecutor.CalculateMinDamage(), mExecutor.CalculateMaxDamage()));
 				if(exp > 0) mExecutor.GetEXP(exp);
 			}

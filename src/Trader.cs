@@ -16,7 +16,7 @@ public class Trader : MonoBehaviour{
 	public static Trader CreateFromString(string traderString){
 		// The ';' separator must not appear inside an item string, otherwise every later field
 		// shifts.
-		string[] split = traderString.Split(';'.ToString().ToCharArray()[0]);
+		string[] split = traderString.Split(';');
 		//Pos of Model
 		Vector3 pos = new Vector3(float.Parse(split[0]), 
 			float.Parse(split[1]), 
