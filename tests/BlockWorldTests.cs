@@ -36,7 +36,7 @@ public class BlockWorldTests : TestBase
     }
 
     [Fact]
-    public void Job1_RoomSets_CreateSelectLoadDelete()
+    public void RoomSets_CreateSelectLoadDelete()
     {
         Session s = Start("BlockWorld");
         string failed = Do(s, "type SetName Half", "type TileSize 10", "press LoadCreateSet");
@@ -54,7 +54,7 @@ public class BlockWorldTests : TestBase
     }
 
     [Fact]
-    public void Job2_Rooms_AddLoadSaveDelete()
+    public void Rooms_AddLoadSaveDelete()
     {
         Session s = Room("StartRoom");
         Do(s, "press AddRoom1L");
@@ -81,7 +81,7 @@ public class BlockWorldTests : TestBase
     }
 
     [Fact]
-    public void Job3_Blocks_AddRemoveHeightCancel()
+    public void Blocks_AddRemoveHeightCancel()
     {
         Session s = Room();
         Do(s, "press BlocksTool", "press Block4", "drag-world 3 2 4 3");
@@ -127,7 +127,7 @@ public class BlockWorldTests : TestBase
     }
 
     [Fact]
-    public void Job4_Objects_PlaceEachKindAndRemoveOne()
+    public void Objects_PlaceEachKindAndRemoveOne()
     {
         Session s = Room();
         string[] kinds = { "Ladder", "Hatch", "SpawnPoint", "LootPoint", "Chest", "EndBoss", "SmallBoss", "Trader", "Npc", "SpecialLoot" };
@@ -140,7 +140,7 @@ public class BlockWorldTests : TestBase
     }
 
     [Fact]
-    public void Job5_WalkArea_MarkAndClear()
+    public void WalkArea_MarkAndClear()
     {
         Session s = Room();
         Do(s, "press WalkAreaTool");
@@ -153,7 +153,7 @@ public class BlockWorldTests : TestBase
     }
 
     [Fact]
-    public void Job6_Models_PlaceRotateRemove()
+    public void Models_PlaceRotateRemove()
     {
         Session s = Room();
         Do(s, "press ModelsTool", "press Barrel", "drag-world 3 3 3 3", "press Table", "hold LeftAlt", "scroll 1", "scroll 1",
@@ -167,7 +167,7 @@ public class BlockWorldTests : TestBase
     }
 
     [Fact]
-    public void Job7_ToolWindows_OneOpenWithItsTool()
+    public void ToolWindows_OneOpenWithItsTool()
     {
         Session s = Start("BlockWorld");
         string[] windows = { "SetsWindow", "RoomsWindow", "BlocksWindow", "SpawnsWindow", "ModelsWindow", "WalkAreaWindow" };
@@ -186,7 +186,7 @@ public class BlockWorldTests : TestBase
     }
 
     [Fact]
-    public void Job8_TestSet_TheDungeonIsBuiltFromTheEditedSet()
+    public void TestSet_TheDungeonIsBuiltFromTheEditedSet()
     {
         Directory.CreateDirectory(FileUtils.ROOM_SET_DIR);
         File.Copy(Resources.Folder + "/" + StageManager.DEFAULT_ROOM_SET + ".txt", FileUtils.ROOM_SET_DIR + "/Keep.txt");
